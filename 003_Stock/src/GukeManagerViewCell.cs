@@ -1,0 +1,17 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Stock
+{
+    [XamlCompilation (XamlCompilationOptions.Compile)]
+    public partial class GukeManagerViewCell : ViewCell
+    {
+        
+        public GukeManagerViewCell ()
+		{
+            
+            // Builds the compiled XAML layout; bound rows must expose the property names it binds.
+            InitializeComponent ();
+        }
+    }
+}
