@@ -1,5 +1,5 @@
 using Frame;
-using Frame.Service_硬件访问;
+using static Frame.Service_硬件访问;
 using System.Collections.Generic;
 
 namespace Business

@@ -17,7 +17,7 @@ namespace Business
         /// </summary>
         public static Biz_登录验证 sys_登录验证 = new Biz_登录验证();
 
-        public static Biz_缓存 sys_缓存 = new Biz_缓存();
+        public static Biz_缓存资料 sys_缓存 = new Biz_缓存资料();
 
         public static Biz_忙状态 sys_忙状态 = new Biz_忙状态();
 

@@ -15,7 +15,7 @@ namespace Business
         /// Draft slips are not filtered by date: both date bounds are DateTime.MinValue, the slip
         /// ID is 0, the customer ID is 0, and null leaves out the arrears flag.
         /// </summary>
-        public BizResult<IList<PiaoOutQuery>> Query_草稿单(int 仓库ID, PiaoOut_XiaoShouFangShi 销售方式, int 页号, int 页长)
+        public BizResult<IList<PiaoOutQuery>> Query_草稿单(int 仓库ID, PiaoOut_XiaoShouFangShi 销售方式, int 页号, int 页长 = 20)
         {
             return Query_销售单(DateTime.MinValue, DateTime.MinValue, PiaoOut_ZhuangTai.草稿, 仓库ID, "", 销售方式, 0, 页号, 页长, 0, null);
         }
@@ -24,7 +24,7 @@ namespace Business
         /// The same day is passed as both start and end, so this lists slips of state 已收款 for that
         /// single date.
         /// </summary>
-        public BizResult<IList<PiaoOutQuery>> Query_审核单(DateTime 日期, int 仓库ID, PiaoOut_XiaoShouFangShi 销售方式, int 页号, int 页长)
+        public BizResult<IList<PiaoOutQuery>> Query_审核单(DateTime 日期, int 仓库ID, PiaoOut_XiaoShouFangShi 销售方式, int 页号, int 页长 = 20)
         {
             return Query_销售单(日期, 日期, PiaoOut_ZhuangTai.已收款, 仓库ID, "", 销售方式, 0, 页号, 页长, 0, null);
         }

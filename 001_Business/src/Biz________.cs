@@ -142,7 +142,7 @@ namespace Business
         private decimal _进价;
         private decimal _金额;
         private string _批号;
-        private DateTime _有效期;
+        private DateTime? _有效期;
         private string _帐备注;
         private int _帐供应商ID;
 
@@ -200,7 +200,7 @@ namespace Business
             }
         }
 
-        public DateTime 有效期
+        public DateTime? 有效期
         {
             get { return _有效期; }
             set { 

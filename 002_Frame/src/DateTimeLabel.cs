@@ -78,7 +78,6 @@ namespace Frame
 
         public DateTimeLabel()
 		{
-			InitializeComponent();
 		}
 
 

@@ -1,4 +1,3 @@
-using Frame.Models;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 namespace Frame

@@ -34,7 +34,6 @@ namespace Frame
         
         public RoundIconButtonRef()
         {
-            InitializeComponent();
         }
     }
 }

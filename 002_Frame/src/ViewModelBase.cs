@@ -1,6 +1,4 @@
 using Acr.UserDialogs;
-using ExtensionMethods.ToolHepler;
-using PDA_Frame.Service;
 using System;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
@@ -321,7 +319,7 @@ namespace Frame
             return Service_对话框.ShowAlertAsync(message, title, okText);
         }
 
-        protected Task<bool> ShowConfirmAsync(string message, string title, string okText = null, string cancelText = null)
+        protected Task<bool> ShowConfirmAsync(string message, string title = null, string okText = null, string cancelText = null)
         {
             return Service_对话框.ShowConfirmAsync(message, title, okText, cancelText);
         }

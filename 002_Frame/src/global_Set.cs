@@ -53,6 +53,11 @@ namespace Frame
         /// </summary>
         public int benJiHao { get; set; }
 
+        /// <summary>
+        /// 本机编码：即本机的机器码 HardwareNumber
+        /// </summary>
+        public string 本机编码 { get => HardwareNumber; set => HardwareNumber = value; }
+
 
 
         /// <summary>

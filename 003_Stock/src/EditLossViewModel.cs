@@ -23,7 +23,7 @@ namespace Stock
         private ObservableCollection<Query_ZhangIn> _inZhangInfos;
         private int _品种数;
         private decimal _入库金额;
-        private LossOverflow_Piao _inPiaoInfo;
+        private PiaoIn _inPiaoInfo;
         private bool _Is草稿票;
         private bool _IsEnabled日期;
         private bool _IsEnabled仓库;
@@ -341,7 +341,7 @@ namespace Stock
         /// <summary>
         /// 报损报溢票
         /// </summary>
-        public LossOverflow_Piao inPiaoInfo
+        public PiaoIn inPiaoInfo
         {
             get
             {
@@ -793,7 +793,7 @@ namespace Stock
             // ID 0 tells the business layer this is a ticket that has not been stored yet.
             save_piao.入库票ID = this.inPiaoInfo == null ? 0 : this.inPiaoInfo.入库票ID;
             save_piao.仓库ID = this.Lib.仓库ID;
-            save_piao.入库方式 = Business.BusyStatePiaoType.报损报溢入库票.ToString();
+            save_piao.入库方式 = Business.Enum_PiaoIn入库方式.报损.ToString();
             save_piao.日期 = this.PiaoDate;
             save_piao.品种数 = this.品种数;
             save_piao.入库金额 = this.入库金额;
@@ -830,7 +830,7 @@ namespace Stock
             if (this.inPiaoInfo == null)
             {
                 //第一次保存赋值
-                this.inPiaoInfo = new LossOverflow_Piao();
+                this.inPiaoInfo = new PiaoIn();
                 this.inPiaoInfo.入库票ID = save_result.Result_Data;
             }
 

@@ -966,7 +966,7 @@ namespace Stock
             }
 
             int returnid = 0;
-            BizResult<int> result = Biz_所有业务.libIn_编辑.Save_票(inPiao, zhangList, savetype, is是否新增, global_Set.Instance.benJiHao, out  returnid);
+            BizResult<int> result = Biz_所有业务.libIn_编辑.Save_票(inPiao, zhangList, savetype, is是否新增, global_Set.Instance.benJiHao, ref returnid);
             // A zero returned ID is treated as failure before the error message is looked at, so a
             // save that reports no error but yields no ID still fails with the generic message.
             if (returnid == 0)

@@ -104,8 +104,8 @@ namespace Stock
         }
 
 
-        LossOverflow_Piao _inPiaoInfo;
-        public LossOverflow_Piao inPiaoInfo
+        PiaoIn _inPiaoInfo;
+        public PiaoIn inPiaoInfo
         {
             get
             {
@@ -721,7 +721,7 @@ namespace Stock
             // overwritten.
             inPiao.入库票ID = this.inPiaoInfo == null ? 0 : inPiaoInfo.入库票ID;
             inPiao.仓库ID = this.Lib.仓库ID;
-            inPiao.入库方式 = BusyStatePiaoType.报损报溢.ToString();
+            inPiao.入库方式 = Enum_PiaoIn入库方式.报溢.ToString();
             inPiao.日期 = this.PiaoDate;
             // The totals come from the cached properties, so do_刷新下方合计信息 must have run after the
             // last change to the list.
@@ -763,7 +763,7 @@ namespace Stock
             // the ID stays 0 and Delete_票 skips the server call.
             if (inPiaoInfo == null)
             {
-                inPiaoInfo = new LossOverflow_Piao();
+                inPiaoInfo = new PiaoIn();
                 inPiaoInfo.入库票ID = save_result.Result_Data;
             }
            

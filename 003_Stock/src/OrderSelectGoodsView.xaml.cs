@@ -223,7 +223,7 @@ namespace Stock
             OrderSelectGoodsViewModel vM = (OrderSelectGoodsViewModel)BindingContext;
             // Lines are looked up by GUID in a copy of the cart list, and nothing happens if the
             // GUID is no longer present.
-            VM_编辑库存单 zhangoutorderin=Biz_所有业务.libOut_订单.get_By_GUID(new List<VM_编辑库存单>(vM.ZhangOutOrders), guid);
+            QueryZhangOutOrder zhangoutorderin=Biz_所有业务.libOut_订单.get_By_GUID(new List<QueryZhangOutOrder>(vM.ZhangOutOrders), guid);
             if (zhangoutorderin != null)
             {
                 vM.DeleteZhangIn_Command.Execute(zhangoutorderin);
@@ -256,7 +256,7 @@ namespace Stock
         private void ListViewDeleteBtn_click(object Sender, string Guid)
         {
             OrderSelectGoodsViewModel vM = (OrderSelectGoodsViewModel)BindingContext;
-            VM_编辑库存单 zhangoutorder= Biz_所有业务.libOut_订单.get_By_GUID(new List<VM_编辑库存单>(vM.ZhangOutOrders), Guid);
+            QueryZhangOutOrder zhangoutorder= Biz_所有业务.libOut_订单.get_By_GUID(new List<QueryZhangOutOrder>(vM.ZhangOutOrders), Guid);
             if (zhangoutorder != null)
             {
                 vM.DeleteZhangIn_Command.Execute(zhangoutorder);

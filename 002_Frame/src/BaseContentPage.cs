@@ -22,11 +22,11 @@ namespace Frame
         /// </summary>
         public TopTitleButtonView TopTitleBtnView;
         /// <summary>
-        /// Hides ContentPage.Title. The title view's "Title" and "MenubtnLists" bindings resolve
-        /// only once this setter makes the page their BindingContext. The field raises no change
-        /// notification.
+        /// Hides ContentPage.Title and passes the value on to it, which raises the change the title
+        /// view's "Title" binding reads. The title view's "Title" and "MenubtnLists" bindings resolve
+        /// only once this setter makes the page their BindingContext.
         /// </summary>
-        public string Title { get => title; set { title = value; this.TopTitleBtnView.BindingContext = this; } }
+        public string Title { get => title; set { title = value; base.Title = value; this.TopTitleBtnView.BindingContext = this; } }
         public string title;
         public BaseContentPage()
         {
@@ -41,11 +41,10 @@ namespace Frame
         {
             TopTitleBtnView = new TopTitleButtonView();
             TopTitleBtnView.SetBinding(TopTitleButtonView.TitleProperty,"Title");
-            TopTitleBtnView.Title = "";
             PageLayout = new RelativeLayout()
             {
                 Children={
-                    TopTitleBtnView,
+                    { TopTitleBtnView, Constraint.Constant(0) },
                 },
             };
             TopTitleBtnView.SetBinding(TopTitleButtonView.ItemsSourceProperty, "MenubtnLists");
@@ -70,12 +69,12 @@ namespace Frame
             RelativeLayout.SetHeightConstraint(TopTitleBtnView, Constraint.RelativeToParent(t => t.Height));
             //当返回值是True时，菜单栏弹出          
             TopTitleBtnView.SetValue(TopTitleButtonView.IsShowDialogProperty,false);
-            TopTitleButtonView.IsShowDialogProperty.CreateTrigger<TopTitleButtonView>()
+            TopTitleBtnView.Triggers.Add(TopTitleButtonView.IsShowDialogProperty.CreateTrigger<TopTitleButtonView>()
                  .AddSetter(RelativeLayout.HeightConstraintProperty, Constraint.RelativeToParent(p => p.Height + 0.01))
-                .SetWhen<TopTitleButtonView>(TopTitleButtonView.IsShowDialogProperty, "True",AddClose);
-            TopTitleButtonView.IsShowQueryProperty.CreateTrigger<TopTitleButtonView>()
+                .SetWhen<TopTitleButtonView>(TopTitleButtonView.IsShowDialogProperty, "True",AddClose));
+            TopTitleBtnView.Triggers.Add(TopTitleButtonView.IsShowQueryProperty.CreateTrigger<TopTitleButtonView>()
                  .AddSetter(RelativeLayout.HeightConstraintProperty, Constraint.RelativeToParent(p => p.Height + 0.02))
-                .SetWhen<TopTitleButtonView>(TopTitleButtonView.IsShowQueryProperty, "True");
+                .SetWhen<TopTitleButtonView>(TopTitleButtonView.IsShowQueryProperty, "True"));
             return PageLayout ;
 
         }        

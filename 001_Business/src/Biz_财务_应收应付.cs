@@ -1,0 +1,9 @@
+namespace Business
+{
+    /// <summary>
+    /// Created by Biz_所有业务; nothing calls a member of it yet.
+    /// </summary>
+    public class Biz_财务_应收应付
+    {
+    }
+}

@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Business
+{
+    /// <summary>
+    /// Money accounts (cash, bank, ...), the ways to pay and be paid, and the cash-book entries.
+    /// The pseudo methods 全额欠款, 预付款 and 预收款 come in the payment method lists beside the real
+    /// accounts and are told apart by name.
+    /// </summary>
+    public class Biz_财务_资金管理
+    {
+        #region 查询
+        /// <summary>
+        /// Ways to pay a supplier for the given business (支出, 退货, 预付款); 关联单位ID is the
+        /// supplier, 0 for none.
+        /// </summary>
+        public BizResult<IList<FinanceZiChan>> Query_付款方式(FuKuanType 付款类型, int 关联单位ID)
+        {
+            return myNetwork.request_BizResult<IList<FinanceZiChan>>("query_FuKuanFangShi", "type,danWeiID", new object[] { 付款类型.ToString(), 关联单位ID });
+        }
+        /// <summary>
+        /// Ways to take money from a customer; 关联单位ID is the customer, 0 for none.
+        /// </summary>
+        public BizResult<IList<FinanceZiChan>> Query_收款方式(ShouKuanType 收款类型, int 关联单位ID)
+        {
+            return myNetwork.request_BizResult<IList<FinanceZiChan>>("query_ShouKuanFangShi", "type,danWeiID", new object[] { 收款类型.ToString(), 关联单位ID });
+        }
+        public BizResult<ZiJinGaiShu> Query_资金概述()
+        {
+            return myNetwork.request_BizResult<ZiJinGaiShu>("query_ZiJinGaiShu", "", new object[] { });
+        }
+        public BizResult<ZiJinMingXi> Query_资金明细()
+        {
+            return myNetwork.request_BizResult<ZiJinMingXi>("query_ZiJinMingXi", "", new object[] { });
+        }
+        /// <summary>
+        /// Cash-book entries between the two dates; 资产分类ID 0 means every account, 是否作废 picks
+        /// voided or valid entries.
+        /// </summary>
+        public BizResult<IList<ZiJinLiuShui>> Query_资金流水(DateTime 开始日期, DateTime 结束日期, int 资产分类ID, int 页号, int 页长, bool 是否作废)
+        {
+            if (开始日期 == DateTime.MinValue) { return new BizResult<IList<ZiJinLiuShui>>("开始日期为空"); }
+            if (结束日期 == DateTime.MinValue) { return new BizResult<IList<ZiJinLiuShui>>("结束日期为空"); }
+            return myNetwork.request_BizResult<IList<ZiJinLiuShui>>("query_ZiJinLiuShui",
+                "startTime,endTime,ziChanID,pn,ps,isZuoFei",
+                new object[] { 开始日期, 结束日期, 资产分类ID, 页号, 页长, 是否作废 });
+        }
+        //流水作废
+        public BizResult<bool> Cancel_流水作废(int 费用记录ID)
+        {
+            if (费用记录ID == 0) { return new BizResult<bool>("费用记录ID错误"); }
+            return myNetwork.request_BizResult<bool>("cancel_ZiJinLiuShui", "feiYongID", new object[] { 费用记录ID });
+        }
+        #endregion
+
+        #region 本地数据处理
+        /// <summary>
+        /// The account with this ID in the list, or null.
+        /// </summary>
+        public FinanceZiChan get_资产分类_By_资产分类ID(IList<FinanceZiChan> list, int 资产分类ID)
+        {
+            if (list == null || list.Count == 0) return null;
+            return list.Where(item => item.资产分类ID == 资产分类ID).FirstOrDefault();
+        }
+        public FinanceZiChan GetFinanceZiChan(IList<FinanceZiChan> list, int 资产分类ID)
+        {
+            return get_资产分类_By_资产分类ID(list, 资产分类ID);
+        }
+        //是否全额欠款（不付款，全部记欠款）
+        public bool is全额欠款(FinanceZiChan 付款方式)
+        {
+            return 付款方式 != null && 付款方式.名称 == "全额欠款";
+        }
+        //是否使用供应商预付款付款
+        public bool is供应商预付款(FinanceZiChan 付款方式)
+        {
+            return 付款方式 != null && 付款方式.名称 == "预付款";
+        }
+        //是否使用顾客预收款收款
+        public bool is顾客预收款(FinanceZiChan 付款方式)
+        {
+            return 付款方式 != null && 付款方式.名称 == "预收款";
+        }
+        #endregion
+    }
+}

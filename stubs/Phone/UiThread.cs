@@ -1,0 +1,77 @@
+// Part of the phone stand-in: the phone's main (UI) thread. Everything the app does on the main
+// thread is queued here and run one item at a time, with a SynchronizationContext so that an
+// awaited call comes back to this thread, as on a phone.
+using System;
+using System.Collections.Concurrent;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Phone
+{
+    public class UiThread : SynchronizationContext
+    {
+        readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
+        readonly Thread thread;
+        int busy;
+
+        public UiThread()
+        {
+            thread = new Thread(Loop) { IsBackground = true, Name = "phone-ui" };
+            thread.Start();
+        }
+
+        public bool IsCurrent => Thread.CurrentThread == thread;
+
+        public override void Post(SendOrPostCallback d, object state) => Enqueue(() => d(state));
+
+        public override void Send(SendOrPostCallback d, object state) => Invoke(() => d(state));
+
+        public void Enqueue(Action action)
+        {
+            Interlocked.Increment(ref busy);
+            queue.Add(action);
+        }
+
+        /// <summary>Runs the function on the main thread and waits for its result.</summary>
+        public T Invoke<T>(Func<T> func)
+        {
+            if (IsCurrent)
+                return func();
+            var done = new TaskCompletionSource<T>();
+            Enqueue(() =>
+            {
+                try { done.SetResult(func()); }
+                catch (Exception ex) { done.SetException(ex); }
+            });
+            return done.Task.GetAwaiter().GetResult();
+        }
+
+        public void Invoke(Action action) => Invoke(() => { action(); return true; });
+
+        /// <summary>Waits until the main thread has had nothing to do for a short while.</summary>
+        public void WaitIdle(int quietMillis = 150, int timeoutMillis = 20000)
+        {
+            var start = DateTime.UtcNow;
+            var quietSince = DateTime.UtcNow;
+            while ((DateTime.UtcNow - start).TotalMilliseconds < timeoutMillis)
+            {
+                if (Volatile.Read(ref busy) > 0)
+                    quietSince = DateTime.UtcNow;
+                else if ((DateTime.UtcNow - quietSince).TotalMilliseconds >= quietMillis)
+                    return;
+                Thread.Sleep(10);
+            }
+        }
+
+        void Loop()
+        {
+            SetSynchronizationContext(this);
+            foreach (var action in queue.GetConsumingEnumerable())
+            {
+                try { action(); }
+                catch (Exception ex) { Console.WriteLine("[phone] " + ex); }
+                finally { Interlocked.Decrement(ref busy); }
+            }
+        }
+    }
+}
