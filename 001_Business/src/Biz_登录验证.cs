@@ -32,5 +32,15 @@ namespace Business
                 "card,pass,dbName,version,hardwareNumber",
                 new object[] { 卡号, 密码, 数据库名, 版本号, 硬件号 });
         }
+
+        /// <summary>
+        /// 本机号：this device's terminal number in the account set (global_Set.benJiHao), given by
+        /// the server on the device's first sign-in.
+        /// </summary>
+        public BizResult<int> get_本机号(string 本机编码)
+        {
+            if (string.IsNullOrEmpty(本机编码)) { return new BizResult<int>("本机编码为空"); }
+            return myNetwork.request_BizResult<int>("get_BenJiHao", "deviceCode", new object[] { 本机编码 });
+        }
     }
 }

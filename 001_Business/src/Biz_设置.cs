@@ -46,6 +46,11 @@ namespace Business
     public class 全局设置
     {
         public 系统设置 系统设置 { get; set; } = new 系统设置();
+
+        /// <summary>
+        /// The account set's whole settings, what global_Set.seriviceGlobalSet holds.
+        /// </summary>
+        public Global_Set globalSet { get; set; }
     }
 
     public class 系统设置

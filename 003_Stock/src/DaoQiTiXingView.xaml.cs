@@ -1,6 +1,4 @@
 using Acr.UserDialogs;
-using Business.Models;
-using Business.Service;
 using Frame;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

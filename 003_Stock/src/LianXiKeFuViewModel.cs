@@ -5,11 +5,8 @@ using System.Web;
 using Frame;
 using Plugin.Media;
 using Xamarin.Forms;
-using static Business.ViewModels.IndexProdsViewModal.PaiLieEnum;
 using Acr.UserDialogs;
-using Business.Models;
 using Xamarin.Essentials;
-using Stock.设置.SettingsView.ColorSetting;
 
 namespace Stock
 {

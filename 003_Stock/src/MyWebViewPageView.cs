@@ -4,7 +4,6 @@ using Plugin.Media.Abstractions;
 using Xamarin.Forms;
 using Acr.UserDialogs;
 using Xamarin.Forms.Xaml;
-using Business.Models;
 using System.Diagnostics.Contracts;
 
 namespace Stock

@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Essentials;
 using Plugin.Media.Abstractions;
 using Acr.UserDialogs;
-using Business.Models;
 using System.Diagnostics.Contracts;
 
 namespace Stock

@@ -35,17 +35,25 @@ namespace Phone
         {
             PhonePlatform.Init(dataFolder);
             var screen = new Screen(PhonePlatform.Ui, output);
-            PhonePlatform.Ui.Invoke(() =>
+            StartApp(screen, server);
+            return screen;
+        }
+
+        /// <summary>Points the app at the server, creates Stock.App on the screen and sends it its start.</summary>
+        public static Stock.App StartApp(Screen screen, string server)
+        {
+            var app = PhonePlatform.Ui.Invoke(() =>
             {
                 global_Set.Instance.ServiceUrl = server.EndsWith("/") ? server : server + "/";
                 Stock.App.ScreenWidth = Screen.Width;
                 Stock.App.ScreenHeight = Screen.Height;
-                var app = new Stock.App();
-                screen.Attach(app);
-                app.SendStart();
+                var created = new Stock.App();
+                screen.Attach(created);
+                created.SendStart();
+                return created;
             });
             PhonePlatform.Ui.WaitIdle();
-            return screen;
+            return app;
         }
     }
 }

@@ -1,9 +1,10 @@
 // Part of the phone stand-in: the phone's screen and touch. After each change it prints the page
 // on top (its title, then numbered lines for labels, entries, pickers, buttons, list rows,
-// switches, tabs) and takes the user's touches: tap N, type N TEXT, pick N ITEM, back, show,
-// scan FILE. Alerts, confirms, action sheets and toasts are printed and answered with the next
-// line. It also does the platform's part of showing pages: lays the page out at the phone's
-// screen size and tells a page when it appears or disappears.
+// switches, tabs, home tiles) and takes the user's touches: tap N, type N TEXT, pick N ITEM,
+// swipe N DIRECTION, back, show, scan FILE. Alerts (the app's and a page's DisplayAlert),
+// confirms, action sheets and toasts are printed and answered with the next line. It also does
+// the platform's part of showing pages: lays the page out at the phone's screen size before it
+// appears and tells a page when it appears or disappears.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,7 +17,7 @@ namespace Phone
 {
     public class Screen : IUserDialogs
     {
-        public const double Width = 360, Height = 640;
+        public const double Width = 360, Height = 640, TabBarHeight = 60;
 
         /// <summary>A dialog waiting for the user's answer.</summary>
         public class Dialog
@@ -36,6 +37,12 @@ namespace Phone
             this.ui = ui;
             this.output = output;
             UserDialogs.Instance = this;
+            // A page's DisplayAlert / DisplayActionSheet reach the platform as these messages.
+            MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>(this, Page.AlertSignalName, async (page, a) =>
+                a.SetResult(a.Accept == null ? await AlertAsync(a.Message, a.Title, a.Cancel).ContinueWith(t => false)
+                    : await ConfirmAsync(a.Message, a.Title, a.Accept, a.Cancel)));
+            MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.ActionSheetArguments>(this, Page.ActionSheetSignalName, async (page, a) =>
+                a.SetResult(await ActionSheetAsync(a.Title, a.Cancel, a.Destruction, a.Buttons.ToArray())));
         }
 
         public Dialog Pending { get; private set; }
@@ -47,7 +54,7 @@ namespace Phone
         {
             app = application;
             app.ModalPushing += (s, e) => TopPage?.SendDisappearing();
-            app.ModalPushed += (s, e) => e.Modal.SendAppearing();
+            app.ModalPushed += (s, e) => { Fit(e.Modal); e.Modal.SendAppearing(); };
             app.ModalPopping += (s, e) => e.Modal.SendDisappearing();
             app.ModalPopped += (s, e) => TopPage?.SendAppearing();
             Page shown = null;
@@ -57,9 +64,24 @@ namespace Phone
                     return;
                 shown?.SendDisappearing();
                 shown = app.MainPage;
+                Fit(shown);
                 if (app.MainPage.Navigation.ModalStack.Count == 0)
                     shown?.SendAppearing();
             };
+        }
+
+        /// <summary>Lays the page out at the screen size, as the phone does before showing it; the tabs' pages sit above the tab bar.</summary>
+        static void Fit(Page page)
+        {
+            if (page == null)
+                return;
+            // What a renderer does for each element it draws; Xamarin.Forms measures and lays out only such elements.
+            foreach (var element in Walk(page).OfType<VisualElement>())
+                element.IsPlatformEnabled = true;
+            page.Layout(new Rectangle(0, 0, Width, Height));
+            if (page is TabbedPage tabs)
+                foreach (var tab in tabs.Children)
+                    tab.Layout(new Rectangle(0, 0, Width, Height - TabBarHeight));
         }
 
         public Page TopPage
@@ -93,10 +115,11 @@ namespace Phone
                 case "tap": Tap(n); break;
                 case "type": Type(n, parts.Length > 2 ? parts[2] : ""); break;
                 case "pick": Pick(n, parts.Length > 2 ? parts[2] : ""); break;
+                case "swipe": Swipe(n, parts.Length > 2 ? parts[2] : "down"); break;
                 case "back": Back(); break;
                 case "scan": Scan(line.Substring(4).Trim()); break;
                 case "show": break;
-                default: output.WriteLine("? tap N | type N TEXT | pick N ITEM | back | show | scan FILE | quit"); return;
+                default: output.WriteLine("? tap N | type N TEXT | pick N ITEM | swipe N up|down|left|right | back | show | scan FILE | quit"); return;
             }
             Show();
         }
@@ -123,6 +146,7 @@ namespace Phone
                 case Page tab when tab.Parent is TabbedPage tabs:
                     tabs.CurrentPage?.SendDisappearing();
                     tabs.CurrentPage = tab;
+                    Fit(tabs);
                     tab.SendAppearing();
                     return;
             }
@@ -173,6 +197,19 @@ namespace Phone
                 default:
                     throw new ArgumentException($"line {n} is not a picker");
             }
+        });
+
+        /// <summary>A finger sliding over line N: the nearest swipe recognizer for that direction gets it.</summary>
+        public void Swipe(int n, string direction) => Touch(() =>
+        {
+            var dir = (SwipeDirection)Enum.Parse(typeof(SwipeDirection), direction, true);
+            for (var e = Item(n); e != null; e = e.Parent)
+                if (e is View v)
+                    foreach (var swipe in v.GestureRecognizers.OfType<SwipeGestureRecognizer>().Where(g => g.Direction.HasFlag(dir)).ToList())
+                    {
+                        swipe.SendSwiped(v, dir);
+                        return;
+                    }
         });
 
         /// <summary>The phone's back key: the page may take it; otherwise the top modal page closes.</summary>
@@ -262,9 +299,10 @@ namespace Phone
             var page = TopPage;
             if (page == null)
                 return "";
-            page.Layout(new Rectangle(0, 0, Width, Height));
-            var title = Walk(page).OfType<Frame.TopTitleButtonView>().Select(t => t.Title).FirstOrDefault(t => !string.IsNullOrEmpty(t));
-            var text = $"==== {title ?? page.Title} ({page.GetType().Name})";
+            Fit(page);
+            var shown = page is TabbedPage tabs && tabs.CurrentPage != null ? tabs.CurrentPage : page;
+            var title = Walk(shown).OfType<Frame.TopTitleButtonView>().Select(t => t.Title).FirstOrDefault(t => !string.IsNullOrEmpty(t));
+            var text = $"==== {title ?? shown.Title} ({page.GetType().Name})";
             Collect(page);
             text += Environment.NewLine + string.Join(Environment.NewLine, Lines);
             output.WriteLine(text);
@@ -285,10 +323,14 @@ namespace Phone
 
         void Collect(Element element)
         {
-            if (element is VisualElement visual && !visual.IsVisible)
+            if (element is VisualElement visual && (!visual.IsVisible || OffScreen(visual)))
                 return;
             switch (element)
             {
+                case Frame.Menubutton tile:
+                    if (!string.IsNullOrEmpty(tile.Title))
+                        Add($"[tile] {tile.Title}", Walk(tile).OfType<Button>().First());
+                    return;
                 case TabbedPage tabs:
                     foreach (var tab in tabs.Children)
                         Add($"[tab{(tab == tabs.CurrentPage ? "*" : "")}] {tab.Title}", tab);
@@ -337,12 +379,26 @@ namespace Phone
                 Collect(child);
         }
 
+        /// <summary>An image that takes a tap itself, or the only thing to see in the area that takes it.</summary>
         static bool Tappable(Element element)
         {
             for (var e = element; e != null && !(e is Page); e = e.Parent)
                 if (e is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
-                    return true;
+                    return e == element || !Walk(e).Any(x => x is Label || x is Button);
             return false;
+        }
+
+        /// <summary>Laid out with no room (a row of height 0) or slid wholly beside the screen, as a closed side menu is.</summary>
+        static bool OffScreen(VisualElement visual)
+        {
+            if (visual is Page || visual.Width < 0)
+                return false;
+            if (visual.Width == 0 || visual.Height == 0)
+                return true;
+            double x = 0;
+            for (Element e = visual; e is VisualElement v && !(e is Page); e = e.Parent)
+                x += v.X + v.TranslationX;
+            return x + visual.Width <= 0 || x >= Width;
         }
 
         static IEnumerable<string> CellText(Cell cell)

@@ -13,6 +13,7 @@ namespace Phone
         readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
         readonly Thread thread;
         int busy;
+        long lastDone;
 
         public UiThread()
         {
@@ -48,13 +49,19 @@ namespace Phone
 
         public void Invoke(Action action) => Invoke(() => { action(); return true; });
 
-        /// <summary>Waits until the main thread has had nothing to do for a short while.</summary>
+        /// <summary>
+        /// Waits until the main thread has had nothing to do for a short while (an animation's
+        /// frames keep it busy until the animation ends).
+        /// </summary>
         public void WaitIdle(int quietMillis = 150, int timeoutMillis = 20000)
         {
             var start = DateTime.UtcNow;
             var quietSince = DateTime.UtcNow;
             while ((DateTime.UtcNow - start).TotalMilliseconds < timeoutMillis)
             {
+                var done = new DateTime(Volatile.Read(ref lastDone), DateTimeKind.Utc);
+                if (done > quietSince)
+                    quietSince = done;
                 if (Volatile.Read(ref busy) > 0)
                     quietSince = DateTime.UtcNow;
                 else if ((DateTime.UtcNow - quietSince).TotalMilliseconds >= quietMillis)
@@ -70,7 +77,11 @@ namespace Phone
             {
                 try { action(); }
                 catch (Exception ex) { Console.WriteLine("[phone] " + ex); }
-                finally { Interlocked.Decrement(ref busy); }
+                finally
+                {
+                    Volatile.Write(ref lastDone, DateTime.UtcNow.Ticks);
+                    Interlocked.Decrement(ref busy);
+                }
             }
         }
     }

@@ -13,7 +13,7 @@ namespace ZXing.Net.Mobile.Forms
         public delegate void ScanResultDelegate(Result result);
         public event ScanResultDelegate OnScanResult;
 
-        public bool IsAnalyzing { get; set; }
+        public bool IsAnalyzing { get; set; } = true; // the camera analyses frames until told not to, as ZXing.Net.Mobile does
         public bool IsScanning { get; set; }
         public bool IsTorchOn { get; set; }
         public bool HasTorch => false;

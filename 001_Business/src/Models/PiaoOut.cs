@@ -112,5 +112,15 @@ namespace Business
     /// <summary>
     /// 销售票查询的合计
     /// </summary>
-    public class PiaoOutQuery_HeJi : BindableObject { }
+    public class PiaoOutQuery_HeJi : BindableObject
+    {
+        private int _记录数;
+        public int 记录数 { get { return _记录数; } set { _记录数 = value; OnPropertyChanged(nameof(记录数)); } }
+
+        private decimal _销售金额;
+        public decimal 销售金额 { get { return _销售金额; } set { _销售金额 = value; OnPropertyChanged(nameof(销售金额)); } }
+
+        private decimal _利润;
+        public decimal 利润 { get { return _利润; } set { _利润 = value; OnPropertyChanged(nameof(利润)); } }
+    }
 }

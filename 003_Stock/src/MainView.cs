@@ -1,0 +1,17 @@
+using Frame;
+
+namespace Stock
+{
+    /// <summary>
+    /// 登录后的主界面（MainViewModel 的页面，Service_界面跳转.ShowWindows(typeof(MainViewModel), null, true) 设为主页面）：
+    /// 首页与开单两个标签页，首页继承 MainViewModel。资料、查询、设置随其页面加入。
+    /// </summary>
+    public class MainView : XamTabbedPage
+    {
+        public MainView()
+        {
+            Children.Add(new ShouYeView { Title = "首页" });
+            Children.Add(new KaiDanView { Title = "开单" });
+        }
+    }
+}
