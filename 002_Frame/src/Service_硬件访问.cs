@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 
 namespace Frame
 {
@@ -9,17 +8,10 @@ namespace Frame
     public static class Service_硬件访问
     {
         /// <summary>
-        /// 拨出的号码。IDevice has no dialing member, so no dialer is reached: each number is kept
-        /// here and printed.
-        /// </summary>
-        public static List<string> 已拨号码 { get; } = new List<string>();
-
-        /// <summary>
-        /// 拨打电话
+        /// 拨打电话。IDevice has no dialing member, so no dialer is reached: the number is printed.
         /// </summary>
         public static void PlacePhoneCall(string number)
         {
-            已拨号码.Add(number);
             Console.WriteLine("[phone] " + number);
         }
 

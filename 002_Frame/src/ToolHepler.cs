@@ -36,10 +36,16 @@ namespace Frame
         /// <summary>
         /// 拼音码：汉字取拼音首字母（GB2312 一级汉字），字母数字转大写保留，其余字符略去。
         /// </summary>
-        public static string Get_拼音码(this string text)
+        static readonly Encoding gb2312 = GetGB2312();
+
+        static Encoding GetGB2312()
         {
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
-            Encoding gb2312 = Encoding.GetEncoding("GB2312");
+            return Encoding.GetEncoding("GB2312");
+        }
+
+        public static string Get_拼音码(this string text)
+        {
             StringBuilder code = new StringBuilder();
             foreach (char c in text)
             {

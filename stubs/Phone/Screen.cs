@@ -150,12 +150,6 @@ namespace Phone
                     tab.SendAppearing();
                     return;
             }
-            var checkedProperty = element.GetType().GetProperty("Checked");
-            if (checkedProperty?.PropertyType == typeof(bool))
-            {
-                checkedProperty.SetValue(element, !(bool)checkedProperty.GetValue(element));
-                return;
-            }
             for (var e = element; e != null; e = e.Parent)
                 if (e is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
                 {
@@ -362,6 +356,9 @@ namespace Phone
                 case Xamarin.Forms.CheckBox box:
                     Add($"[check {(box.IsChecked ? "x" : " ")}]", box);
                     return;
+                case Frame.CheckBox box:
+                    Add($"[check {(box.Checked ? "x" : " ")}]", box);
+                    return;
                 case Image image when Tappable(image):
                     Add($"[image {(image.Source as FileImageSource)?.File}]", image);
                     return;
@@ -369,11 +366,6 @@ namespace Phone
                     foreach (var cell in list.TemplatedItems)
                         Add("[row] " + string.Join(" ", CellText(cell)), cell);
                     return;
-            }
-            var checkedProperty = element.GetType().GetProperty("Checked");
-            if (checkedProperty?.PropertyType == typeof(bool) && element is View)
-            {
-                Add($"[check {((bool)checkedProperty.GetValue(element) ? "x" : " ")}]", element);
             }
             foreach (var child in ((IElementController)element).LogicalChildren)
                 Collect(child);
