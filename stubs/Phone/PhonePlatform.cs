@@ -36,6 +36,7 @@ namespace Phone
             Ui = new UiThread();
             Device.PlatformServices = new PhonePlatformServices(Ui);
             Device.SetIdiom(TargetIdiom.Phone);
+            Device.Info = new PhoneInfo();
             DependencyService.Register<ISystemResourcesProvider, PhoneResources>();
             DependencyService.Register<IDeserializer, PhoneProperties>();
             DependencyService.Register<IDevice, PhoneDevice>();
@@ -125,6 +126,15 @@ namespace Phone
             double height = Math.Max(minHeight, lines * fontSize * 1.3);
             return new SizeRequest(new Size(width, height));
         }
+    }
+
+    /// <summary>The screen a phone's platform reports: 360×640 at scale 1, portrait.</summary>
+    class PhoneInfo : DeviceInfo
+    {
+        public PhoneInfo() { CurrentOrientation = DeviceOrientation.Portrait; }
+        public override Size PixelScreenSize => new Size(Screen.Width, Screen.Height);
+        public override Size ScaledScreenSize => PixelScreenSize;
+        public override double ScalingFactor => 1;
     }
 
     class PhoneTicker : Ticker

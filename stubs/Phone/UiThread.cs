@@ -3,6 +3,7 @@
 // awaited call comes back to this thread, as on a phone.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -11,6 +12,7 @@ namespace Phone
     public class UiThread : SynchronizationContext
     {
         readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
+        readonly ConcurrentQueue<Exception> errors = new ConcurrentQueue<Exception>();
         readonly Thread thread;
         int busy;
         long lastDone;
@@ -51,7 +53,8 @@ namespace Phone
 
         /// <summary>
         /// Waits until the main thread has had nothing to do for a short while (an animation's
-        /// frames keep it busy until the animation ends).
+        /// frames keep it busy until the animation ends); then throws what the main thread threw
+        /// meanwhile, as a phone's app would crash on it.
         /// </summary>
         public void WaitIdle(int quietMillis = 150, int timeoutMillis = 20000)
         {
@@ -65,9 +68,14 @@ namespace Phone
                 if (Volatile.Read(ref busy) > 0)
                     quietSince = DateTime.UtcNow;
                 else if ((DateTime.UtcNow - quietSince).TotalMilliseconds >= quietMillis)
-                    return;
+                    break;
                 Thread.Sleep(10);
             }
+            var thrown = new List<Exception>();
+            while (errors.TryDequeue(out var ex))
+                thrown.Add(ex);
+            if (thrown.Count > 0)
+                throw new AggregateException("the phone's main thread threw", thrown);
         }
 
         void Loop()
@@ -76,7 +84,11 @@ namespace Phone
             foreach (var action in queue.GetConsumingEnumerable())
             {
                 try { action(); }
-                catch (Exception ex) { Console.WriteLine("[phone] " + ex); }
+                catch (Exception ex)
+                {
+                    Console.WriteLine("[phone] " + ex);
+                    errors.Enqueue(ex);
+                }
                 finally
                 {
                     Volatile.Write(ref lastDone, DateTime.UtcNow.Ticks);
