@@ -82,6 +82,30 @@ namespace Server
             ["nowLib_Query_YuJing"] = Home.QueryYuJing,
             ["nowLib_Query_YuJing_HeJi"] = Home.QueryYuJingHeJi,
             ["query_PiaoOut_HeJi"] = Home.QueryPiaoOutHeJi,
+
+            // goods classes, small items (the goods part)
+
+            // customers, customer types, suppliers (the customers-and-suppliers part)
+
+            // warehouses, fund accounts, employees, income/expense categories (the master-data part)
+
+            // purchase in and returns (the purchase part)
+
+            // sales out and returns (the sales part)
+
+            // sales orders (the orders part)
+
+            // stocktaking, loss and overflow slips (the stocktaking part)
+
+            // money: flows, income, expense, transfers, receivables, payables, advances (the money part)
+
+            // loyalty points (the points part)
+
+            // queries and reports (the queries part)
+
+            // operators, rights, password, settings (the settings part)
+
+            // (end of the table)
         };
 
         readonly HttpListener listener = new HttpListener();

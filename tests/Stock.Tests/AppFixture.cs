@@ -50,6 +50,24 @@ namespace Stock.Tests
             });
         }
 
+        public static string 新标记() => "t" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        /// <summary>Shows the screen until it holds what is asked (pages load on background tasks).</summary>
+        public string 等到(Func<string, bool> 条件)
+        {
+            string screen = "";
+            for (int i = 0; i < 100 && !条件(screen = Screen.Show()); i++)
+                System.Threading.Thread.Sleep(100);
+            return screen;
+        }
+
+        /// <summary>The number of the first line on the screen now that holds the text.</summary>
+        public int 行(string 文字)
+        {
+            Screen.Show();
+            return System.Linq.Enumerable.ToList(Screen.Lines).FindIndex(l => l.Contains(文字)) + 1;
+        }
+
         /// <summary>Runs on the phone's main thread and waits until it is idle again.</summary>
         public T Run<T>(Func<T> func)
         {

@@ -22,23 +22,9 @@ namespace Stock.Tests
         readonly AppFixture app;
         public StartTests(AppFixture app) { this.app = app; }
 
-        static string 新标记() => "t" + Guid.NewGuid().ToString("N").Substring(0, 8);
-
-        /// <summary>Shows the screen until it holds what is asked (pages load on background tasks).</summary>
-        string 等到(Func<string, bool> 条件)
-        {
-            string screen = "";
-            for (int i = 0; i < 100 && !条件(screen = app.Screen.Show()); i++)
-                Thread.Sleep(100);
-            return screen;
-        }
-
-        /// <summary>The number of the first line on the screen now that holds the text.</summary>
-        int 行(string 文字)
-        {
-            app.Screen.Show();
-            return app.Screen.Lines.ToList().FindIndex(l => l.Contains(文字)) + 1;
-        }
+        static string 新标记() => AppFixture.新标记();
+        string 等到(Func<string, bool> 条件) => app.等到(条件);
+        int 行(string 文字) => app.行(文字);
 
         /// <summary>The user on a freshly started app: card, password, the privacy consent, 登录.</summary>
         void 卡号登录(string server)
