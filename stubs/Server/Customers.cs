@@ -10,10 +10,10 @@ namespace Server
     {
         static Customer 找(Store s, int id) => s.顾客.FirstOrDefault(c => c.顾客ID == id) ?? throw new Refuse("顾客不存在");
 
-        // Balances come from the opening amounts until slips and payments move them.
-        static decimal 应收额(Customer c) => c.期初应收额;
+        // Balances: the opening amounts as the slips and payments moved them (Ledger.cs).
+        static decimal 应收额(Store s, Customer c) => s.余额(往来科目.应收, c.顾客ID);
 
-        static decimal 预收款(Customer c) => c.期初预收额;
+        static decimal 预收款(Store s, Customer c) => s.余额(往来科目.预收, c.顾客ID);
 
         static CustomerQuery ToQuery(Store s, Customer c) => new CustomerQuery
         {
@@ -22,7 +22,7 @@ namespace Server
             默认业务员 = s.员工.FirstOrDefault(e => e.员工ID == c.默认业务员ID)?.姓名 ?? "",
             分类 = s.顾客分类.FirstOrDefault(t => t.分类编号 == c.分类编号)?.名称 ?? "",
             顾客类型 = s.顾客类型.FirstOrDefault(t => t.顾客类型ID == c.顾客类型ID)?.类型名称 ?? "",
-            预收款 = 预收款(c), 应收额 = 应收额(c), 积分 = 0, 期初应收额 = c.期初应收额, 期初预收额 = c.期初预收额,
+            预收款 = 预收款(s, c), 应收额 = 应收额(s, c), 积分 = 0, 期初应收额 = c.期初应收额, 期初预收额 = c.期初预收额,
             是否允许欠款 = c.是否允许欠款, 已停用 = c.已停用,
         };
 
@@ -40,7 +40,7 @@ namespace Server
             var rows = s.顾客.Where(c => 查询.含(关键字, c.顾客名称, c.拼音码, c.条码, c.联系电话)
                     && (停用 || c.已停用 != 1) && (默认 || c.是否默认顾客 != 1)
                     && (类型 == 0 || c.顾客类型ID == 类型) && (区域 == "" || c.所属区域 == 区域)
-                    && (余额 != "显示有应收额" || 应收额(c) > 0) && (余额 != "显示有预收额" || 预收款(c) > 0))
+                    && (余额 != "显示有应收额" || 应收额(s, c) > 0) && (余额 != "显示有预收额" || 预收款(s, c) > 0))
                 .OrderBy(c => c.顾客ID).Select(c => ToQuery(s, c))
                 .Where(q => (积分下限 == 0 || (double)q.积分 >= 积分下限) && (积分上限 == 0 || (double)q.积分 <= 积分上限));
             return 查询.分页(rows, r.I("pn"), r.I("ps"));
@@ -56,7 +56,7 @@ namespace Server
         public static object QueryByID(Store s, Req r)
         {
             var c = 找(s, r.I("customerID"));
-            c.预收款 = 预收款(c);
+            c.预收款 = 预收款(s, c);
             return new CustomerAndCustomerType { customer = c, CustomerTree = s.顾客分类.FirstOrDefault(t => t.分类编号 == c.分类编号) };
         }
 

@@ -120,7 +120,7 @@ namespace Server
         public static object DeleteGoods(Store s, Req r)
         {
             var g = 找(s, r.I("goodsID"));
-            if (s.库存.Any(k => k.Key.商品ID == g.商品ID && k.Value != 0)) throw new Refuse("该商品还有库存，不能删除");
+            if (s.库存.Any(k => k.商品ID == g.商品ID && k.数量 != 0)) throw new Refuse("该商品还有库存，不能删除");
             s.商品.Remove(g);
             s.商品图片.Remove(g.商品ID);
             return true;

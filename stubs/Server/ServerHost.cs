@@ -90,6 +90,7 @@ namespace Server
             // warehouses, fund accounts, employees, income/expense categories (the master-data part)
 
             // purchase in and returns (the purchase part)
+            ["nowLib_Query"] = Ledger.QueryNowLib,
 
             // sales out and returns (the sales part)
 

@@ -48,8 +48,10 @@ namespace Server
         /// <summary>The stored sales slips (filled by the sales endpoints).</summary>
         public readonly List<PiaoOut> 销售票 = new List<PiaoOut>();
 
-        /// <summary>(商品ID, 仓库ID) → quantity in stock, as the slips moved it.</summary>
-        public readonly Dictionary<(int 商品ID, int 仓库ID), decimal> 库存 = new Dictionary<(int, int), decimal>();
+        // the ledger (Ledger.cs): stock records, money flows, what customers and suppliers owe
+        public readonly List<库存记录> 库存 = new List<库存记录>();
+        public readonly List<资金流水> 资金流水 = new List<资金流水>();
+        public readonly List<往来帐> 往来 = new List<往来帐>();
 
         public Store()
         {
@@ -77,12 +79,6 @@ namespace Server
                 售价方案 = "折扣计算", 单品折扣与会员折扣 = "单商品折扣优先", 成本核算方式 = "移动加权平均法",
                 积分小数位数 = 0, 消费多少元获得1积分 = 1, 积分折现金 = 100, 企业名称 = "",
             };
-        }
-
-        /// <summary>Stock of one goods in one warehouse; 仓库ID 0 sums all warehouses.</summary>
-        public decimal 库存数量(int 商品ID, int 仓库ID = 0)
-        {
-            return 库存.Where(k => k.Key.商品ID == 商品ID && (仓库ID == 0 || k.Key.仓库ID == 仓库ID)).Sum(k => k.Value);
         }
 
         public static int 新ID<T>(IEnumerable<T> rows, Func<T, int> id) => rows.Select(id).DefaultIfEmpty(0).Max() + 1;

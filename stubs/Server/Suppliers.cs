@@ -11,25 +11,25 @@ namespace Server
         /// <summary>query_Supplier_Choose(pinYinMa): suppliers not stopped, for a purchase slip.</summary>
         public static object QueryChoose(Store s, Req r)
         {
-            return s.供应商.Where(p => p.已停用 != 1 && 含关键字(p, r.S("pinYinMa"))).OrderBy(p => p.供应商ID).ToList();
+            return s.供应商.Where(p => p.已停用 != 1 && 含关键字(p, r.S("pinYinMa"))).OrderBy(p => p.供应商ID).Select(s.供应商余额).ToList();
         }
 
         /// <summary>query_Supplier_MoRen(): the default supplier.</summary>
         public static object QueryDefault(Store s, Req r)
         {
-            return s.供应商.FirstOrDefault(p => p.默认供应商 == 1) ?? throw new Refuse("没有默认供应商");
+            return s.供应商余额(s.供应商.FirstOrDefault(p => p.默认供应商 == 1) ?? throw new Refuse("没有默认供应商"));
         }
 
         /// <summary>query_Supplier_ByID(supplierID)</summary>
         public static object QueryByID(Store s, Req r)
         {
-            return new SupplierAndType { supplier = s.供应商.FirstOrDefault(p => p.供应商ID == r.I("supplierID")) ?? throw new Refuse("供应商不存在") };
+            return new SupplierAndType { supplier = s.供应商余额(s.供应商.FirstOrDefault(p => p.供应商ID == r.I("supplierID")) ?? throw new Refuse("供应商不存在")) };
         }
 
         /// <summary>query_Supplier(searchKeywords,pn,ps): the supplier file, paged.</summary>
         public static object QuerySupplier(Store s, Req r)
         {
-            return 查询.分页(s.供应商.Where(p => 含关键字(p, r.S("searchKeywords"))).OrderBy(p => p.供应商ID), r.I("pn"), r.I("ps"));
+            return 查询.分页(s.供应商.Where(p => 含关键字(p, r.S("searchKeywords"))).OrderBy(p => p.供应商ID).Select(s.供应商余额), r.I("pn"), r.I("ps"));
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace Server
         public static object QueryGuanLi(Store s, Req r)
         {
             string 条件 = r.S("condition");
-            var rows = s.供应商.Where(p => 含关键字(p, r.S("searchKeywords")) && p.已停用 != 1
+            var rows = s.供应商.Select(s.供应商余额).Where(p => 含关键字(p, r.S("searchKeywords")) && p.已停用 != 1
                 && (条件 != "显示有应付款的供应商" || p.应付额 > 0) && (条件 != "显示有预付款的供应商" || p.预付款 > 0)).OrderBy(p => p.供应商ID);
             return 查询.分页(rows, r.I("pn"), r.I("ps"));
         }
