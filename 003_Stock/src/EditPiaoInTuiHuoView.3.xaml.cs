@@ -1,5 +1,3 @@
-using Business.Model.微信小程序;
-using Business.VM.微信小程序;
 using Frame;
 using System;
 using Xamarin.Forms;

@@ -13,6 +13,7 @@ namespace Stock
         public EditPiaoInTuiHuoView()
         {
             InitializeComponent();
+            listview_Zhang.ItemTemplate = new DataTemplate(LoadDataTemplate);
             HeightRequest = App.ScreenHeight - 60;
         }
 

@@ -6,13 +6,12 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EditPiaoView : BaseContentPage
     {
-        public EditPiaoView()
-        {
-            InitializeComponent();
-        }
+        private Picker BuyerPicker, LibPicker;
+        private Image ImageBuyer, ImageLib;
+        private ListView listview_Zhang;
+        private Button Btn_审核;
 
         /// <summary>
         /// Builds the page; payment rows show only while the audit button is hidden.
@@ -53,7 +52,7 @@ namespace Stock
             resources.Add("Total_LayoutStyle", totalLayoutStyle);
 
             var zhangCellTemplate = new DataTemplate();
-            var zhangCellLoader = new dv();
+            var zhangCellLoader = new ProductRowTemplate();
             zhangCellLoader.parentValues = new object[] { zhangCellTemplate, resources, this };
             zhangCellLoader.root = this;
             ((Xamarin.Forms.Internals.IDataTemplate)zhangCellTemplate).LoadTemplate = zhangCellLoader.LoadDataTemplate;
@@ -419,7 +418,7 @@ namespace Stock
 
             mainGrid.Children.Add(totalsGrid);
 
-            rootLayout.Children.Add(mainGrid);
+            ((ICollection<View>)rootLayout.Children).Add(mainGrid);
 
             // Title bar
             RelativeLayout.SetWidthConstraint(TopTitleBtnView, Constraint.RelativeToParent(parent => parent.Width));
@@ -453,7 +452,7 @@ namespace Stock
             });
             TopTitleBtnView.Triggers.Add(showQueryTrigger);
 
-            rootLayout.Children.Add(TopTitleBtnView);
+            ((ICollection<View>)rootLayout.Children).Add(TopTitleBtnView);
 
             Content = rootLayout;
         }

@@ -11,14 +11,15 @@ using Acr.UserDialogs;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-
     public partial class EditPiaoView : BaseContentPage
     {
 
 
         private sealed partial class ProductRowTemplate
         {
+            internal object[] parentValues;
+            internal EditPiaoView root;
+
             /// <summary>
             /// Builds one cell per product line. Every binding below resolves against that row's
             /// own binding context.

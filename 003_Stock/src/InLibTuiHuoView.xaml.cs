@@ -41,7 +41,7 @@ namespace Stock
                 });
             });
 
-            MessagingCenter.Subscribe<PiaoOutOrderViewModel>(this, "NewScrollTop", (sender) =>
+            MessagingCenter.Subscribe<InLibTuiHuoViewModel>(this, "NewScrollTop", (sender) =>
             {
                 MainThread.BeginInvokeOnMainThread(() =>
                 {
@@ -52,7 +52,7 @@ namespace Stock
                     }
                 });
             });
-            MessagingCenter.Subscribe<PiaoOutOrderViewModel>(this, "OldScrollTop", (sender) =>
+            MessagingCenter.Subscribe<InLibTuiHuoViewModel>(this, "OldScrollTop", (sender) =>
             {
                 MainThread.BeginInvokeOnMainThread(() =>
                 {

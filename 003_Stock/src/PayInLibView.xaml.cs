@@ -1,8 +1,6 @@
 using System;
 using Business;
-using ERPMD;
 using Frame;
-using Model;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

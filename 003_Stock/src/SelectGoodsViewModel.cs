@@ -727,7 +727,7 @@ namespace Stock
                 init1.goods = goodsResult.Result_Data.goods;
                 // The picture is copied from the list row onto the freshly loaded goods record
                 // before it goes to the edit page.
-                init1.goods.图片 = ((GoodsChoose)obj).图片;
+                init1.图片 = ((GoodsChoose)obj).图片;
                 init1.supplier = initparameter.供应商;
                 Service_界面跳转.ShowDialog(TitleView, typeof(EditZhangInViewModel), init1, "采购商品编辑", false);
             }
