@@ -59,6 +59,20 @@ namespace Business
             if (商品ID == 0) { return new BizResult<bool>("商品ID错误"); }
             return myNetwork.request_BizResult<bool>("delete_Goods", "goodsID", new object[] { 商品ID });
         }
+        /// <summary>
+        /// 分类ID 0 adds the class under 上级ID (0 = top level); the server numbers it after its parent.
+        /// </summary>
+        public BizResult<bool> Save_商品分类(GoodsType 分类)
+        {
+            if (分类 == null) { return new BizResult<bool>("商品分类为空"); }
+            if (string.IsNullOrEmpty(分类.名称)) { return new BizResult<bool>("分类名称为空"); }
+            return myNetwork.request_BizResult<bool>("save_GoodsType", "goodsType", new object[] { 分类 });
+        }
+        public BizResult<bool> Delete_商品分类(int 分类ID)
+        {
+            if (分类ID == 0) { return new BizResult<bool>("分类ID错误"); }
+            return myNetwork.request_BizResult<bool>("delete_GoodsType", "goodsTypeID", new object[] { 分类ID });
+        }
         #endregion
         #region 本地数据处理
         /// <summary>

@@ -18,6 +18,11 @@ namespace Business
             if (string.IsNullOrEmpty(smallItems.名称)) { return new BizResult<bool>("名称为空"); }
             return myNetwork.request_BizResult<bool>("save_SmallItems", "smallItems", new object[] { smallItems });
         }
+        public BizResult<bool> Delete_小资料(string guid)
+        {
+            if (string.IsNullOrEmpty(guid)) { return new BizResult<bool>("小资料Guid错误"); }
+            return myNetwork.request_BizResult<bool>("delete_SmallItems", "guid", new object[] { guid });
+        }
         /// <summary>
         /// The item with this name in the list, or null.
         /// </summary>

@@ -1,5 +1,4 @@
 using Frame;
-using Frame.Business;
 
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -10,14 +9,8 @@ using Xamarin.Forms.Xaml;
 namespace Stock
 {
     // 【货品资料表】菜单-资料-商品
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class GoodsManagerView : BaseContentPage
 	{
-        public GoodsManagerView ()
-		{
-			InitializeComponent ();
-        }
-
         // 商品列表的行模板
         private ViewCell CreateGoodsItemCell()
         {

@@ -20,6 +20,7 @@ namespace Stock
         public GoodsManagerView()
         {
             InitializeComponent();
+            Goods_listView.ItemTemplate = new DataTemplate(CreateGoodsItemCell);
             HeightRequest = App.ScreenHeight - 60;
 
             MessagingCenter.Unsubscribe<GoodsManagerViewModel>(this, "search");

@@ -68,6 +68,42 @@ namespace Server
             return s.商品分类.Where(t => 查询.含(关键字, t.名称, t.分类编号)).OrderBy(t => t.分类编号).ToList();
         }
 
+        static GoodsTypeQuery 找分类(Store s, int id) => s.商品分类.FirstOrDefault(t => t.分类ID == id) ?? throw new Refuse("商品分类不存在");
+
+        /// <summary>
+        /// save_GoodsType(goodsType): 分类ID 0 adds the class under 上级ID (0 = top level), numbered
+        /// with its parent's number and the next three digits among its siblings; otherwise renames it.
+        /// </summary>
+        public static object SaveGoodsType(Store s, Req r)
+        {
+            var t = r.O<GoodsType>("goodsType") ?? throw new Refuse("商品分类为空");
+            if (string.IsNullOrEmpty(t.名称)) throw new Refuse("分类名称为空");
+            var old = t.分类ID == 0 ? null : 找分类(s, t.分类ID);
+            int 上级ID = old?.上级ID ?? t.上级ID;
+            if (s.商品分类.Any(x => x.上级ID == 上级ID && x.名称 == t.名称 && x.分类ID != t.分类ID)) throw new Refuse("分类名称已存在");
+            if (old != null)
+            {
+                old.名称 = t.名称;
+                return true;
+            }
+            string 上级编号 = 上级ID == 0 ? "" : 找分类(s, 上级ID).分类编号;
+            var 同级 = s.商品分类.Where(x => x.上级ID == 上级ID).ToList();
+            int 号 = 同级.Select(x => int.Parse(x.分类编号.Substring(上级编号.Length))).DefaultIfEmpty(0).Max() + 1;
+            if (号 > 999) throw new Refuse("这一级的分类编号已用完");
+            s.商品分类.Add(new GoodsTypeQuery(t.名称, 上级编号 + 号.ToString("000")) { 分类ID = Store.新ID(s.商品分类, x => x.分类ID), 上级ID = 上级ID, 序号 = 同级.Count + 1 });
+            return true;
+        }
+
+        /// <summary>delete_GoodsType(goodsTypeID): refused while the class holds classes or goods.</summary>
+        public static object DeleteGoodsType(Store s, Req r)
+        {
+            var t = 找分类(s, r.I("goodsTypeID"));
+            if (s.商品分类.Any(x => x.上级ID == t.分类ID)) throw new Refuse("该分类下还有下级分类，不能删除");
+            if (s.商品.Any(g => g.分类编号 == t.分类编号)) throw new Refuse("该分类下还有商品，不能删除");
+            s.商品分类.Remove(t);
+            return true;
+        }
+
         /// <summary>query_Goods_Picture(goodsID,isYuLan): the picture as Base64 ("" for none); the preview is the picture.</summary>
         public static object QueryGoodsPicture(Store s, Req r)
         {
@@ -134,6 +170,13 @@ namespace Server
             int 类型 = (int)(r.E<SmallItemsType>("type") ?? throw new Refuse("小资料类型为空"));
             string 关键字 = r.S("pinYinMa");
             return s.小资料.Where(i => 小资料类型(i.类型) == 类型 && 查询.含(关键字, i.名称)).OrderBy(i => i.序号).ToList();
+        }
+
+        /// <summary>delete_SmallItems(guid)</summary>
+        public static object DeleteSmallItems(Store s, Req r)
+        {
+            if (s.小资料.RemoveAll(i => i.Guid == r.S("guid")) == 0) throw new Refuse("小资料不存在");
+            return true;
         }
 
         /// <summary>save_SmallItems(smallItems): an empty Guid adds (new Guid), otherwise updates.</summary>

@@ -84,6 +84,9 @@ namespace Server
             ["query_PiaoOut_HeJi"] = Home.QueryPiaoOutHeJi,
 
             // goods classes, small items (the goods part)
+            ["save_GoodsType"] = Goods.SaveGoodsType,
+            ["delete_GoodsType"] = Goods.DeleteGoodsType,
+            ["delete_SmallItems"] = Goods.DeleteSmallItems,
 
             // customers, customer types, suppliers (the customers-and-suppliers part)
 
