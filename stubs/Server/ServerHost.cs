@@ -98,6 +98,15 @@ namespace Server
             // sales out and returns (the sales part)
 
             // sales orders (the orders part)
+            ["save_PiaoOutOrder"] = Orders.Save,
+            ["piaoOutOder_ShenHe"] = Orders.ShenHe,
+            ["piaoOutOder_FanShenHe"] = Orders.FanShenHe,
+            ["delete_PiaoOutOrder_ByID"] = Orders.Delete,
+            ["query_PiaoOutOrder_ByID"] = Orders.QueryByID,
+            ["query_PiaoOutOrder"] = Orders.Query,
+            ["query_ZhangOutOrder_HuiZong"] = Orders.QueryHuiZong,
+            ["query_ZhangOutOrder_HuiZon_MingXig"] = Orders.QueryHuiZongMingXi,
+            ["query_ZhangOutOrder_HuiZong_HeJi"] = Orders.QueryHuiZongHeJi,
 
             // stocktaking, loss and overflow slips (the stocktaking part)
 

@@ -53,6 +53,10 @@ namespace Server
         public readonly List<资金流水> 资金流水 = new List<资金流水>();
         public readonly List<往来帐> 往来 = new List<往来帐>();
 
+        // sales orders (the orders part): the headers, and each order's lines by 订单票ID
+        public readonly List<PiaoOutOrder> 销售订单 = new List<PiaoOutOrder>();
+        public readonly Dictionary<int, List<SaveZhangOutOrder>> 销售订单帐 = new Dictionary<int, List<SaveZhangOutOrder>>();
+
         public Store()
         {
             操作员.Add(new Operator { 操作员ID = 1, 姓名 = "管理员", 性别 = "", 备注 = "", 头像图片 = "", 是否停用 = "否" });
