@@ -40,6 +40,11 @@ namespace Business
     /// </summary>
     public class QueryPanDianDetail : BindableObject
     {
+        /// <summary>
+        /// 克隆（盘点数量的弹窗发出的是带着输入数量的副本）
+        /// </summary>
+        public object Clone() { return base.MemberwiseClone(); }
+
         private int _商品ID;
         public int 商品ID { get { return _商品ID; } set { _商品ID = value; OnPropertyChanged(nameof(商品ID)); } }
 
