@@ -371,7 +371,7 @@ namespace Stock
             IList<Business.PanDianSave> 保存盘点单列表 = new ObservableCollection<Business.PanDianSave>();
             foreach (var item in PandianList)
             {
-                // Only rows whose count differs from the loaded 上次盘点数量 are sent, and each sends
+                // Only rows whose count differs from 上次盘点数量 (loaded or last saved) are sent, and each sends
                 // the change rather than the total: loaded 5, now 8 sends 3. When 上次盘点数量 is null
                 // the subtraction gives null and the full count is sent, so a row added during
                 // this session with 8 sends 8.
@@ -395,6 +395,8 @@ namespace Stock
                     Toast(pandianResult_Save.ErrorMessage);
                     return false;
                 }
+                foreach (var item in PandianList)
+                    item.上次盘点数量 = item.盘点数量;//已保存的数量，下次只发之后的改动
                 return pandianResult_Save.Result_Data;
             }
             // When nothing changed, no call is made and the caller goes on as after a successful

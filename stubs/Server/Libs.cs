@@ -14,11 +14,11 @@ namespace Server
             return s.仓库.Where(l => (状态 != Lib_State.Valid || l.已停用 != 1) && 查询.含(r.S("pinYinMa"), l.仓库名称)).OrderBy(l => l.仓库ID).ToList();
         }
 
-        /// <summary>query_PanDian_Lib(panDianID): the warehouses not stopped that the stocktaking has not counted.</summary>
+        /// <summary>query_PanDian_Lib(panDianID): the warehouses not stopped that the stocktaking has not counted, nor another open one is counting.</summary>
         public static object QueryPanDianLib(Store s, Req r)
         {
             if (!s.盘点单已盘仓库.TryGetValue(r.I("panDianID"), out var 已盘)) throw new Refuse("盘点单不存在");
-            return s.仓库.Where(l => l.已停用 != 1 && !已盘.Contains(l.仓库ID)).OrderBy(l => l.仓库ID).ToList();
+            return s.仓库.Where(l => l.已停用 != 1 && !已盘.Contains(l.仓库ID) && !Stocktaking.盘点中(s, l.仓库ID, r.I("panDianID"))).OrderBy(l => l.仓库ID).ToList();
         }
     }
 }

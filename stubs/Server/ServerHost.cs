@@ -109,6 +109,12 @@ namespace Server
             ["query_ZhangOutOrder_HuiZong_HeJi"] = Orders.QueryHuiZongHeJi,
 
             // stocktaking, loss and overflow slips (the stocktaking part)
+            ["query_PanDian"] = Stocktaking.QueryPanDian,
+            ["setUp_PanDian"] = Stocktaking.SetUpPanDian,
+            ["query_PanDian_Detail"] = Stocktaking.QueryPanDianDetail,
+            ["save_PanDian_Detail"] = Stocktaking.SavePanDianDetail,
+            ["revised_Inventory_PanDian"] = Stocktaking.RevisedInventoryPanDian,
+            ["delete_PanDian"] = Stocktaking.DeletePanDian,
 
             // money: flows, income, expense, transfers, receivables, payables, advances (the money part)
 

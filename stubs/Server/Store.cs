@@ -57,6 +57,9 @@ namespace Server
         public readonly List<PiaoOutOrder> 销售订单 = new List<PiaoOutOrder>();
         public readonly Dictionary<int, List<SaveZhangOutOrder>> 销售订单帐 = new Dictionary<int, List<SaveZhangOutOrder>>();
 
+        // stocktaking, loss and overflow slips (the stocktaking part): stocktake sheets (Stocktaking.cs)
+        public readonly List<盘点> 盘点单 = new List<盘点>();
+
         public Store()
         {
             操作员.Add(new Operator { 操作员ID = 1, 姓名 = "管理员", 性别 = "", 备注 = "", 头像图片 = "", 是否停用 = "否" });

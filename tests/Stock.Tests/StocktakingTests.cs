@@ -1,0 +1,123 @@
+using System.Linq;
+using Business;
+using Xunit;
+
+namespace Stock.Tests
+{
+    /// <summary>
+    /// 库存盘点, 报损单 and 报溢单, reached from their 开单 tiles; stock is checked through the app's
+    /// stock query (nowLib_查询).
+    /// </summary>
+    [Collection("app")]
+    public class StocktakingTests
+    {
+        readonly AppFixture app;
+        public StocktakingTests(AppFixture app) { this.app = app; }
+
+        int 行(string 文字) => app.行(文字);
+        global::Server.Store store => app.Server.Store;
+
+        /// <summary>A goods item (its 拼音码 is the mark) and a warehouse of its own holding 库存 of it at cost 3.</summary>
+        (int 商品ID, Lib 仓库) 商品和仓库(string 标记, decimal 库存)
+        {
+            Assert.True(Biz_所有业务.doc_商品.Save_商品(new Save_Goods { 品名 = "商品" + 标记, 拼音码 = 标记, 零售价 = 5, 默认进价 = 3 }).Result_Data);
+            int 商品ID = store.商品.Single(g => g.拼音码 == 标记).商品ID;
+            var 仓库 = new Lib { 仓库ID = global::Server.Store.新ID(store.仓库, l => l.仓库ID), 仓库名称 = "仓" + 标记 };
+            lock (store)
+            {
+                store.仓库.Add(仓库);
+                if (库存 != 0) global::Server.Ledger.入库(store, 商品ID, 仓库.仓库ID, 0, "", null, 库存, 3);
+            }
+            return (商品ID, 仓库);
+        }
+
+        decimal 库存(int 商品ID, Lib 仓库) => Biz_所有业务.nowLib_查询.Choose_库存_有库存记录(仓库.仓库ID, 商品ID).Result_Data.Sum(k => k.数量);
+
+        /// <summary>Signed in, 开单 › 库存盘点 › 新增盘点单 › 确定 › the warehouse: the stocktake editor.</summary>
+        void 新盘点(Lib 仓库)
+        {
+            app.登录();
+            app.等到(s => s.Contains("[tile]"));
+            app.Screen.Tap(行("[tab] 开单"));
+            app.Screen.Tap(行("[tile] 库存盘点"));
+            app.Screen.Tap(行("[button] 新增盘点单"));
+            app.Screen.Tap(行("[button] 确定"));
+            app.Screen.Tap(行("仓库名称:" + 仓库.仓库名称));
+            Assert.IsType<PianDianEditorView>(app.Run(() => app.Screen.TopPage));
+        }
+
+        /// <summary>Searches the goods and counts 数量 of it (the 新增 dialog).</summary>
+        void 盘点(string 标记, string 数量)
+        {
+            app.Screen.Type(行("[entry 品名/拼音码/条码]"), 标记);
+            app.Screen.Tap(行("[button] 搜索商品"));
+            app.Screen.Type(行("[entry ] 1"), 数量);
+            app.Screen.Tap(行("[button] 新增"));
+        }
+
+        [Fact]
+        public void A_stocktake_where_a_goods_item_is_counted_two_short_lowers_its_stock_by_two()
+        {
+            string 标记 = AppFixture.新标记();
+            var (商品ID, 仓库) = 商品和仓库(标记, 10);
+            新盘点(仓库);
+
+            盘点(标记, "8");
+            Assert.Contains("库存数量:10 盘点数量:8 差异数量:-2", app.Screen.Show());
+            app.Screen.Tap(行("[button] 下一步"));
+
+            Assert.IsType<PanDianShenHeView>(app.Run(() => app.Screen.TopPage));
+            Assert.Contains("盘点数量:8 库存数量:10 差异数量:-2", app.Screen.Show());
+            app.Screen.Tap(行("[button] 修正库存(" + 仓库.仓库名称 + ")"));
+            app.Screen.Answer("y");
+
+            Assert.Equal("修正库存成功", app.Screen.Messages.Last());
+            Assert.Equal(8, 库存(商品ID, 仓库));
+        }
+
+        [Fact]
+        public void Counts_of_one_goods_item_add_up_and_leaving_the_review_and_the_editor_does_not_count_them_again()
+        {
+            string 标记 = AppFixture.新标记();
+            var (商品ID, 仓库) = 商品和仓库(标记, 10);
+            新盘点(仓库);
+            盘点(标记, "8");
+            盘点(标记, "3");
+            Assert.Contains("盘点数量:11 差异数量:1", app.Screen.Show());
+            app.Screen.Tap(行("[button] 下一步"));
+            app.Screen.Tap(行("[image fanhui.png]"));
+            Assert.Contains("[entry 品名/拼音码/条码]", app.Screen.Show());
+            app.Screen.Tap(行("[image fanhui.png]"));
+
+            Assert.IsType<PanDianMangerView>(app.Run(() => app.Screen.TopPage));
+            int 盘点单ID = store.盘点单.Single(p => p.盘点数量.ContainsKey(仓库.仓库ID)).盘点ID;
+            var 明细 = Biz_所有业务.nowLib_盘点.Query_盘点明细(盘点单ID, 仓库.仓库ID).Result_Data.Single(d => d.商品ID == 商品ID);
+            Assert.Equal(11, 明细.盘点数量);
+            Assert.Equal(10, 库存(商品ID, 仓库));
+        }
+
+        [Fact]
+        public void A_warehouse_being_counted_is_not_offered_to_another_stocktake_until_it_is_approved()
+        {
+            string 标记 = AppFixture.新标记();
+            var (商品ID, 仓库) = 商品和仓库(标记, 5);
+            var 盘点 = Biz_所有业务.nowLib_盘点;
+            int a = 盘点.Create_盘点单(false, false).Result_Data;
+            Assert.Empty(盘点.Query_盘点明细(a, 仓库.仓库ID).ErrorMessage);
+            int b = 盘点.Create_盘点单(false, false).Result_Data;
+
+            var 仓库s = Biz_所有业务.doc_仓库.Query_盘点单未盘仓库(b).Result_Data.Select(l => l.仓库ID).ToList();
+            Assert.DoesNotContain(仓库.仓库ID, 仓库s);
+            Assert.Contains(1, 仓库s);
+            Assert.Contains(仓库.仓库ID, Biz_所有业务.doc_仓库.Query_盘点单未盘仓库(a).Result_Data.Select(l => l.仓库ID));
+            Assert.NotEmpty(盘点.Query_盘点明细(b, 仓库.仓库ID).ErrorMessage);
+
+            Assert.True(盘点.Save_盘点单(a, 仓库.仓库ID, "管理员", new[] { new PanDianSave { 商品ID = 商品ID, 批号 = "", 盘点数量 = 7 } }).Result_Data);
+            Assert.True(盘点.ShenHe_盘点单(a, 仓库.仓库ID).Result_Data);
+
+            Assert.Equal(7, 库存(商品ID, 仓库));
+            Assert.DoesNotContain(a, 盘点.Query_未完成盘点单().Result_Data.Select(p => p.盘点ID));
+            Assert.Contains(仓库.仓库ID, Biz_所有业务.doc_仓库.Query_盘点单未盘仓库(b).Result_Data.Select(l => l.仓库ID));
+        }
+    }
+}
