@@ -12,6 +12,20 @@ namespace Business
         {
             return myNetwork.request_BizResult<IList<Lib>>("query_Lib", "state,pinYinMa", new object[] { 仓库状态.ToString(), 拼音码 });
         }
+        /// <summary>
+        /// 仓库ID 0 adds a warehouse, otherwise renames it, changes its note or stops it (已停用).
+        /// </summary>
+        public BizResult<bool> Save_仓库(Lib lib)
+        {
+            if (lib == null) { return new BizResult<bool>("仓库为空"); }
+            if (string.IsNullOrEmpty(lib.仓库名称)) { return new BizResult<bool>("仓库名称为空"); }
+            return myNetwork.request_BizResult<bool>("save_Lib", "lib", new object[] { lib });
+        }
+        public BizResult<bool> Delete_仓库(int 仓库ID)
+        {
+            if (仓库ID == 0) { return new BizResult<bool>("仓库ID错误"); }
+            return myNetwork.request_BizResult<bool>("delete_Lib", "libID", new object[] { 仓库ID });
+        }
         //盘点单中还没有盘点的仓库
         public BizResult<IList<Lib>> Query_盘点单未盘仓库(int 盘点单ID)
         {

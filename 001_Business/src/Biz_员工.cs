@@ -14,6 +14,20 @@ namespace Business
             return myNetwork.request_BizResult<IList<Employee>>("query_Employee", "type", new object[] { 员工类型.ToString() });
         }
         /// <summary>
+        /// 员工ID 0 adds an employee, otherwise updates it.
+        /// </summary>
+        public BizResult<bool> Save_员工(Employee employee)
+        {
+            if (employee == null) { return new BizResult<bool>("员工为空"); }
+            if (string.IsNullOrEmpty(employee.姓名)) { return new BizResult<bool>("姓名为空"); }
+            return myNetwork.request_BizResult<bool>("save_Employee", "employee", new object[] { employee });
+        }
+        public BizResult<bool> Delete_员工(int 员工ID)
+        {
+            if (员工ID == 0) { return new BizResult<bool>("员工ID错误"); }
+            return myNetwork.request_BizResult<bool>("delete_Employee", "employeeID", new object[] { 员工ID });
+        }
+        /// <summary>
         /// The employee with this ID in the list, or null.
         /// </summary>
         public Employee Query_员工(IList<Employee> list, int 员工ID)

@@ -47,6 +47,48 @@ namespace Business
                 "startTime,endTime,ziChanID,pn,ps,isZuoFei",
                 new object[] { 开始日期, 结束日期, 资产分类ID, 页号, 页长, 是否作废 });
         }
+        /// <summary>
+        /// Every money account (stopped ones too), 金额 being its balance.
+        /// </summary>
+        public BizResult<IList<FinanceZiChan>> Query_资产分类()
+        {
+            return myNetwork.request_BizResult<IList<FinanceZiChan>>("query_FinanceZiChan", "", new object[] { });
+        }
+        /// <summary>
+        /// 资产分类ID 0 adds an account, otherwise renames it, changes its note or stops it.
+        /// </summary>
+        public BizResult<bool> Save_资产分类(FinanceZiChan 资产分类)
+        {
+            if (资产分类 == null) { return new BizResult<bool>("账户为空"); }
+            if (string.IsNullOrEmpty(资产分类.名称)) { return new BizResult<bool>("名称为空"); }
+            return myNetwork.request_BizResult<bool>("save_FinanceZiChan", "ziChan", new object[] { 资产分类 });
+        }
+        public BizResult<bool> Delete_资产分类(int 资产分类ID)
+        {
+            if (资产分类ID == 0) { return new BizResult<bool>("资产分类ID错误"); }
+            return myNetwork.request_BizResult<bool>("delete_FinanceZiChan", "ziChanID", new object[] { 资产分类ID });
+        }
+        /// <summary>
+        /// The income (收入) or expense (支出) categories.
+        /// </summary>
+        public BizResult<IList<JingYingFenLei>> Query_经营分类(JingYingFenLeiType 类型)
+        {
+            return myNetwork.request_BizResult<IList<JingYingFenLei>>("query_JingYingFenLei", "type", new object[] { 类型.ToString() });
+        }
+        /// <summary>
+        /// 经营分类ID 0 adds a category, otherwise updates it.
+        /// </summary>
+        public BizResult<bool> Save_经营分类(JingYingFenLei 经营分类)
+        {
+            if (经营分类 == null) { return new BizResult<bool>("经营分类为空"); }
+            if (string.IsNullOrEmpty(经营分类.名称)) { return new BizResult<bool>("名称为空"); }
+            return myNetwork.request_BizResult<bool>("save_JingYingFenLei", "jingYingFenLei", new object[] { 经营分类 });
+        }
+        public BizResult<bool> Delete_经营分类(int 经营分类ID)
+        {
+            if (经营分类ID == 0) { return new BizResult<bool>("经营分类ID错误"); }
+            return myNetwork.request_BizResult<bool>("delete_JingYingFenLei", "jingYingFenLeiID", new object[] { 经营分类ID });
+        }
         //流水作废
         public BizResult<bool> Cancel_流水作废(int 费用记录ID)
         {

@@ -91,6 +91,16 @@ namespace Server
             // customers, customer types, suppliers (the customers-and-suppliers part)
 
             // warehouses, fund accounts, employees, income/expense categories (the master-data part)
+            ["save_Lib"] = Libs.SaveLib,
+            ["delete_Lib"] = Libs.DeleteLib,
+            ["query_FinanceZiChan"] = Accounts.QueryZiChan,
+            ["save_FinanceZiChan"] = Accounts.SaveZiChan,
+            ["delete_FinanceZiChan"] = Accounts.DeleteZiChan,
+            ["save_Employee"] = Employees.SaveEmployee,
+            ["delete_Employee"] = Employees.DeleteEmployee,
+            ["query_JingYingFenLei"] = Accounts.QueryJingYingFenLei,
+            ["save_JingYingFenLei"] = Accounts.SaveJingYingFenLei,
+            ["delete_JingYingFenLei"] = Accounts.DeleteJingYingFenLei,
 
             // purchase in and returns (the purchase part)
             ["nowLib_Query"] = Ledger.QueryNowLib,

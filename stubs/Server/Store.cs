@@ -39,6 +39,9 @@ namespace Server
 
         public readonly List<FinanceZiChan> 资产分类 = new List<FinanceZiChan>();
 
+        // warehouses, fund accounts, employees, income/expense categories (the master-data part)
+        public readonly List<JingYingFenLei> 经营分类 = new List<JingYingFenLei>();
+
         /// <summary>(type group, type value, id) → the terminal (本机号) holding the busy mark.</summary>
         public readonly Dictionary<(string 组, int 类型, int ID), int> 忙状态 = new Dictionary<(string, int, int), int>();
 

@@ -31,11 +31,13 @@ namespace Business
     }
 
     /// <summary>
-    /// 仓库状态
+    /// 仓库状态：全部、未停用、已停用
     /// </summary>
     public enum Lib_State
     {
+        All = 0,
         Valid = 1,
+        Disable = 2,
     }
 
     /// <summary>
@@ -49,6 +51,7 @@ namespace Business
         业务人员 = 业务员,
         采购员 = 3,
         业务员和采购员 = 4,
+        库管员 = 5,
     }
 
     /// <summary>
