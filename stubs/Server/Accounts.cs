@@ -7,8 +7,8 @@ namespace Server
 {
     static class Accounts
     {
-        /// <summary>The account's balance: its stored opening amount.</summary>
-        static decimal 余额(Store s, FinanceZiChan z) => z.金额;
+        /// <summary>The account's balance: its opening amount and its flows (the ledger).</summary>
+        static decimal 余额(Store s, FinanceZiChan z) => s.账户余额(z.资产分类ID);
 
         static FinanceZiChan 找账户(Store s, int id) => s.资产分类.FirstOrDefault(z => z.资产分类ID == id) ?? throw new Refuse("账户不存在");
 
@@ -42,11 +42,12 @@ namespace Server
             return true;
         }
 
-        /// <summary>delete_FinanceZiChan(ziChanID): removes an account whose balance is 0.</summary>
+        /// <summary>delete_FinanceZiChan(ziChanID): removes an account with no balance and no flows.</summary>
         public static object DeleteZiChan(Store s, Req r)
         {
             var z = 找账户(s, r.I("ziChanID"));
             if (余额(s, z) != 0) throw new Refuse("该账户还有余额，不能删除");
+            if (s.资金流水.Any(f => f.资产分类ID == z.资产分类ID)) throw new Refuse("该账户已有资金流水，不能删除");
             s.资产分类.Remove(z);
             return true;
         }

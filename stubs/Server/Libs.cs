@@ -42,7 +42,7 @@ namespace Server
         public static object DeleteLib(Store s, Req r)
         {
             var lib = 找(s, r.I("libID"));
-            if (s.库存.Any(k => k.Key.仓库ID == lib.仓库ID && k.Value != 0)) throw new Refuse("该仓库还有库存，不能删除");
+            if (s.库存.Any(k => k.仓库ID == lib.仓库ID && k.数量 != 0)) throw new Refuse("该仓库还有库存，不能删除");
             s.仓库.Remove(lib);
             return true;
         }

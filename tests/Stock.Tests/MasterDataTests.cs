@@ -68,7 +68,8 @@ namespace Stock.Tests
 
             var store = app.Server.Store;
             int 仓库ID = store.仓库.Single(l => l.仓库名称 == 名称 + "停").仓库ID;
-            lock (store) store.库存[(-1, 仓库ID)] = 3;
+            var 记录 = new global::Server.库存记录 { 商品ID = -1, 仓库ID = 仓库ID, 数量 = 3 };
+            lock (store) store.库存.Add(记录);
             app.Screen.Tap(行("[image shaixuan.png]"));
             app.Screen.Pick(行("[picker 请选择是否停用]"), "已停用");
             app.Screen.Tap(行("[button] 查询"));
@@ -77,7 +78,7 @@ namespace Stock.Tests
             app.Screen.Answer("y");
             Assert.Equal("该仓库还有库存，不能删除", app.Screen.Messages.Last());
 
-            lock (store) store.库存.Remove((-1, 仓库ID));
+            lock (store) store.库存.Remove(记录);
             app.Screen.Tap(行("[image dele1.png]"));
             app.Screen.Answer("y");
             Assert.DoesNotContain(名称, app.Screen.Show());
@@ -98,13 +99,14 @@ namespace Stock.Tests
         }
 
         [Fact]
-        public void A_renamed_account_keeps_its_balance_and_one_with_money_is_not_deleted()
+        public void A_renamed_account_keeps_its_balance_and_one_with_money_or_flows_is_not_deleted()
         {
             string 名称 = "银行" + 新标记();
             var 资金 = Biz_所有业务.finance_资金管理;
             Assert.True(资金.Save_资产分类(new FinanceZiChan { 名称 = 名称 }).Result_Data);
             var store = app.Server.Store;
-            lock (store) store.资产分类.Single(z => z.名称 == 名称).金额 = 120;
+            global::Server.资金流水 流水;
+            lock (store) 流水 = global::Server.Ledger.记流水(store, new global::Server.资金流水 { 资产分类ID = store.资产分类.Single(z => z.名称 == 名称).资产分类ID, 金额 = 120, 日期 = DateTime.Now });
             打开(typeof(BankManagerViewModel), "银行设置");
             app.Screen.Tap(行("[row] " + 名称));
             app.Screen.Type(标签后("名称"), 名称 + "改");
@@ -115,8 +117,12 @@ namespace Stock.Tests
             app.Screen.Tap(行("[image dele1.png]"));
             app.Screen.Answer("y");
             Assert.Equal("该账户还有余额，不能删除", app.Screen.Messages.Last());
+            lock (store) global::Server.Ledger.作废流水(store, 流水.流水ID);
+            app.Screen.Tap(行("[image dele1.png]"));
+            app.Screen.Answer("y");
+            Assert.Equal("该账户已有资金流水，不能删除", app.Screen.Messages.Last());
 
-            lock (store) store.资产分类.Single(z => z.名称 == 名称 + "改").金额 = 0;
+            lock (store) store.资金流水.Remove(流水);
             app.Screen.Tap(行("[image dele1.png]"));
             app.Screen.Answer("y");
             Assert.DoesNotContain(名称, app.Screen.Show());
