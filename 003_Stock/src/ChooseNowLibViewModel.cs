@@ -75,6 +75,14 @@ namespace Stock
                     para.supplier = _initparameter.供应商;
                     Service_界面跳转.ShowDialog(TitleView, typeof(EditZhangInTuiHuoViewModel), para, "", true);
                     break;
+                case ChooseNowLibType.报损:
+                    var loss = new EditZhangLossViewModel.AddZhangLossInitParameter { zhangIn = _initparameter.zhangIn, nowLib = nowLib };
+                    Service_界面跳转.ShowDialog(TitleView, typeof(EditZhangLossViewModel), loss, "", true);
+                    break;
+                case ChooseNowLibType.报溢:
+                    var overflow = new EditZhangSpilloverViewModel.AddZhangSpilloverInitParameter { zhangIn = _initparameter.zhangIn, nowLib = nowLib };
+                    Service_界面跳转.ShowDialog(TitleView, typeof(EditZhangSpilloverViewModel), overflow, "", true);
+                    break;
             }
         }
     }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Xamarin.Forms;
 using Frame;
 
@@ -9,6 +10,15 @@ namespace Stock
     /// </summary>
     public partial class LossOverFlowSelectGoodsView : BaseContentPage
     {
+        private LossOverFlowSelectGoodsView thislayout;
+        private RelativeLayout backlayout;
+        private SearchView serchView;
+        private ScrollView goodstypeScroll;
+        private StackLayout GoodsTypeLayout, goodslayout, transLayout;
+        private ListView lv_Goods, goodslist;
+        private Label txt_尚无;
+        private BoxView animations;
+
         /// <summary>
         /// Builds the whole page in code. Children of rootLayout are drawn in the order they are
         /// added, so backlayout goes in first and the title bar is added last to sit on top of it.
@@ -24,7 +34,7 @@ namespace Stock
             labelStyle.Setters.Add (new Setter { Property = Label.FontSizeProperty , Value = 13d });
             // The same template is registered under "Goods_ListTemplate" and also assigned
             // straight to lv_Goods below.
-            DataTemplate goodsListTemplate = new DataTemplate (new GoodsListTemplateLoader { root = this }.LoadDataTemplate);
+            DataTemplate goodsListTemplate = new DataTemplate (CreateGoodsCell);
             ResourceDictionary resources = new ResourceDictionary ();
             resources.Add (labelStyle);
             resources.Add ("Goods_ListTemplate" , goodsListTemplate);
@@ -168,7 +178,7 @@ namespace Stock
             this.goodslist.IsVisible = false;
             this.goodslist.SetBinding (ListView.ItemsSourceProperty , new Binding ("ZhangIns"));
             this.goodslist.RowHeight = 65;
-            this.goodslist.ItemTemplate = new DataTemplate (new SelectedGoodsTemplateLoader { root = this }.LoadDataTemplate);
+            this.goodslist.ItemTemplate = new DataTemplate (CreateSelectedGoodsCell);
             selectedArea.Children.Add (this.goodslist);
 
             this.goodslayout.Children.Add (selectedArea);
@@ -262,7 +272,7 @@ namespace Stock
             bottomGrid.Children.Add (confirmButton);
 
             mainGrid.Children.Add (bottomGrid);
-            this.backlayout.Children.Add (mainGrid);
+            ((ICollection<View>)this.backlayout.Children).Add (mainGrid);
 
             //动画
             this.animations = new BoxView ();
@@ -275,9 +285,9 @@ namespace Stock
             this.animations.Color = (Color)Application.Current.Resources["BackGroudBlueColor"];
             // The box starts hidden and stays out of the layout until something makes it visible.
             this.animations.IsVisible = false;
-            this.backlayout.Children.Add (this.animations);
+            ((ICollection<View>)this.backlayout.Children).Add (this.animations);
 
-            rootLayout.Children.Add (this.backlayout);
+            ((ICollection<View>)rootLayout.Children).Add (this.backlayout);
 
             //标题栏
             this.TopTitleBtnView = new TopTitleButtonView ();
@@ -312,7 +322,7 @@ namespace Stock
             });
             this.TopTitleBtnView.Triggers.Add (queryTrigger);
 
-            rootLayout.Children.Add (this.TopTitleBtnView);
+            ((ICollection<View>)rootLayout.Children).Add (this.TopTitleBtnView);
 
             this.Content = rootLayout;
         }

@@ -1,8 +1,4 @@
 using Business;
-using Business.Interface;
-using Business.Model;
-using Business.Model.BaseData;
-using Business.Model.Stock;
 using Frame;
 using System;
 using Xamarin.Forms;
@@ -17,7 +13,7 @@ namespace Stock
         /// Builds one row for an item whose properties are named Guid, 品名, 规格, 品牌, 进价, 数量, 单位 and
         /// 金额; these binding paths must match those names exactly.
         /// </summary>
-        private ViewCell CreateGoodsCell()
+        private ViewCell CreateSelectedGoodsCell()
         {
             var cell = new ViewCell();
 

@@ -7,7 +7,7 @@ namespace Stock
 
     /// <summary>
     /// Lists loss reports in two collections: open reports (新建), paged with no date limit, and
-    /// voided reports (作废) for the single day in QueryDateTime_old.
+    /// approved reports (已保存) for the single day in QueryDateTime_old.
     /// </summary>
     public class ReportLossViewModel : Frame.ViewModelBase
     {
@@ -120,9 +120,9 @@ namespace Stock
                                 return;
                             }
                         }
-                        else if (data_piaoinfo.票状态.Equals(Business.Enum_PiaoInState.作废.ToString()))
+                        else if (data_piaoinfo.票状态.Equals(Business.Enum_PiaoInState.已保存.ToString()))
                         {
-                            // For a voided report, the open check runs before the details are
+                            // For an approved report, the open check runs before the details are
                             // loaded; a false result means the report is already open.
                             var result = Biz_所有业务.sys_忙状态.Set_票是否被打开(Business.BusyStatePiaoType.溢报损单, Frame.global_Set.Instance.benJiHao, data_piaoinfo.入库票ID);
                             if (!string.IsNullOrEmpty(result.ErrorMessage))
@@ -175,7 +175,7 @@ namespace Stock
                     }
                     // The same date is passed as both bounds, so only that one day is queried.
                     var result = Biz_所有业务.nowLib_报损报溢.Query_报损报溢单(QueryDateTime_old, QueryDateTime_old
-                        , Business.Enum_PiaoInState.作废, Business.Enum_PiaoIn入库方式.报损单, 0, PageNumber_Olds, Frame.global_Set.Instance.页长);
+                        , Business.Enum_PiaoInState.已保存, Business.Enum_PiaoIn入库方式.报损单, 0, PageNumber_Olds, Frame.global_Set.Instance.页长);
                     if (result.ErrorMessage != "")
                     {
                         base.Toast(result.ErrorMessage);
@@ -278,7 +278,7 @@ namespace Stock
         #region====页面初始化控制方法====
 
         /// <summary>
-        /// Only the open list is loaded here; the voided list waits for a reload request.
+        /// Only the open list is loaded here; the approved list waits for a reload request.
         /// </summary>
         public override void InitializeAsync(object navigationData)
         {

@@ -125,6 +125,11 @@ namespace Server
             ["save_PanDian_Detail"] = Stocktaking.SavePanDianDetail,
             ["revised_Inventory_PanDian"] = Stocktaking.RevisedInventoryPanDian,
             ["delete_PanDian"] = Stocktaking.DeletePanDian,
+            ["query_lossOverflow"] = LossOverflow.QueryLossOverflow,
+            ["query_lossOverflow_ByID"] = LossOverflow.QueryLossOverflowByID,
+            ["save_LossOverflow"] = LossOverflow.SaveLossOverflow,
+            ["shenHe_lossOverflow"] = LossOverflow.ShenHeLossOverflow,
+            ["delete_LossOverflow"] = LossOverflow.DeleteLossOverflow,
 
             // money: flows, income, expense, transfers, receivables, payables, advances (the money part)
 

@@ -60,8 +60,10 @@ namespace Server
         public readonly List<PiaoOutOrder> 销售订单 = new List<PiaoOutOrder>();
         public readonly Dictionary<int, List<SaveZhangOutOrder>> 销售订单帐 = new Dictionary<int, List<SaveZhangOutOrder>>();
 
-        // stocktaking, loss and overflow slips (the stocktaking part): stocktake sheets (Stocktaking.cs)
+        // stocktaking, loss and overflow slips (the stocktaking part): stocktake sheets (Stocktaking.cs),
+        // loss and overflow slips (LossOverflow.cs)
         public readonly List<盘点> 盘点单 = new List<盘点>();
+        public readonly List<报损报溢单> 报损报溢单 = new List<报损报溢单>();
 
         public Store()
         {

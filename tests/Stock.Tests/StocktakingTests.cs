@@ -119,5 +119,138 @@ namespace Stock.Tests
             Assert.DoesNotContain(a, 盘点.Query_未完成盘点单().Result_Data.Select(p => p.盘点ID));
             Assert.Contains(仓库.仓库ID, Biz_所有业务.doc_仓库.Query_盘点单未盘仓库(b).Result_Data.Select(l => l.仓库ID));
         }
+
+        /// <summary>Signed in as 操作员, 开单 › the slip's tile › 新增 › 添加商品 › the goods by keyword › its line dialog.</summary>
+        void 新单选商品(string 单, string 标记, string 操作员 = "管理员", string 密码 = global::Server.Store.管理员密码)
+        {
+            app.登录(操作员, 密码);
+            app.等到(s => s.Contains("[tile]"));
+            app.Screen.Tap(行("[tab] 开单"));
+            app.Screen.Tap(行("[tile] " + 单));
+            app.Screen.Tap(行("[button] 新增"));
+            app.Screen.Tap(行("[button] 添加商品"));
+            app.Screen.Type(行("[entry 请输入查询的内容]"), 标记);
+            app.等到(s => s.Contains("[row] 商品" + 标记));
+            app.Screen.Tap(行("[row] 商品" + 标记));
+        }
+
+        /// <summary>In the line dialog: the quantity, 保存, then 选好了: back on the slip.</summary>
+        void 数量选好(string 数量)
+        {
+            app.Screen.Type(行("[entry ] 1"), 数量);
+            app.Screen.Tap(行("[button] 保存"));
+            app.Screen.Tap(行("[button] 选好了"));
+        }
+
+        [Fact]
+        public void A_loss_slip_takes_its_goods_out_of_the_warehouse_at_cost()
+        {
+            string 标记 = AppFixture.新标记();
+            var (商品ID, _) = 商品和仓库(标记, 0);
+            lock (store) global::Server.Ledger.入库(store, 商品ID, 1, 0, "", null, 10, 3);
+            var 默认仓库 = new Lib { 仓库ID = 1 };
+            新单选商品("报损单", 标记);
+            Assert.Contains("[entry ] 3", app.Screen.Show());
+            数量选好("4");
+
+            Assert.IsType<EditLossView>(app.Run(() => app.Screen.TopPage));
+            Assert.Contains("入库金额：12", app.Screen.Show());
+            app.Screen.Tap(行("[button] 审核"));
+            app.Screen.Answer("y");
+
+            Assert.Equal("审核成功！", app.Screen.Messages.Last());
+            Assert.Equal(6, 库存(商品ID, 默认仓库));
+            app.Screen.Tap(行("[button] 审核单"));
+            Assert.Contains("操作员:管理员 品种数:1 入库金额:12", app.Screen.Show());
+        }
+
+        [Fact]
+        public void An_overflow_slip_puts_its_goods_into_the_warehouse_at_its_price()
+        {
+            string 标记 = AppFixture.新标记();
+            var (商品ID, _) = 商品和仓库(标记, 0);
+            var 默认仓库 = new Lib { 仓库ID = 1 };
+            新单选商品("报溢单", 标记);
+            app.Screen.Type(行("[entry ] 3"), "2.5");
+            数量选好("5");
+
+            Assert.IsType<EditSpilloverView>(app.Run(() => app.Screen.TopPage));
+            Assert.Contains("入库金额：12.5", app.Screen.Show());
+            app.Screen.Tap(行("[button] 审核"));
+            app.Screen.Answer("y");
+
+            Assert.Equal("审核成功！", app.Screen.Messages.Last());
+            var 记录 = Biz_所有业务.nowLib_查询.Choose_库存_有库存记录(1, 商品ID).Result_Data.Single();
+            Assert.Equal((5m, 2.5m), (记录.数量, 记录.进价));
+        }
+
+        [Fact]
+        public void A_draft_loss_slip_is_kept_on_leaving_and_deleted_from_the_list()
+        {
+            string 标记 = AppFixture.新标记();
+            var (商品ID, _) = 商品和仓库(标记, 0);
+            lock (store) global::Server.Ledger.入库(store, 商品ID, 1, 0, "", null, 10, 3);
+            新单选商品("报损单", 标记);
+            数量选好("1");
+            app.Screen.Tap(行("[image fanhui.png]"));
+
+            Assert.IsType<ReportLossView>(app.Run(() => app.Screen.TopPage));
+            var 草稿 = store.报损报溢单.Single(p => p.帐.Any(z => z.商品ID == 商品ID));
+            string 票号 = "票号:" + 草稿.票号;
+            app.Screen.Tap(行(票号));
+            Assert.Equal(Frame.global_Set.Instance.benJiHao, store.忙状态[("票", (int)BusyStatePiaoType.报损, 草稿.票.入库票ID)]);
+            app.Screen.Tap(行("[image whitedelete.png]"));
+            app.Screen.Answer("删除草稿票");
+            app.Screen.Answer("y");
+
+            Assert.IsType<ReportLossView>(app.Run(() => app.Screen.TopPage));
+            Assert.DoesNotContain(票号, app.Screen.Show());
+            Assert.DoesNotContain(草稿, store.报损报溢单);
+            Assert.Equal(10, 库存(商品ID, new Lib { 仓库ID = 1 }));
+        }
+
+        [Fact]
+        public void While_negative_stock_is_forbidden_goods_without_stock_cannot_be_picked_and_a_loss_past_the_stock_is_not_approved()
+        {
+            string 标记 = AppFixture.新标记();
+            var (没库存, _) = 商品和仓库(标记 + "a", 0);
+            var (商品ID, _) = 商品和仓库(标记 + "b", 0);
+            lock (store) global::Server.Ledger.入库(store, 商品ID, 1, 0, "", null, 2, 3);
+            Assert.False(store.系统设置.is允许销售产生负库存);
+
+            新单选商品("报损单", 标记 + "a");
+            Assert.Equal("没有库存信息", app.Screen.Messages.Last());
+            Assert.DoesNotContain("[button] 保存", app.Screen.Show());
+            app.Screen.Type(行("[entry 请输入查询的内容]"), 标记 + "b");
+            app.等到(s => s.Contains("[row] 商品" + 标记 + "b"));
+            app.Screen.Tap(行("[row] 商品" + 标记 + "b"));
+            数量选好("5");
+            app.Screen.Tap(行("[button] 审核"));
+            app.Screen.Answer("y");
+
+            Assert.StartsWith("至少有一种商品报损或者报溢数量超过库存数量", app.Screen.Messages.Last());
+            Assert.Equal(2, 库存(商品ID, new Lib { 仓库ID = 1 }));
+            Assert.False(store.报损报溢单.Single(p => p.帐.Any(z => z.商品ID == 商品ID)).已审核);
+        }
+
+        [Fact]
+        public void Without_the_right_to_approve_slips_an_operator_cannot_approve_an_overflow_slip()
+        {
+            string 标记 = AppFixture.新标记();
+            var (商品ID, _) = 商品和仓库(标记, 0);
+            var 店员 = new Operator { 操作员ID = global::Server.Store.新ID(store.操作员, o => o.操作员ID), 姓名 = "店员" + 标记, 是否停用 = "否" };
+            lock (store)
+            {
+                store.操作员密码[店员.操作员ID] = "1";
+                store.操作员权限[店员.操作员ID] = new[] { 230 }.ToList(); // 报溢单, without 单据审核权 (333)
+                store.操作员.Add(店员);
+            }
+            新单选商品("报溢单", 标记, 店员.姓名, "1");
+            数量选好("5");
+            app.Screen.Tap(行("[button] 审核"));
+
+            Assert.Equal("没有单据审核权，不能审核", app.Screen.Messages.Last());
+            Assert.Equal(0, 库存(商品ID, new Lib { 仓库ID = 1 }));
+        }
     }
 }
