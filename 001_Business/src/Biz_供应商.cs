@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace Business
 {
     /// <summary>
-    /// Suppliers: server queries, and the conversion of a chosen supplier for a purchase slip.
+    /// Suppliers: server queries, saving and deleting, and the conversion of a chosen supplier for a purchase slip.
     /// </summary>
     public class Biz_供应商
     {
@@ -32,6 +32,17 @@ namespace Business
         public BizResult<IList<SupplierChoose>> 供应商管理查询(string 关键字, int 页号, string 查询条件)
         {
             return myNetwork.request_BizResult<IList<SupplierChoose>>("query_Supplier_GuanLi", "searchKeywords,pn,ps,condition", new object[] { 关键字, 页号, Frame.global_Set.Instance.页长, 查询条件 });
+        }
+        public BizResult<bool> Save_供应商(SupplierChoose supplier)
+        {
+            if (supplier == null) { return new BizResult<bool>("供应商为空"); }
+            if (string.IsNullOrEmpty(supplier.名称)) { return new BizResult<bool>("供应商名称为空"); }
+            return myNetwork.request_BizResult<bool>("save_Supplier", "supplier", new object[] { supplier });
+        }
+        public BizResult<bool> Delete_供应商(int 供应商ID)
+        {
+            if (供应商ID == 0) { return new BizResult<bool>("供应商ID错误"); }
+            return myNetwork.request_BizResult<bool>("delete_Supplier", "supplierID", new object[] { 供应商ID });
         }
         /// <summary>
         /// The supplier a purchase slip shows, built from a chosen supplier; null gives null.

@@ -50,6 +50,17 @@ namespace Business
             if (顾客ID == 0) { return new BizResult<bool>("顾客ID错误"); }
             return myNetwork.request_BizResult<bool>("delete_Customer", "customerID", new object[] { 顾客ID });
         }
+        public BizResult<bool> Save_顾客类型(CustomerType customerType)
+        {
+            if (customerType == null) { return new BizResult<bool>("顾客类型为空"); }
+            if (string.IsNullOrEmpty(customerType.类型名称)) { return new BizResult<bool>("类型名称为空"); }
+            return myNetwork.request_BizResult<bool>("save_CustomerType", "customerType", new object[] { customerType });
+        }
+        public BizResult<bool> Delete_顾客类型(int 顾客类型ID)
+        {
+            if (顾客类型ID == 0) { return new BizResult<bool>("顾客类型ID错误"); }
+            return myNetwork.request_BizResult<bool>("delete_CustomerType", "customerTypeID", new object[] { 顾客类型ID });
+        }
         #endregion
         #region 本地数据处理
         /// <summary>

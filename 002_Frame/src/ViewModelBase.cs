@@ -301,8 +301,9 @@ namespace Frame
         /// </summary>
         public virtual void SetReturnValue(object obj)
         {
-            // Raises Event_CloseWindow so the previous page receives obj.
-            Event_CloseWindow(obj);
+            // Raises Event_CloseWindow so the previous page receives obj; a window opened with
+            // ShowWindows has no listener.
+            Event_CloseWindow?.Invoke(obj);
         }
         /// <summary>
         /// 在这里执行UI布局

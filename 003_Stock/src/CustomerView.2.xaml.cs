@@ -7,13 +7,15 @@ using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CustomerView : BaseContentPage
     {
-        public CustomerView()
-        {
-            InitializeComponent();
-        }
+        private Frame.BaseContentPage thisPage;
+        private Entry SearchEntry;
+        private Image btn_dele;
+        private ListView Customer_listView;
+        private RelativeLayout SearchLayout;
+        private StackLayout SearchGrid;
+        private Picker picker_顾客类型, picker_所属区域;
 
         /// <summary>
         /// Grid starts 40 below the top; the title bar, added last, overlays it.
@@ -165,7 +167,7 @@ namespace Stock
             footer.Children.Add(loadAllLabel);
             Customer_listView.Footer = footer;
 
-            Customer_listView.ItemTemplate = new DataTemplate(new CustomerItemTemplate { root = this }.LoadDataTemplate);
+            Customer_listView.ItemTemplate = new DataTemplate(new CustomerCellTemplate().LoadDataTemplate);
             listLayout.Children.Add(Customer_listView);
 
             mainGrid.Children.Add(listLayout);
@@ -289,9 +291,9 @@ namespace Stock
 
             SearchGrid.Children.Add(buttonRow);
 
-            SearchLayout.Children.Add(SearchGrid);
+            ((System.Collections.Generic.ICollection<View>)SearchLayout.Children).Add(SearchGrid);
             mainGrid.Children.Add(SearchLayout);
-            rootLayout.Children.Add(mainGrid);
+            ((System.Collections.Generic.ICollection<View>)rootLayout.Children).Add(mainGrid);
 
             TopTitleBtnView = new TopTitleButtonView();
             TopTitleBtnView.SetValue(RelativeLayout.WidthConstraintProperty, Constraint.RelativeToParent(parent => parent.Width));
@@ -325,7 +327,7 @@ namespace Stock
             });
             TopTitleBtnView.Triggers.Add(queryTrigger);
 
-            rootLayout.Children.Add(TopTitleBtnView);
+            ((System.Collections.Generic.ICollection<View>)rootLayout.Children).Add(TopTitleBtnView);
 
             Content = rootLayout;
         }

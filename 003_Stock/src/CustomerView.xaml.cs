@@ -8,7 +8,6 @@ using Xamarin.Essentials;
 /* 顾客资料界面 */
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CustomerView : BaseContentPage
     {
         public bool isShow;

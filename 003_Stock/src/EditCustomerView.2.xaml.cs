@@ -16,14 +16,6 @@ namespace Stock//MyNameSpace_EditCustomerView
 
 	// Learn more about making custom code visible in the Xamarin.Forms previewer
 	// by visiting https://aka.ms/xamarinforms-previewer
-	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class EditCustomerView : BaseContentPage
-	{
-		public EditCustomerView()
-		{
-			this.InitializeComponent();
-		}
-	}
 
 
     /// <summary>
@@ -425,10 +417,9 @@ namespace Stock//MyNameSpace_EditCustomerView
                             Toast(result.ErrorMessage);
                             return;
                         }
-                        // Only a result with more than one type replaces the list and the cache.
-                        // With zero or one type the list stays empty after the Clear above, and
-                        // the old cache is kept.
-                        if (result.Result_Data != null && result.Result_Data.Count > 1)
+                        // Only a result with types replaces the list and the cache. With none the
+                        // list stays empty after the Clear above, and the old cache is kept.
+                        if (result.Result_Data != null && result.Result_Data.Count > 0)
                         {
                             CustomerTypes.AddRange(result.Result_Data);
                             // The cache now refers to this page's own collection, so every later
@@ -569,9 +560,9 @@ namespace Stock//MyNameSpace_EditCustomerView
                     (
                          async (obj) =>
                          {
-                             // The return value is not used here. The type list is refreshed only
-                             // when the RefreshCustomerType message arrives.
-                             var result = await Service_界面跳转.ShowWindows(typeof(CustomerTypeViewModel), null, false, "顾客类型设置");
+                             // The type list is refreshed only when the RefreshCustomerType
+                             // message arrives.
+                             await Service_界面跳转.ShowWindows(typeof(CustomerTypeViewModel), null, false, "顾客类型设置");
 
                          }
                      );

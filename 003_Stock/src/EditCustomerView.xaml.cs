@@ -1,7 +1,6 @@
 using Acr.UserDialogs;
 using Business;
 using Frame;
-using Frame.Models;
 using SkiaSharp.Views.Forms;
 using Stock;
 using System;

@@ -200,7 +200,7 @@ namespace Stock
         }
 
         /// <summary>
-        /// 本机号、系统设置、仓库与顾客类型的缓存、屏幕尺寸。
+        /// 本机号、系统设置、仓库与顾客类型的缓存、售价选项、屏幕尺寸。
         /// </summary>
         bool 读取设置和缓存()
         {
@@ -223,6 +223,8 @@ namespace Stock
             if (!string.IsNullOrEmpty(顾客类型.ErrorMessage))
             { Toast(顾客类型.ErrorMessage); return false; }
             Biz_缓存资料.customerTypeList = 顾客类型.Result_Data;
+            // 售价方案为“选定价格”时顾客可选的价格：商品的各个售价
+            global_Set.Instance.shouJiaXuanXiang = new List<string> { "零售价", "参考售价", "普通限价", "最低限价" };
 
             global_Set.Instance.ScreenWidth = App.ScreenWidth;
             global_Set.Instance.ScreenHeight = App.ScreenHeight;

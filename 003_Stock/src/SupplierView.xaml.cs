@@ -11,7 +11,7 @@ namespace Stock
     using Color = Xamarin.Forms.Color;
 
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class SupplierView : Frame.BaseContentPage
+    public partial class SupplierView : global::Frame.BaseContentPage
     {
         bool isShow = false;
         

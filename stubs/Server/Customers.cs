@@ -102,5 +102,32 @@ namespace Server
             s.顾客.Remove(c);
             return true;
         }
+
+        /// <summary>save_CustomerType(customerType): 顾客类型ID 0 adds (new id), otherwise updates; names are unique.</summary>
+        public static object SaveCustomerType(Store s, Req r)
+        {
+            var t = r.O<CustomerType>("customerType") ?? throw new Refuse("顾客类型为空");
+            if (string.IsNullOrEmpty(t.类型名称)) throw new Refuse("类型名称为空");
+            if (s.顾客类型.Any(x => x.类型名称 == t.类型名称 && x.顾客类型ID != t.顾客类型ID)) throw new Refuse("类型名称已存在");
+            if (t.顾客类型ID == 0)
+            {
+                t.顾客类型ID = Store.新ID(s.顾客类型, x => x.顾客类型ID);
+                s.顾客类型.Add(t);
+                return true;
+            }
+            int at = s.顾客类型.FindIndex(x => x.顾客类型ID == t.顾客类型ID);
+            if (at < 0) throw new Refuse("顾客类型不存在");
+            s.顾客类型[at] = t;
+            return true;
+        }
+
+        /// <summary>delete_CustomerType(customerTypeID): refused while customers hold the type.</summary>
+        public static object DeleteCustomerType(Store s, Req r)
+        {
+            var t = s.顾客类型.FirstOrDefault(x => x.顾客类型ID == r.I("customerTypeID")) ?? throw new Refuse("顾客类型不存在");
+            if (s.顾客.Any(c => c.顾客类型ID == t.顾客类型ID)) throw new Refuse("该类型下还有顾客，不能删除");
+            s.顾客类型.Remove(t);
+            return true;
+        }
     }
 }

@@ -89,6 +89,10 @@ namespace Server
             ["delete_SmallItems"] = Goods.DeleteSmallItems,
 
             // customers, customer types, suppliers (the customers-and-suppliers part)
+            ["save_CustomerType"] = Customers.SaveCustomerType,
+            ["delete_CustomerType"] = Customers.DeleteCustomerType,
+            ["save_Supplier"] = Suppliers.SaveSupplier,
+            ["delete_Supplier"] = Suppliers.DeleteSupplier,
 
             // warehouses, fund accounts, employees, income/expense categories (the master-data part)
             ["save_Lib"] = Libs.SaveLib,

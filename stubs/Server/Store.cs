@@ -75,7 +75,7 @@ namespace Server
             仓库.Add(new Lib { 仓库ID = 1, 仓库名称 = "默认仓库", 备注 = "", 已停用 = 0 });
             资产分类.Add(new FinanceZiChan { 资产分类ID = 1, 名称 = "现金", 金额 = 0, 备注 = "", 停用 = 0 });
             商品分类.Add(new GoodsTypeQuery("默认分类", "001") { 分类ID = 1, 上级ID = 0, 序号 = 1 });
-            顾客类型.Add(new CustomerType { 顾客类型ID = 1, 类型名称 = "普通顾客", 折扣 = 1, 备注 = "" });
+            顾客类型.Add(new CustomerType { 顾客类型ID = 1, 类型名称 = "普通顾客", 折扣 = 100, 备注 = "" });
             顾客分类.Add(new CustomerTree { 分类编号 = "001", 名称 = "默认分类", 上级分类名称 = "", 序号 = 1 });
             顾客.Add(new Customer
             {

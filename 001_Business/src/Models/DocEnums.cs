@@ -63,6 +63,7 @@ namespace Business
         商品品牌 = 2,
         Pinpai = 商品品牌,
         所属区域 = 3,
+        供应商分类 = 4,
     }
 
     /// <summary>
