@@ -612,7 +612,7 @@ namespace Business
                 ButtonType2 = MenuButtonType2.其他,
                 ImageSource = "caozuoyuanguanli.png",
                 ButtonType = MenuButtonType.设置,
-                ViewModel = "Stock.ChangePassViewModel"
+                ViewModel = "Stock.SetPassViewModel"
             },
 
 

@@ -30,6 +30,40 @@ namespace Business
         }
         #endregion
 
+        #region 操作员管理
+        /// <summary>
+        /// Adds (操作员ID 0) or edits an operator with its rights (ServiceRightIDs); an empty password
+        /// leaves an existing operator's password as it was. Answers the operator's ID.
+        /// </summary>
+        public BizResult<int> Save_操作员(Operator 操作员, string 密码, IList<int> 权限)
+        {
+            if (操作员 == null) { return new BizResult<int>("操作员为空"); }
+            if (string.IsNullOrWhiteSpace(操作员.姓名)) { return new BizResult<int>("请输入操作员姓名"); }
+            return myNetwork.request_BizResult<int>("save_Operator", "operatorInfo,password,rights", new object[] { 操作员, 密码 ?? "", 权限 ?? new List<int>() });
+        }
+
+        public BizResult<bool> Delete_操作员(int 操作员ID)
+        {
+            if (操作员ID == 0) { return new BizResult<bool>("请选择操作员"); }
+            return myNetwork.request_BizResult<bool>("delete_Operator", "operatorID", new object[] { 操作员ID });
+        }
+
+        /// <summary>
+        /// The rights the server keeps for an operator, as login_Operator answers them.
+        /// </summary>
+        public BizResult<IList<OperatorRight>> Query_操作员权限(int 操作员ID)
+        {
+            if (操作员ID == 0) { return new BizResult<IList<OperatorRight>>("请选择操作员"); }
+            return myNetwork.request_BizResult<IList<OperatorRight>>("query_OperatorRight", "operatorID", new object[] { 操作员ID });
+        }
+
+        public BizResult<bool> Save_操作员密码(int 操作员ID, string 密码)
+        {
+            if (操作员ID == 0) { return new BizResult<bool>("请选择操作员"); }
+            return myNetwork.request_BizResult<bool>("save_OperatorPassWord", "operatorID,password", new object[] { 操作员ID, 密码 ?? "" });
+        }
+        #endregion
+
         #region 权限
         /// <summary>
         /// True when the signed-in operator holds the right; ServiceRightID 0 is open to everyone.

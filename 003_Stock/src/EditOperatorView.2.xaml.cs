@@ -2,28 +2,17 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using Frame;
+using CheckBox = Frame.CheckBox;
 
 
 // Location：编辑操作员
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EditOperatorView : BaseContentPage
     {
         // ###################################################
         // >>构造
-
-        // >>> 构造器
-        public EditOperatorView()
-        {
-            InitializeComponent();
-
-            // Must follow InitializeComponent, which creates ListView_资料 from the XAML; before
-            // that the field is null.
-            Init();
-        }
-        // <<<
 
         // >>> 初始化
         private void Init()

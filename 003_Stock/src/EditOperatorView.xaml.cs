@@ -13,6 +13,7 @@ namespace Stock
         public EditOperatorView()
         {
             InitializeComponent();
+            Init();
             ThisLayout.HeightRequest = App.ScreenHeight - 60;
             // Each button reads "SelectBtnStyle" from its own resources, so replacing that entry
             // restyles it. The page starts on the data tab.

@@ -1,3 +1,4 @@
+using Business;
 using Frame;
 using System.Windows.Input;
 using Xamarin.Forms;
@@ -6,7 +7,22 @@ namespace Stock
 {
     public class SetPassViewModel : ViewModelBase
     {
-        public ICommand SavePassWord_Command => new Command<object>(async obj => { });
+        /// <summary>
+        /// 修改密码：the signed-in operator's password is changed on the server, for the next sign-in.
+        /// </summary>
+        public ICommand SavePassWord_Command => new Command<object>(async obj =>
+        {
+            var r = Biz_所有业务.sys_操作员.Save_操作员密码(Biz_操作员和权限.Instance.nowOperator.操作员ID, PassWord);
+            if (!string.IsNullOrEmpty(r.ErrorMessage))
+            {
+                Toast(r.ErrorMessage);
+                return;
+            }
+            if (global_Set.Instance.IsRemenberPass)
+                global_Set.Instance.LastPassWord = PassWord;
+            Toast("保存成功");
+            await Service_界面跳转.CloseWindows();
+        });
         private string _PassWord;
         /// <summary>
         /// The Entry in SetPassView binds two-way by default. The change notification keeps the

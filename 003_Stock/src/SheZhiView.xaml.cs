@@ -60,7 +60,7 @@ namespace Stock
                 case "修改操作员密码":
                     // The button is titled "修改操作员密码", but the page opens with the shorter title
                     // "修改密码".
-                    await Frame.Service_界面跳转.ShowWindows(typeof(ChangePassViewModel), null, false, "修改密码");
+                    await Frame.Service_界面跳转.ShowWindows(typeof(SetPassViewModel), null, false, "修改密码");
                     break;
                 case "打印设置":
                     await Frame.Service_界面跳转.ShowWindows(typeof(PrintSetupViewModel), null, false, "打印设置");

@@ -142,6 +142,10 @@ namespace Server
             // queries and reports (the queries part)
 
             // operators, rights, password, settings (the settings part)
+            ["save_Operator"] = Operators.SaveOperator,
+            ["delete_Operator"] = Operators.DeleteOperator,
+            ["query_OperatorRight"] = Operators.QueryOperatorRight,
+            ["save_OperatorPassWord"] = Operators.SaveOperatorPassWord,
 
             // (end of the table)
         };

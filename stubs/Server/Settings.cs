@@ -17,10 +17,17 @@ namespace Server
             globalSet = s.系统设置,
         };
 
-        /// <summary>save_GlobalSet(globalSet,bjh): keeps the settings sent.</summary>
+        /// <summary>
+        /// save_GlobalSet(globalSet,bjh): keeps the settings sent. Chain mode, choosing prices in a
+        /// sale and customers' own points are not on the phone's settings page: they stay as they were.
+        /// </summary>
         public static object SaveGlobalSet(Store s, Req r)
         {
-            s.系统设置 = r.O<Global_Set>("globalSet") ?? throw new Refuse("系统设置为空");
+            var set = r.O<Global_Set>("globalSet") ?? throw new Refuse("系统设置为空");
+            set.is连锁模式 = s.系统设置.is连锁模式;
+            set.is允许销售选择价格 = s.系统设置.is允许销售选择价格;
+            set.is启用顾客积分自定义 = s.系统设置.is启用顾客积分自定义;
+            s.系统设置 = set;
             return true;
         }
     }

@@ -1,0 +1,286 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Business;
+using Frame;
+using Phone;
+using Xunit;
+
+namespace Stock.Tests
+{
+    /// <summary>
+    /// The 设置 tab: operators and their rights, the password, 系统设置, 更多功能 (the home tiles' choice).
+    /// </summary>
+    [Collection("app")]
+    public class SettingsTests
+    {
+        readonly AppFixture app;
+        public SettingsTests(AppFixture app) { this.app = app; }
+
+        static string 新标记() => AppFixture.新标记();
+        string 等到(Func<string, bool> 条件) => app.等到(条件);
+        int 行(string 文字) => app.行(文字);
+        void 点(string 文字) => app.Screen.Tap(行(文字));
+
+        /// <summary>The number of the line that is exactly this text.</summary>
+        int 行是(string 文字)
+        {
+            app.Screen.Show();
+            return app.Screen.Lines.ToList().FindIndex(l => l.EndsWith(". " + 文字)) + 1;
+        }
+
+        /// <summary>The line next to the one that holds the text (1: after it, -1: before it).</summary>
+        string 旁行(string 文字, int 偏 = 1)
+        {
+            int n = 行(文字);
+            return app.Screen.Lines[n - 1 + 偏];
+        }
+
+        List<string> 格子() => app.Screen.Show().Split('\n').Where(l => l.Contains("[tile] ")).Select(l => l.Substring(l.IndexOf("[tile] ") + 7)).ToList();
+
+        /// <summary>Signs in and opens a button of the 设置 tab.</summary>
+        void 打开设置(string 按钮, string 操作员 = "管理员", string 密码 = global::Server.Store.管理员密码)
+        {
+            app.登录(操作员, 密码);
+            等到(s => s.Contains("[tile]"));
+            点("[tab] 设置");
+            点(按钮);
+        }
+
+        Operator 新操作员(string 密码, params int[] 权限)
+        {
+            var store = app.Server.Store;
+            lock (store)
+            {
+                var op = new Operator { 操作员ID = global::Server.Store.新ID(store.操作员, o => o.操作员ID), 姓名 = "操作员" + 新标记(), 性别 = "", 备注 = "", 头像图片 = "", 是否停用 = "否" };
+                store.操作员密码[op.操作员ID] = 密码;
+                store.操作员权限[op.操作员ID] = 权限.ToList();
+                store.操作员.Add(op);
+                return op;
+            }
+        }
+
+        static List<int> 权限(string 姓名)
+        {
+            var op = Biz_所有业务.sys_操作员.Query_操作员().Result_Data.Single(o => o.姓名 == 姓名);
+            return Biz_所有业务.sys_操作员.Query_操作员权限(op.操作员ID).Result_Data.Select(r => r.ServiceRightID).OrderBy(i => i).ToList();
+        }
+
+        [Fact]
+        public void A_new_operator_given_only_sales_rights_signs_in_to_only_the_tiles_those_rights_allow()
+        {
+            app.Run(() => Biz_操作员和权限.Instance.ShouYe_MenubuttonRightIDS = "");
+            string 姓名 = "店员" + 新标记();
+            打开设置("操作员管理");
+            等到(s => s.Contains("[tile] 管理员"));
+            点("[image jiahao.png]");
+            app.Screen.Type(行("[entry 操作员姓名]"), 姓名);
+            app.Screen.Type(行("[entry 操作员密码]"), "123");
+            点("[button] 保存");
+            等到(s => s.Contains("[tile] " + 姓名));
+            Assert.Empty(权限(姓名));
+
+            点("[tile] " + 姓名);
+            点("[button] 权限");
+            点("[row] ☐ 销售出库");
+            点("[row] ☐ 销售退货");
+            点("[button] 保存");
+            Assert.Equal(new[] { 185, 242 }, 权限(姓名));
+
+            app.登录(姓名, "123");
+            等到(s => s.Contains("[tile]"));
+            Assert.Equal(new[] { "销售出库", "更多功能" }, 格子());
+            点("[tab] 开单");
+            Assert.Equal(new[] { "销售出库", "销售退货" }, 格子());
+            点("[tab] 设置");
+            var screen = app.Screen.Show();
+            Assert.DoesNotContain("操作员管理", screen);
+            Assert.DoesNotContain("系统设置", screen);
+            Assert.DoesNotContain("修改操作员密码", screen);
+            Assert.Contains("打印设置", screen);
+        }
+
+        [Fact]
+        public void A_new_operator_takes_the_rights_of_the_operator_chosen_in_the_rights_dialog_as_ticked_there()
+        {
+            var 样板 = 新操作员("1", 267, 242, 304);
+            string 姓名 = "店员" + 新标记();
+            打开设置("操作员管理");
+            点("[image jiahao.png]");
+            app.Screen.Type(行("[entry 操作员姓名]"), 姓名);
+            点("[button] 权限");
+            Assert.Equal(0, 行("[row]"));
+            点("选择操作员 >");
+            点("[row] 操作员姓名:" + 样板.姓名);
+            var screen = app.Screen.Show();
+            Assert.Contains("[row] ☑ 商品管理", screen);
+            Assert.Contains("[row] ☐ 顾客资料", screen);
+            Assert.Contains("[row] ☑ 进价利润查看权", screen);
+            点("[row] ☑ 进价利润查看权");
+            app.Screen.Show();
+            app.Screen.Tap(app.Screen.Lines.ToList().FindLastIndex(l => l.EndsWith("[button] 保存")) + 1);
+            Assert.Equal(0, 行("[row]"));
+            点("[button] 保存");
+
+            Assert.Equal(new[] { 242, 267 }, 权限(姓名));
+            Assert.Equal(new[] { 242, 267, 304 }, 权限(样板.姓名));
+        }
+
+        [Fact]
+        public void An_operator_stopped_in_its_page_moves_to_已停用_and_cannot_sign_in_and_a_deleted_one_is_gone()
+        {
+            var op = 新操作员("1", 242);
+            打开设置("操作员管理");
+            等到(s => s.Contains("[tile] " + op.姓名));
+            Assert.True(行("[tile] " + op.姓名) < 行("已停用"));
+            点("[tile] " + op.姓名);
+            点("[check  ]");
+            点("[button] 保存");
+            等到(s => s.IndexOf("[tile] " + op.姓名) > s.IndexOf("已停用"));
+            Assert.True(行("[tile] " + op.姓名) > 行("已停用"));
+
+            var vm = app.进入帐套();
+            app.Run(() =>
+            {
+                vm.操作员_Now = vm.操作员s.Single(o => o.操作员ID == op.操作员ID);
+                vm.操作员密码 = "1";
+                vm.操作员登录_Command.Execute(null);
+            });
+            Assert.Equal("该操作员已停用", app.Screen.Messages.Last());
+
+            打开设置("操作员管理");
+            等到(s => s.Contains("[tile] " + op.姓名));
+            点("[tile] " + op.姓名);
+            点("[image whitedelete.png]");
+            app.Screen.Answer("y");
+            Assert.Equal("删除成功", app.Screen.Messages.Last());
+            等到(s => !s.Contains(op.姓名));
+            Assert.DoesNotContain(op.姓名, app.Screen.Show());
+            Assert.DoesNotContain(app.进入帐套().操作员s, o => o.操作员ID == op.操作员ID);
+        }
+
+        [Fact]
+        public void A_password_changed_in_修改密码_is_the_one_that_signs_in_next_time_and_the_old_one_is_refused()
+        {
+            var op = 新操作员("old", 220);
+            打开设置("修改操作员密码", op.姓名, "old");
+            Assert.IsType<SetPassView>(app.Run(() => app.Screen.TopPage));
+            app.Screen.Type(行("[entry 请设置您的密码]"), "new");
+            点("[button] 保存");
+            Assert.Equal("保存成功", app.Screen.Messages.Last());
+            Assert.IsType<MainView>(app.Run(() => app.Screen.TopPage));
+
+            var vm = app.进入帐套();
+            app.Run(() =>
+            {
+                vm.操作员_Now = vm.操作员s.Single(o => o.操作员ID == op.操作员ID);
+                vm.操作员密码 = "old";
+                vm.操作员登录_Command.Execute(null);
+            });
+            Assert.Equal("密码错误", app.Screen.Messages.Last());
+            Assert.IsType<RegisterView>(app.Run(() => app.Screen.TopPage));
+            app.Run(() => { vm.操作员密码 = "new"; vm.操作员登录_Command.Execute(null); });
+            Assert.IsType<MainView>(app.Run(() => app.Screen.TopPage));
+            Assert.Equal(op.操作员ID, Biz_操作员和权限.Instance.nowOperator.操作员ID);
+        }
+
+        [Fact]
+        public void Settings_saved_in_系统设置_are_read_back_after_a_restart()
+        {
+            var store = app.Server.Store;
+            var 原设置 = store.系统设置;
+            string 企业 = "企业" + 新标记();
+            try
+            {
+                打开设置("系统设置");
+                Assert.IsType<SystemSetupView>(app.Run(() => app.Screen.TopPage));
+                app.Screen.Type(行("[entry ]"), 企业);
+                app.Screen.Pick(行("成本核算方式") + 1, "个别计价法");
+                app.Screen.Tap(行("启用商品有效期") - 1);
+                点("[button] 销售设置");
+                app.Screen.Pick(行("售价方案") + 1, "选定价格");
+                点("历史价优先");
+                app.Screen.Tap(行("允许销售产生负库存") - 1);
+                点("[button] 积分设置");
+                app.Screen.Type(行("消费多少元得1积分") + 2, "20");
+                app.Screen.Pick(行("积分小数位数") + 1, "保留一位小数");
+                点("[button] 保存");
+                Assert.Equal("保存成功!", app.Screen.Messages.Last());
+                Assert.True(store.系统设置.is允许销售产生负库存);
+
+                Program.StartApp(app.Screen, app.Server.Url);
+                打开设置("系统设置");
+                Assert.Contains("[entry ] " + 企业, app.Screen.Show());
+                Assert.EndsWith("个别计价法", 旁行("成本核算方式"));
+                Assert.EndsWith("[check x]", 旁行("启用商品有效期", -1));
+                点("[button] 销售设置");
+                Assert.EndsWith("选定价格", 旁行("售价方案"));
+                Assert.EndsWith("[check x]", 旁行("历史价优先", -1));
+                Assert.EndsWith("[check x]", 旁行("允许销售产生负库存", -1));
+                点("[button] 积分设置");
+                Assert.EndsWith("] 20", 旁行("消费多少元得1积分", 2));
+                Assert.EndsWith("保留一位小数", 旁行("积分小数位数"));
+                Assert.Equal(("个别计价法", "选定价格", 20, 1), (global_Set.Instance.seriviceGlobalSet.成本核算方式,
+                    global_Set.Instance.seriviceGlobalSet.售价方案, global_Set.Instance.seriviceGlobalSet.消费多少元获得1积分, global_Set.Instance.seriviceGlobalSet.积分小数位数));
+            }
+            finally
+            {
+                lock (store) store.系统设置 = 原设置;
+                app.Run(() => global_Set.Instance.IsHistoryPrice = false);
+                app.登录();
+            }
+        }
+
+        [Fact]
+        public void In_chain_mode_系统设置_asks_for_this_phones_warehouse_and_keeps_the_one_chosen_and_the_mode()
+        {
+            var store = app.Server.Store;
+            lock (store) store.系统设置.is连锁模式 = true;
+            try
+            {
+                打开设置("系统设置");
+                点("[button] 高级设置");
+                点("[button] 保存");
+                Assert.Equal("启用连锁模式时，必须选择一个仓库", app.Screen.Messages.Last());
+                Assert.IsType<SystemSetupView>(app.Run(() => app.Screen.TopPage));
+
+                app.Screen.Pick(行("本机使用仓库") + 1, "默认仓库");
+                点("[button] 保存");
+                Assert.Equal("保存成功!", app.Screen.Messages.Last());
+                Assert.Equal(1, global_Set.Instance.ChainModeLibID);
+                Assert.True(store.系统设置.is连锁模式);
+            }
+            finally
+            {
+                lock (store) store.系统设置.is连锁模式 = false;
+                app.Run(() => global_Set.Instance.ChainModeLibID = 0);
+                app.登录();
+            }
+        }
+
+        [Fact]
+        public void A_tile_ticked_in_更多功能_shows_on_the_home_page_and_one_unticked_leaves_it()
+        {
+            app.Run(() => Biz_操作员和权限.Instance.ShouYe_MenubuttonRightIDS = "");
+            try
+            {
+                app.登录();
+                等到(s => s.Contains("[tile] 更多功能"));
+                点("[tile] 更多功能");
+                Assert.IsType<CustomerMenuView>(app.Run(() => app.Screen.TopPage));
+                Assert.Contains("[row] ☑ 商品管理", app.Screen.Show());
+                点("[row] ☑ 商品管理");
+                app.Screen.Tap(行是("开单"));
+                点("[row] ☐ 销售退货");
+                点("[image fanhui.png]");
+
+                等到(s => s.Contains("[tile] 销售退货"));
+                Assert.Equal(new[] { "顾客资料", "供应商资料", "仓库资料", "采购入库", "销售出库", "销售退货", "更多功能" }, 格子());
+            }
+            finally
+            {
+                app.Run(() => Biz_操作员和权限.Instance.ShouYe_MenubuttonRightIDS = "");
+            }
+        }
+    }
+}
