@@ -11,7 +11,8 @@ namespace Business
     {
         #region 查询
         /// <summary>
-        /// 商品管理列表. 商品状态 All is sent as "" (no filter); "" 品牌 or 分类编号 leaves that filter out.
+        /// 商品管理列表. 商品状态 All is sent as "" (no filter); "" 品牌 or 分类编号 leaves that filter out,
+        /// and so does 品牌 "所有品牌" (the list's first brand entry).
         /// </summary>
         public BizResult<IList<GoodsQuery>> Query_商品资料(string 关键字, GoodsState 商品状态, int 页号, int 页长, string 品牌, string 分类编号)
         {

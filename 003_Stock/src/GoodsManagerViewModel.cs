@@ -490,14 +490,14 @@ namespace Stock
            
             IsShowCreate = true;//允许创建
 
-            // The entries are the enum names produced by ToString.
+            // The entries are the labels RefreshGoods_Command maps to GoodsState.
             商品状态List = new System.Collections.ObjectModel.ObservableCollection<string>()
             {
-              Business.GoodsState.All.ToString(),
-              Business.GoodsState.Disable.ToString(),
-              Business.GoodsState.NoDisable.ToString(),
-              Business.GoodsState.Promotion.ToString(),
-              Business.GoodsState.NoPromotion.ToString()
+              "全部商品",
+              "停用商品",
+              "非停用商品",
+              "特价商品",
+              "非特价商品"
             };
             //商品状态默认值
             商品状态List_Now =  商品状态List[2];

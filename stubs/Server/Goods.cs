@@ -47,6 +47,7 @@ namespace Server
         public static object QueryGoods(Store s, Req r)
         {
             string 关键字 = r.S("searchKeywords"), 品牌 = r.S("brand"), 分类 = r.S("classNumber");
+            if (品牌 == "所有品牌") 品牌 = ""; // the goods list's first brand entry
             var 状态 = r.E<GoodsState>("type") ?? GoodsState.All;
             var rows = s.商品.Where(g => 含关键字(g, 关键字) && (品牌 == "" || g.品牌 == 品牌) && 在分类(g, 分类) && 合状态(g, 状态))
                 .OrderBy(g => g.商品ID).Select(g => ToQuery(s, g));
