@@ -12,48 +12,12 @@ using Xamarin.Forms.Xaml;
 namespace Stock
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("C采购面板\\SelectGoodsView.xaml")]
     public partial class SelectGoodsView : BaseContentPage
     {
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private BaseContentPage thisselectgoodsview;
-
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private RelativeLayout backlayout;
-
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private SearchView serchView;
-
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private ScrollView goodstypeScroll;
-
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private StackLayout GoodsTypeLayout;
-
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private ListView lv_Goods;
-
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private StackLayout goodslayout;
-
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private Label txt_尚无;
-
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private ListView goodslist;
-
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private StackLayout transLayout;
-
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private BoxView animations;
-
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private TopTitleButtonView TopTitleBtnView;
-
         public SelectGoodsView()
         {
             InitializeComponent();
+            lv_Goods.ItemTemplate = new DataTemplate(new GoodsCellTemplate { root = this }.LoadDataTemplate);
 
             // The page height is the screen height minus 60 and minus the navigation bar height.
             this.thisselectgoodsview.HeightRequest = App.ScreenHeight - 60 - global_Set.Instance.kNavigationHeight;

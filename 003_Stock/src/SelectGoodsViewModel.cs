@@ -76,6 +76,7 @@ namespace Stock
                              MessagingCenter.Send <SelectGoodsViewModel, ObservableCollection<Query_ZhangIn>>(this, "SaveZhangIn", ZhangIns);                      
                          }
                      }
+                     do_注销消息();
                      await Frame.Service_界面跳转.CloseWindows();
                  });
                 return com;
@@ -212,6 +213,7 @@ namespace Stock
                  {
                      // The cart is handed back even when it is empty.
                      MessagingCenter.Send<SelectGoodsViewModel, ObservableCollection<Query_ZhangIn>>(this, "SaveZhangIn", ZhangIns);
+                     do_注销消息();
                      await Frame.Service_界面跳转.CloseWindows();
                  });
                 return com;

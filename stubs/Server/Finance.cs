@@ -12,7 +12,9 @@ namespace Server
 
         static FinanceZiChan 方式(int id, string 名称) => new FinanceZiChan { 资产分类ID = id, 名称 = 名称, 备注 = "" };
 
-        static List<FinanceZiChan> 账户(Store s) => s.资产分类.Where(z => z.停用 != 1).OrderBy(z => z.资产分类ID).ToList();
+        /// <summary>The accounts in use, each with its balance (Ledger.cs) as 金额.</summary>
+        static List<FinanceZiChan> 账户(Store s) => s.资产分类.Where(z => z.停用 != 1).OrderBy(z => z.资产分类ID)
+            .Select(z => new FinanceZiChan { 资产分类ID = z.资产分类ID, 名称 = z.名称, 金额 = s.账户余额(z.资产分类ID), 备注 = z.备注, 停用 = z.停用 }).ToList();
 
         /// <summary>
         /// query_FuKuanFangShi(type,danWeiID): the accounts; paying for goods (支出) or a return (退货)

@@ -12,6 +12,8 @@
 //   owes (应收) or has paid ahead (预收), what a supplier is owed (应付) or was paid ahead (预付);
 //   s.余额(科目, id) is the opening amount in the customer/supplier file plus those changes not voided.
 //   Give 流水ID when the change is settled by a flow, so voiding the flow undoes it.
+// - s.整单(() => { ... }) runs one slip's changes all or nothing: a refusal midway (库存不足 ...) puts
+//   the stock, flows and balances back as they were.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -178,6 +180,30 @@ namespace Server
             收入或支出 = f.金额 >= 0 ? "收入" : "支出", 金额 = Math.Abs(f.金额), 备注 = f.备注,
         };
         #endregion
+
+        /// <summary>Runs one slip's changes all or nothing: a refusal puts stock, flows and balances back.</summary>
+        public static void 整单(this Store s, Action 改)
+        {
+            var 库存 = s.库存.Select(k => (k, k.数量, k.进价)).ToList();
+            int 流水 = s.资金流水.Count, 往来 = s.往来.Count;
+            try
+            {
+                改();
+            }
+            catch (Refuse)
+            {
+                s.库存.Clear();
+                foreach (var (k, 数量, 进价) in 库存)
+                {
+                    k.数量 = 数量;
+                    k.进价 = 进价;
+                    s.库存.Add(k);
+                }
+                s.资金流水.RemoveRange(流水, s.资金流水.Count - 流水);
+                s.往来.RemoveRange(往来, s.往来.Count - 往来);
+                throw;
+            }
+        }
 
         #region 往来
         /// <summary>Changes a customer's (应收, 预收) or a supplier's (应付, 预付) balance by 金额.</summary>

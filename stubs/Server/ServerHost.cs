@@ -108,6 +108,11 @@ namespace Server
 
             // purchase in and returns (the purchase part)
             ["nowLib_Query"] = Ledger.QueryNowLib,
+            ["save_PiaoIn"] = Purchase.SavePiaoIn,
+            ["query_PiaoIn"] = Purchase.QueryPiaoIn,
+            ["query_PiaoIn_ByID"] = Purchase.QueryPiaoInByID,
+            ["delete_PiaoIn"] = Purchase.DeletePiaoIn,
+            ["shenHe_PiaoIn"] = Purchase.ShenHePiaoIn,
 
             // sales out and returns (the sales part)
 

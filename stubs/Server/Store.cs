@@ -65,6 +65,9 @@ namespace Server
         public readonly List<盘点> 盘点单 = new List<盘点>();
         public readonly List<报损报溢单> 报损报溢单 = new List<报损报溢单>();
 
+        // purchase in and returns (Purchase.cs)
+        public readonly List<采购票> 采购票 = new List<采购票>();
+
         public Store()
         {
             操作员.Add(new Operator { 操作员ID = 1, 姓名 = "管理员", 性别 = "", 备注 = "", 头像图片 = "", 是否停用 = "否" });
