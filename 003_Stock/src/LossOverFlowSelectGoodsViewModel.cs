@@ -283,6 +283,7 @@ namespace Stock
         {
 
             this.IsShowScan = true;
+            this.MenubtnLists.Add(new Menubtn("scan.png", true, this.ScanMenu_Command));
             this.Goods = null;
             this.pinYiMa = "";
             this.initparameter = null;

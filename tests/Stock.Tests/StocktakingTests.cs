@@ -1,5 +1,8 @@
+using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using Business;
+using SkiaSharp;
 using Xunit;
 
 namespace Stock.Tests
@@ -20,7 +23,7 @@ namespace Stock.Tests
         /// <summary>A goods item (its 拼音码 is the mark) and a warehouse of its own holding 库存 of it at cost 3.</summary>
         (int 商品ID, Lib 仓库) 商品和仓库(string 标记, decimal 库存)
         {
-            Assert.True(Biz_所有业务.doc_商品.Save_商品(new Save_Goods { 品名 = "商品" + 标记, 拼音码 = 标记, 零售价 = 5, 默认进价 = 3 }).Result_Data);
+            Assert.True(Biz_所有业务.doc_商品.Save_商品(new Save_Goods { 品名 = "商品" + 标记, 拼音码 = 标记, 条码 = "69" + 标记, 零售价 = 5, 默认进价 = 3 }).Result_Data);
             int 商品ID = store.商品.Single(g => g.拼音码 == 标记).商品ID;
             var 仓库 = new Lib { 仓库ID = global::Server.Store.新ID(store.仓库, l => l.仓库ID), 仓库名称 = "仓" + 标记 };
             lock (store)
@@ -29,6 +32,24 @@ namespace Stock.Tests
                 if (库存 != 0) global::Server.Ledger.入库(store, 商品ID, 仓库.仓库ID, 0, "", null, 库存, 3);
             }
             return (商品ID, 仓库);
+        }
+
+        /// <summary>A picture of the goods' barcode, for the phone's camera.</summary>
+        static string 条码图片(string 标记)
+        {
+            var pixels = new ZXing.BarcodeWriterPixelData
+            {
+                Format = ZXing.BarcodeFormat.CODE_128,
+                Options = new ZXing.Common.EncodingOptions { Width = 300, Height = 80, Margin = 10 },
+            }.Write("69" + 标记);
+            string file = Path.Combine(Path.GetTempPath(), 标记 + ".png");
+            using (var bitmap = new SKBitmap(pixels.Width, pixels.Height, SKColorType.Bgra8888, SKAlphaType.Premul))
+            using (var stream = File.Create(file))
+            {
+                Marshal.Copy(pixels.Pixels, 0, bitmap.GetPixels(), pixels.Pixels.Length);
+                bitmap.Encode(stream, SKEncodedImageFormat.Png, 100);
+            }
+            return file;
         }
 
         decimal 库存(int 商品ID, Lib 仓库) => Biz_所有业务.nowLib_查询.Choose_库存_有库存记录(仓库.仓库ID, 商品ID).Result_Data.Sum(k => k.数量);
@@ -62,7 +83,10 @@ namespace Stock.Tests
             var (商品ID, 仓库) = 商品和仓库(标记, 10);
             新盘点(仓库);
 
-            盘点(标记, "8");
+            app.Screen.Tap(行("[image scanblue.png]"));
+            app.Screen.Scan(条码图片(标记));
+            app.Screen.Type(行("[entry ] 1"), "8");
+            app.Screen.Tap(行("[button] 新增"));
             Assert.Contains("库存数量:10 盘点数量:8 差异数量:-2", app.Screen.Show());
             app.Screen.Tap(行("[button] 下一步"));
 
@@ -120,7 +144,7 @@ namespace Stock.Tests
             Assert.Contains(仓库.仓库ID, Biz_所有业务.doc_仓库.Query_盘点单未盘仓库(b).Result_Data.Select(l => l.仓库ID));
         }
 
-        /// <summary>Signed in as 操作员, 开单 › the slip's tile › 新增 › 添加商品 › the goods by keyword › its line dialog.</summary>
+        /// <summary>Signed in as 操作员, 开单 › the slip's tile › 新增 › 添加商品 › the goods by keyword (none: the picker) › its line dialog.</summary>
         void 新单选商品(string 单, string 标记, string 操作员 = "管理员", string 密码 = global::Server.Store.管理员密码)
         {
             app.登录(操作员, 密码);
@@ -129,6 +153,8 @@ namespace Stock.Tests
             app.Screen.Tap(行("[tile] " + 单));
             app.Screen.Tap(行("[button] 新增"));
             app.Screen.Tap(行("[button] 添加商品"));
+            if (标记 == null)
+                return;
             app.Screen.Type(行("[entry 请输入查询的内容]"), 标记);
             app.等到(s => s.Contains("[row] 商品" + 标记));
             app.Screen.Tap(行("[row] 商品" + 标记));
@@ -170,7 +196,10 @@ namespace Stock.Tests
             string 标记 = AppFixture.新标记();
             var (商品ID, _) = 商品和仓库(标记, 0);
             var 默认仓库 = new Lib { 仓库ID = 1 };
-            新单选商品("报溢单", 标记);
+            新单选商品("报溢单", null);
+            app.Screen.Tap(行("[image scan.png]"));
+            app.Screen.Scan(条码图片(标记));
+            app.Screen.Tap(行("[row] 商品" + 标记));
             app.Screen.Type(行("[entry ] 3"), "2.5");
             数量选好("5");
 
