@@ -2,7 +2,6 @@
 
 namespace Stock
 {
-	[global::Xamarin.Forms.Xaml.XamlFilePathAttribute("B\u4E3B\u754C\u9762\\ZiLiaoView.xaml")]
 	[global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
 	public partial class ZiLiaoView : global::Xamarin.Forms.ContentPage
 	{

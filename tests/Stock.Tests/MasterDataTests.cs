@@ -26,18 +26,36 @@ namespace Stock.Tests
             return app.Screen.Lines.ToList().FindIndex(l => l.EndsWith(". " + 标签)) + 2;
         }
 
-        /// <summary>Signed in, the page opened as the 资料 tab's button opens it.</summary>
-        void 打开(Type 视图模型, string 标题)
+        /// <summary>Signed in, the 资料 tab's button opens its page.</summary>
+        void 打开(string 按钮)
         {
             app.登录();
-            app.Run(() => Service_界面跳转.ShowWindows(视图模型, null, false, 标题));
+            app.Screen.Tap(行("[tab] 资料"));
+            app.Screen.Tap(行(按钮));
+        }
+
+        [Fact]
+        public void The_资料_tabs_buttons_open_their_pages()
+        {
+            app.登录();
+            app.Screen.Tap(行("[tab] 资料"));
+            foreach (var (按钮, 页面) in new[] { ("商品资料", typeof(GoodsManagerView)), ("顾客资料", typeof(CustomerView)), ("顾客类型", typeof(CustomerTypeView)),
+                ("供应商资料", typeof(SupplierView)), ("仓库资料", typeof(LibManagerView)), ("银行设置", typeof(BankManagerView)),
+                ("员工资料", typeof(EmployeeManagerView)), ("经营分类", typeof(JingYingFenLeiView)) })
+            {
+                app.Screen.Tap(行(按钮));
+                Assert.StartsWith("==== " + 按钮 + " (", app.等到(s => s.StartsWith("==== " + 按钮 + " (")));
+                Assert.IsType(页面, app.Run(() => app.Screen.TopPage));
+                app.Screen.Tap(行("[image fanhui.png]"));
+                Assert.IsType<MainView>(app.Run(() => app.Screen.TopPage));
+            }
         }
 
         [Fact]
         public void A_warehouse_added_in_EditLibView_is_listed_and_offered_to_the_slips()
         {
             string 名称 = "仓" + 新标记();
-            打开(typeof(LibManagerViewModel), "仓库资料");
+            打开("仓库资料");
             app.Screen.Tap(行("[image jiahao.png]"));
             app.Screen.Type(标签后("仓库名称"), 名称);
             app.Screen.Type(标签后("备注"), "东门");
@@ -52,7 +70,7 @@ namespace Stock.Tests
         {
             string 名称 = "仓" + 新标记();
             Assert.True(Biz_所有业务.doc_仓库.Save_仓库(new Lib { 仓库名称 = 名称 }).Result_Data);
-            打开(typeof(LibManagerViewModel), "仓库资料");
+            打开("仓库资料");
             app.Screen.Tap(行("[row] " + 名称));
             app.Screen.Type(标签后("仓库名称"), 名称 + "停");
             app.Screen.Tap(标签后("已停用"));
@@ -88,7 +106,7 @@ namespace Stock.Tests
         public void A_fund_account_added_in_EditBankView_is_listed_with_balance_0()
         {
             string 名称 = "银行" + 新标记();
-            打开(typeof(BankManagerViewModel), "银行设置");
+            打开("银行设置");
             app.Screen.Tap(行("[button] 新建"));
             app.Screen.Type(标签后("名称"), 名称);
             app.Screen.Type(标签后("备注"), "工行");
@@ -107,7 +125,7 @@ namespace Stock.Tests
             var store = app.Server.Store;
             global::Server.资金流水 流水;
             lock (store) 流水 = global::Server.Ledger.记流水(store, new global::Server.资金流水 { 资产分类ID = store.资产分类.Single(z => z.名称 == 名称).资产分类ID, 金额 = 120, 日期 = DateTime.Now });
-            打开(typeof(BankManagerViewModel), "银行设置");
+            打开("银行设置");
             app.Screen.Tap(行("[row] " + 名称));
             app.Screen.Type(标签后("名称"), 名称 + "改");
             app.Screen.Tap(行("[button] 保存"));
@@ -133,7 +151,7 @@ namespace Stock.Tests
         public void An_employee_added_in_EditEmployeeView_is_listed_under_its_role()
         {
             string 姓名 = "员工" + 新标记();
-            打开(typeof(EmployeeManagerViewModel), "员工资料");
+            打开("员工资料");
             app.Screen.Tap(行("[button] 新增员工资料"));
             Assert.IsType<EditEmployeeView>(app.Run(() => app.Screen.TopPage));
             app.Screen.Type(标签后("姓名"), 姓名);
@@ -161,7 +179,7 @@ namespace Stock.Tests
             var 员工 = Biz_所有业务.doc_员工;
             Assert.True(员工.Save_员工(new Employee { 姓名 = 姓名 + "甲", 采购管理权 = 1 }).Result_Data);
             Assert.True(员工.Save_员工(new Employee { 姓名 = 姓名 + "乙" }).Result_Data);
-            打开(typeof(EmployeeManagerViewModel), "员工资料");
+            打开("员工资料");
 
             app.Screen.Tap(行("[row] " + 姓名 + "甲"));
             app.Screen.Tap(标签后("采购员"));
@@ -190,7 +208,7 @@ namespace Stock.Tests
         public void An_expense_category_added_in_EditJingYingFenLeiView_is_listed_under_支出_not_收入()
         {
             string 名称 = "支出" + 新标记();
-            打开(typeof(JingYingFenLeiViewModel), "经营分类");
+            打开("经营分类");
             app.Screen.Tap(行("[button] 支出"));
             app.Screen.Tap(行("[image jiahao.png]"));
             int 收支行 = 标签后("收入或支出");
@@ -210,7 +228,7 @@ namespace Stock.Tests
             string 名称 = "房租" + 新标记();
             var 资金 = Biz_所有业务.finance_资金管理;
             Assert.True(资金.Save_经营分类(new JingYingFenLei { 名称 = 名称, 收入或支出 = "支出" }).Result_Data);
-            打开(typeof(JingYingFenLeiViewModel), "经营分类");
+            打开("经营分类");
 
             app.Screen.Tap(行("[image jiahao.png]"));
             app.Screen.Type(标签后("名称"), 名称);
