@@ -44,7 +44,10 @@ namespace Stock.Tests
             等到(s => s.Contains("[tile]"));
             点("[tile] 商品管理");
             Assert.IsType<GoodsManagerView>(app.Run(() => app.Screen.TopPage));
-            return (GoodsManagerViewModel)app.Run(() => app.Screen.TopPage.BindingContext);
+            var vm = (GoodsManagerViewModel)app.Run(() => app.Screen.TopPage.BindingContext);
+            // The first page loads on a background task; a search typed before it ends would get it appended.
+            等到(_ => app.Run(() => vm.GoodsQueries.Count > 0 || vm.IsLoadAll));
+            return vm;
         }
 
         /// <summary>Searches the list by keyword and waits for the answer.</summary>
