@@ -181,6 +181,26 @@ namespace Stock.Tests
     
 
         [Fact]
+        public void The_customer_list_appends_the_next_page_and_then_marks_all_loaded()
+        {
+            string 标记 = AppFixture.新标记();
+            for (int i = 1; i <= 25; i++)
+                Assert.True(Biz_所有业务.doc_顾客.Save_顾客(new Customer_Save { 顾客名称 = "客" + i + 标记, 拼音码 = 标记 + i, 开户日期 = DateTime.Today }).Result_Data);
+
+            打开("顾客资料");
+            app.Screen.Type(行("[entry 拼音码/条码/名称/电话]"), 标记);
+            var vm = (CustomerViewModel)app.Run(() => app.Screen.TopPage.BindingContext);
+            Assert.Equal(20, vm.CustomersQueries.Count);
+            // What the page does when the last row scrolls into view
+            app.Run(() => vm.RefreshCustomers_Command.Execute(true));
+            Assert.Equal(25, vm.CustomersQueries.Select(c => c.顾客ID).Distinct().Count());
+            Assert.False(vm.IsLoadAll);
+            app.Run(() => vm.RefreshCustomers_Command.Execute(true));
+            Assert.Equal(25, vm.CustomersQueries.Count);
+            Assert.True(vm.IsLoadAll);
+        }
+
+        [Fact]
         public void A_customer_needs_a_name_and_the_default_customer_is_not_deleted()
         {
             打开("顾客资料");
