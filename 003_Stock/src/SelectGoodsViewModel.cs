@@ -560,7 +560,7 @@ namespace Stock
         /// 扫码后
         /// </summary>
         /// <param name="code"></param>
-        private async void ScanPage_MyOnScanResult(string code)
+        public override async void ScanPage_MyOnScanResult(string code)
         {
 
             Service_对话框.Toast("扫码返回值:" + code);

@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using Business;
 using Frame;
+using SkiaSharp;
 using Xunit;
 
 namespace Stock.Tests
@@ -32,19 +35,14 @@ namespace Stock.Tests
         (SupplierChoose 供应商, int 甲, int 乙, string 标记) 准备()
         {
             string 标记 = AppFixture.新标记();
-            var store = app.Server.Store;
-            var 供应商 = new SupplierChoose { 名称 = "供应商" + 标记, 默认资产分类ID = 1 };
-            lock (store)
-            {
-                if (!store.员工.Any(e => e.采购管理权 == 1))
-                    store.员工.Add(new Employee { 员工ID = global::Server.Store.新ID(store.员工, e => e.员工ID), 姓名 = "采购员", 采购管理权 = 1 });
-                供应商.供应商ID = global::Server.Store.新ID(store.供应商, p => p.供应商ID);
-                store.供应商.Add(供应商);
-            }
+            if (Biz_所有业务.doc_员工.Query_员工(EmployeeType.采购员).Result_Data.Count == 0)
+                Assert.True(Biz_所有业务.doc_员工.Save_员工(new Employee { 姓名 = "采购员", 采购管理权 = 1 }).Result_Data);
+            Assert.True(Biz_所有业务.doc_供应商.Save_供应商(new SupplierChoose { 名称 = "供应商" + 标记, 默认资产分类ID = 1 }).Result_Data);
             foreach (var (名, 价) in new[] { ("甲", 2m), ("乙", 3m) })
                 Assert.True(Biz_所有业务.doc_商品.Save_商品(new Save_Goods { 品名 = 名 + 标记, 拼音码 = 标记 + 名, 默认进价 = 价, 零售价 = 价 * 2, 分类编号 = "001" }).Result_Data);
+            var store = app.Server.Store;
             int ID(string 品名) { lock (store) return store.商品.Single(g => g.品名 == 品名).商品ID; }
-            return (供应商, ID("甲" + 标记), ID("乙" + 标记), 标记);
+            return (Biz_所有业务.doc_供应商.Query_开单选择供应商(标记).Result_Data.Single(), ID("甲" + 标记), ID("乙" + 标记), 标记);
         }
 
         /// <summary>A draft saved the way the slip page saves it, approved when a payment is given.</summary>
@@ -52,7 +50,8 @@ namespace Stock.Tests
         {
             var 票 = new SavePiaoIn
             {
-                供应商ID = 供应商.供应商ID, 入库方式 = 方式.ToString(), 仓库ID = 1, 日期 = DateTime.Today, 操作员 = "管理员", 采购员 = "采购员",
+                供应商ID = 供应商.供应商ID, 入库方式 = 方式.ToString(), 仓库ID = 1, 日期 = DateTime.Today, 操作员 = "管理员",
+                采购员 = Biz_所有业务.doc_员工.Query_员工(EmployeeType.采购员).Result_Data.First().姓名,
                 品种数 = 帐.Length, 入库金额 = 帐.Sum(z => z.金额),
             };
             int id = 0;
@@ -218,6 +217,7 @@ namespace Stock.Tests
             Assert.IsType<EditPiaoView>(app.Run(() => app.Screen.TopPage));
             Assert.Equal("草稿", Biz_所有业务.libIn_查询.Query_一张采购票(id).Result_Data.piao.票状态);
             Assert.Empty(库存(甲));
+            点("[image fanhui.png]");
         }
 
         [Fact]
@@ -285,6 +285,7 @@ namespace Stock.Tests
             var screen = 等到(s => s.Contains("(EditPiaoView)"));
             Assert.Contains("进价:2 *4", screen);
             Assert.False(忙.Set_票(BusyStatePiaoType.采购入库, 别的终端, 草稿).Result_Data);
+            点("[image fanhui.png]");
         }
 
         [Fact]
@@ -308,6 +309,34 @@ namespace Stock.Tests
             点("[button] 审核单");
             点("[button] 草稿单");
             Assert.DoesNotContain(供应商.名称, app.Screen.Show());
+        }
+
+        [Fact]
+        public void The_goods_picker_finds_a_goods_item_by_its_barcode_held_to_the_camera()
+        {
+            var (供应商, 甲, _, 标记) = 准备();
+            string 条码 = "69" + 标记;
+            var store = app.Server.Store;
+            lock (store) store.商品.Single(g => g.商品ID == 甲).条码 = 条码;
+            var data = new ZXing.BarcodeWriterPixelData { Format = ZXing.BarcodeFormat.CODE_128, Options = { Width = 300, Height = 100, Margin = 10 } }.Write(条码);
+            using var bitmap = new SKBitmap(new SKImageInfo(data.Width, data.Height, SKColorType.Bgra8888));
+            Marshal.Copy(data.Pixels, 0, bitmap.GetPixels(), data.Pixels.Length);
+            string 图 = Path.Combine(Path.GetTempPath(), 条码 + ".png");
+            File.WriteAllBytes(图, bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
+            app.登录();
+            等到(s => s.Contains("[tile] 采购入库"));
+            点("[tile] 采购入库");
+            点("[button] 新增");
+            点("[button] 添加商品");
+
+            点("[image scan.png]");
+            app.Screen.Scan(图);
+
+            var screen = 等到(s => s.Contains("[row] 甲" + 标记));
+            Assert.Contains("[row] 甲" + 标记, screen);
+            Assert.DoesNotContain("乙" + 标记, screen);
+            点("[image fanhui.png]");
+            点("[image fanhui.png]");
         }
     }
 }
