@@ -106,6 +106,7 @@ namespace Stock
             AddInfoLabel(infoPanel, nameScope, "特价", "特价", "特价：{0:0.##}", false);
             AddInfoLabel(infoPanel, nameScope, "备注", "商品备注", "备注：{0}", true);
             AddInfoLabel(infoPanel, nameScope, "拼音码", "拼音码", "拼音码：{0}", true);
+            AddInfoLabel(infoPanel, nameScope, "条码", "条码", "条码：{0}", true);
             AddInfoLabel(infoPanel, nameScope, "分类编号", "分类编号", "分类编号：{0}", false);
             AddInfoLabel(infoPanel, nameScope, "商家编码", "商家编码", "商家编码：{0}", false);
             AddInfoLabel(infoPanel, nameScope, "商品折扣", "商品折扣", "商品折扣：{0:0.##}", false);

@@ -332,6 +332,28 @@ namespace Stock.Tests
         }
 
         [Fact]
+        public void A_column_chosen_in_the_custom_columns_dialog_shows_on_the_rows()
+        {
+            string 标记 = 新标记();
+            Assert.True(商品.Save_商品(new Save_Goods { 品名 = "列" + 标记, 拼音码 = 标记, 条码 = "69" + 标记 }).Result_Data);
+            商品管理();
+            string 原来的列 = GoodsManagerViewModel.SelectedColumnNames;
+            try
+            {
+                Assert.DoesNotContain("条码：", 搜索(标记, "[row] 列" + 标记));
+                点("[image liebiao.png]");
+                app.Screen.Tap(末行("条码") - 1);
+                点末("[button] 确定");
+                Assert.Contains("[row] 列" + 标记 + " 品牌： 单位： 售价：0 条码：69" + 标记 + " 库存数量：0", 等到(s => s.Contains("条码：")));
+            }
+            finally
+            {
+                Base_GlobalSet._instant.AddOrUpdateValue(typeof(GoodsManagerViewModel).ToString(), 原来的列);
+                GoodsManagerViewModel.SelectedColumnNames = 原来的列;
+            }
+        }
+
+        [Fact]
         public void The_goods_pages_own_checks_stop_what_they_must()
         {
             var vm = 商品管理();
