@@ -278,13 +278,13 @@ namespace Stock.Tests
             点末("[image pencil.png]");
             点("[image dele1]");
             Assert.Equal("该分类下还有下级分类，不能删除", app.Screen.Messages.Last());
-            app.Run(() => Service_界面跳转.CloseDialog());
+            点("[image fanhui.png]"); // the title bar's back closes the dialog on top
             点("[row] 甲" + 标记);
             点("[row] 丙" + 标记);
             点末("[image pencil.png]");
             点("[image dele1]");
             Assert.Equal("该分类下还有商品，不能删除", app.Screen.Messages.Last());
-            app.Run(() => Service_界面跳转.CloseDialog());
+            点("[image fanhui.png]"); // the title bar's back closes the dialog on top
 
             Assert.True(商品.Delete_商品资料(查商品(标记).商品ID).Result_Data);
             点("[row] 甲" + 标记);
