@@ -83,6 +83,12 @@ namespace Stock
                     var overflow = new EditZhangSpilloverViewModel.AddZhangSpilloverInitParameter { zhangIn = _initparameter.zhangIn, nowLib = nowLib };
                     Service_界面跳转.ShowDialog(TitleView, typeof(EditZhangSpilloverViewModel), overflow, "", true);
                     break;
+                case ChooseNowLibType.销售出库:
+                    Service_界面跳转.ShowDialog(TitleView, typeof(EditZhangOutViewModel), new EditZhangOutViewModel.AddInitParameter { zhang = _initparameter.zhang, nowLib = nowLib, 顾客ID = _initparameter.顾客ID }, "", true);
+                    break;
+                case ChooseNowLibType.销售退货:
+                    Service_界面跳转.ShowDialog(TitleView, typeof(EditZhangOutTuiHuoViewModel), new EditZhangOutTuiHuoViewModel.AddInitParameter { zhang = _initparameter.zhang, nowLib = nowLib, 顾客ID = _initparameter.顾客ID }, "", true);
+                    break;
             }
         }
     }

@@ -2,6 +2,7 @@ using System;
 using Acr.UserDialogs;
 using Frame;
 using Frame.Revit;
+using Stock_出库表 = Business.ZhangOutQuery;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

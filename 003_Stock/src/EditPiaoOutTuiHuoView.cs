@@ -2,6 +2,11 @@ using Xamarin.Forms;
 
 namespace Stock {
     public partial class EditPiaoOutTuiHuoView : global::Frame.BaseContentPage {
+        private Picker BuyerPicker, LibPicker;
+        private Image ImageBuyer, ImageLib;
+        private Entry RemarksEntry;
+        private ListView listview_Zhang;
+        private Button Btn_审核;
 
         /// <summary>
         /// Payment and payer rows appear only while the approve button is hidden.
@@ -56,7 +61,7 @@ namespace Stock {
             totalLayoutStyle.Triggers.Add(auditHiddenTrigger);
             Resources.Add("Total_LayoutStyle", totalLayoutStyle);
 
-            var zhangCellTemplate = new DataTemplate(() => new global::Frame.ZhangListViewCell());
+            var zhangCellTemplate = LoadDataTemplate();
             Resources.Add("ZhangListViewCell", zhangCellTemplate);
 
             // Page grid below the title bar
@@ -292,7 +297,7 @@ namespace Stock {
             pageGrid.Children.Add(footerGrid);
 
             var relativelayout1 = new RelativeLayout();
-            relativelayout1.Children.Add(pageGrid);
+            ((System.Collections.Generic.ICollection<View>)relativelayout1.Children).Add(pageGrid);
 
             // Title bar
             RelativeLayout.SetWidthConstraint(TopTitleBtnView, Constraint.RelativeToParent(parent => parent.Width));
@@ -321,7 +326,7 @@ namespace Stock {
                 Value = Constraint.RelativeToParent(parent => parent.Height)
             });
             TopTitleBtnView.Triggers.Add(showQueryTrigger);
-            relativelayout1.Children.Add(TopTitleBtnView);
+            ((System.Collections.Generic.ICollection<View>)relativelayout1.Children).Add(TopTitleBtnView);
 
             Content = relativelayout1;
         }

@@ -2,7 +2,6 @@ using Acr.UserDialogs;
 using Business;
 using Business.公共;
 using Frame;
-using Frame.Validations;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,6 +1,5 @@
 using Acr.UserDialogs;
 using Business;
-using Business.WeiXinPost;
 using Frame;
 using System;
 using System.Collections.Generic;
@@ -9,81 +8,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EditPiaoOutView : BaseContentPage
     {
-        /// <summary>
-        /// 客户名称
-        /// </summary>
-        public string CustomerName { get; set; }
-        public OutPiao OutPiao { get; set; }
-        public EditPiaoOutView(OutPiao outPiao)
-        {
-            // This must run first because it creates every control used below.
-            InitializeComponent();
-            OutPiao = outPiao;
-            TopTitleBtnView.MenubtnLists = GetBtnMenuLists(0, 1);
-            BindingContext = PiaoOutViewModel;
-            // Only this constructor subscribes; the other relies on the TwoWay SelectedItem
-            // binding alone.
-            BuyerPicker.SelectedIndexChanged += BuyerPicker_SelectedIndexChanged;
-        }
-        
-        List<AduitEmployesInfo> pickerItemList = new List<AduitEmployesInfo>();
-        List<库单位> libs = new List<库单位>();
-        
-        public EditPiaoOutView(string title,ViewSalesModel saleModel, 客户 customer)
-        {
-            InitializeComponent();
-            BindingContext = PiaoOutViewModel;
-            Title_String = title;
-            connectWifiMethod(title, saleModel, customer);
-        }
-
-        /// <summary>
-        /// Runs without awaiting from the constructor. The draft is still created even when the
-        /// customer lookup fails; the user only sees an alert.
-        /// </summary>
-        async void connectWifiMethod(string title, ViewSalesModel saleModel, 客户 customer)
-        {
-            // Customer must exist before the server fields are copied into it below.
-            if (saleModel.Customer == null)
-                saleModel.Customer = new 客户();
-            客户 customerModel = await PiaoOutViewModel.GetCustomerFromServerByCode(customer.顾客号);
-            // A customer counts as found only when 标识 is non-blank.
-            if (customerModel != null && !string.IsNullOrWhiteSpace(customerModel.标识))
-            {
-                PiaoOutViewModel.Cust = customerModel;
-                CustomerName = customerModel.顾客名称;
-                saleModel.Cust = customerModel;
-                saleModel.Customer.顾客名称 = customerModel.顾客名称;
-                saleModel.Customer.ID = customerModel.ID;
-                saleModel.Customer.标识 = customerModel.标识;
-                saleModel.Customer.顾客号 = customerModel.顾客号;
-            }
-            else
-            {
-                await UserDialogs.Instance.AlertAsync("当前网络异常或请检查联网！", "系统提示", "确定");
-                } 
-            // Title is set before the draft request so it is sent with it.
-            saleModel.Title = title;
-            bool back = await PiaoOutViewModel.AddDraftpiaoFromServer(saleModel);
-            if (!back)
-            {
-                await UserDialogs.Instance.AlertAsync("当前网络异常或请检查联网！", "系统提示", "确定");
-                }
-            // The menu is reset after both server calls, whatever their result.
-            TopTitleBtnView.MenubtnLists = GetBtnMenuLists(0, 1);
-        }
-        private void BuyerPicker_SelectedIndexChanged(object sender, EventArgs e)
-        { 
-            // -1 means nothing is selected, so EmployeNow keeps its previous value.
-            if (BuyerPicker.SelectedIndex != -1)
-            {
-                PiaoOutViewModel.EmployeNow = (AduitEmployesInfo)BuyerPicker.SelectedItem;
-            }
-        }
-
         private Picker BuyerPicker;
         private Image ImageBuyer;
         private Picker LibPicker;
@@ -131,10 +57,10 @@ namespace Stock
             totalLayoutStyle.Triggers.Add(showWhenAuditHidden);
             resources.Add("Total_LayoutStyle", totalLayoutStyle);
 
-            var zhangListViewCell = new DataTemplate(LoadZhangListViewCell);
+            var zhangListViewCell = CreateGoodsLineTemplate();
             resources.Add("ZhangListViewCell", zhangListViewCell);
 
-            SetBinding(HeightRequestProperty, "ContentHeight");
+            this.SetBinding(HeightRequestProperty, "ContentHeight");
             Resources = resources;
 
             var blackFontColorBtn = (Style)Application.Current.Resources["BlackFontColorBtn"];
@@ -459,7 +385,7 @@ namespace Stock
 
             mainGrid.Children.Add(totalGrid, 0, 1);
 
-            rootLayout.Children.Add(mainGrid);
+            ((ICollection<View>)rootLayout.Children).Add(mainGrid);
 
             // 顶部标题
             RelativeLayout.SetWidthConstraint(TopTitleBtnView, Constraint.RelativeToParent(parent => parent.Width));
@@ -482,7 +408,7 @@ namespace Stock
             };
             showQueryTrigger.Setters.Add(new Setter { Property = RelativeLayout.HeightConstraintProperty, Value = Constraint.RelativeToParent(parent => parent.Height) });
             TopTitleBtnView.Triggers.Add(showQueryTrigger);
-            rootLayout.Children.Add(TopTitleBtnView);
+            ((ICollection<View>)rootLayout.Children).Add(TopTitleBtnView);
 
             Content = rootLayout;
         }

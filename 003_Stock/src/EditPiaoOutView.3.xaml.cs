@@ -1,4 +1,3 @@
-using Business.销售出库;
 using Frame;
 using System;
 using Xamarin.Forms;
@@ -6,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EditPiaoOutView : BaseContentPage
     {
         private DataTemplate CreateGoodsLineTemplate()

@@ -8,8 +8,6 @@ using Acr.UserDialogs;
 using Business;
 using Business.公共;
 using Frame;
-using Frame.Excel;
-using Frame.String;
 using Xamarin.Forms;
 
 namespace Stock

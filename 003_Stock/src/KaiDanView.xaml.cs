@@ -246,10 +246,7 @@ namespace Stock
 
         private async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-            // EditPiaoOutViewModel joins the build with the sales slips; until then this answers as a tile does.
-            Type type = Type.GetType( "Stock.EditPiaoOutViewModel" );
-            if ( type == null ) { await DisplayAlert( "暂未实现该功能：销售出库", "提示", "确认" ); return; }
-            await Service_界面跳转.ShowWindows( type ,null ,false , "销售出库"  );
+            await Service_界面跳转.ShowWindows( typeof( EditPiaoOutViewModel ) ,null ,false , "销售出库"  );
         }
     }
 }

@@ -93,6 +93,9 @@ namespace Stock
         public override void InitializeAsync(object navigationData)
         {
             Query_Command.Execute(is显示);
+            // An approved or reversed sale or return changes the totals.
+            MessagingCenter.Subscribe<EditPiaoOutViewModel>(this, "RefreshMainFromPiaoOut", sender => Device.BeginInvokeOnMainThread(() => Query_Command.Execute(is显示)));
+            MessagingCenter.Subscribe<EditPiaoOutTuiHuoViewModel>(this, "RefreshMainFromPiaoOutTuiHuo", sender => Device.BeginInvokeOnMainThread(() => Query_Command.Execute(is显示)));
         }
 
         /// <summary>

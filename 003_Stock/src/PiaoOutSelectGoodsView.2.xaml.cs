@@ -32,7 +32,7 @@ namespace Stock
             {
                 Setters = { new Setter { Property = Label.FontSizeProperty, Value = 14d } }
             });
-            Resources.Add("Goods_ListTemplate", new DataTemplate(new GoodsListTemplateLoader { root = this }.LoadDataTemplate));
+            Resources.Add("Goods_ListTemplate", new DataTemplate(CreateGoodsCell));
 
             RelativeLayout pageLayout = new RelativeLayout();
 
@@ -164,7 +164,7 @@ namespace Stock
                 RowHeight = 65,
             };
             goodslist.SetBinding(ListView.ItemsSourceProperty, "ZhangOuts");
-            goodslist.ItemTemplate = new DataTemplate(new ZhangOutTemplateLoader { root = this }.LoadDataTemplate);
+            goodslist.ItemTemplate = new DataTemplate(LoadDataTemplate);
             cartLayout.Children.Add(goodslist);
             goodslayout.Children.Add(cartLayout);
             mainGrid.Children.Add(goodslayout);
@@ -263,7 +263,7 @@ namespace Stock
             bottomGrid.Children.Add(confirmButton);
             mainGrid.Children.Add(bottomGrid);
 
-            backlayout.Children.Add(mainGrid);
+            ((System.Collections.Generic.ICollection<View>)backlayout.Children).Add(mainGrid);
 
             animations = new BoxView
             {
@@ -274,9 +274,9 @@ namespace Stock
             RelativeLayout.SetYConstraint(animations, Constraint.RelativeToParent(parent => parent.Height * 0.5 - 20));
             RelativeLayout.SetWidthConstraint(animations, Constraint.RelativeToParent(parent => parent.Width * 0 + 40));
             RelativeLayout.SetHeightConstraint(animations, Constraint.RelativeToParent(parent => parent.Height * 0 + 40));
-            backlayout.Children.Add(animations);
+            ((System.Collections.Generic.ICollection<View>)backlayout.Children).Add(animations);
 
-            pageLayout.Children.Add(backlayout);
+            ((System.Collections.Generic.ICollection<View>)pageLayout.Children).Add(backlayout);
 
             //顶部标题栏
             TopTitleBtnView = new Frame.TopTitleButtonView();
@@ -299,7 +299,7 @@ namespace Stock
                 Value = true,
                 Setters = { new Setter { Property = RelativeLayout.HeightConstraintProperty, Value = Constraint.RelativeToParent(parent => parent.Height) } },
             });
-            pageLayout.Children.Add(TopTitleBtnView);
+            ((System.Collections.Generic.ICollection<View>)pageLayout.Children).Add(TopTitleBtnView);
 
             Content = pageLayout;
         }

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PiaoOutSelectGoodsView : BaseContentPage
     {
         #region 构造函数时加载的数据
@@ -103,17 +102,6 @@ namespace Stock
             grid.Children.Add(picture);
 
             return new ViewCell { View = grid };
-        }
-
-        private void Picture_Click(object sender, EventArgs e)
-        {
-            // The sender is the Image, whose parent is the cell's Grid. The Grid inherits the row
-            // item as its BindingContext from the ViewCell. Moving the picture into a nested
-            // layout breaks this lookup, and a row item that is not Goods throws an
-            // InvalidCastException.
-            Goods mRow = (Goods)((Grid)((Xamarin.Forms.View)sender).Parent).BindingContext;
-            this.ListView.SelectedItem = mRow;
-
         }
 
 

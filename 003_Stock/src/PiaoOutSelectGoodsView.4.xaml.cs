@@ -1,4 +1,3 @@
-using Business.DB;
 using Frame;
 using System;
 using Xamarin.Forms;

@@ -5,9 +5,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Acr.UserDialogs;
 using Business;
-using Business.Service_API;
 using Frame;
-using Frame.Controls;
 using Xamarin.Forms;
 
 namespace Stock

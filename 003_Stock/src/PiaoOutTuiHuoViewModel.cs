@@ -8,7 +8,6 @@ using Business;
 using Frame;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static Business.Biz_全局库;
 
 namespace Stock
 {
@@ -76,7 +75,7 @@ namespace Stock
 
                         //如果是审核单，就查询这张销售票的状态，查看是否已经被其他机器打开
 
-                        if (queryModel.票状态.Equals(PiaoOut_ZhuangTai.复核.ToString()))
+                        if (queryModel.票状态.Equals(PiaoOut_ZhuangTai.已收款.ToString()))
                         {
                             // For reviewed returns the open check comes before the read; false
                             // means the return is already open, and nothing is read or shown.

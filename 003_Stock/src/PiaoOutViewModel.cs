@@ -165,7 +165,7 @@ namespace Stock
                                             return;
                                         }
                                     }
-                                    if (q.票状态.Equals(PiaoOut_ZhuangTai.已保存.ToString()))
+                                    if (q.票状态.Equals(PiaoOut_ZhuangTai.已收款.ToString()))
                                     {
                                         BizResult<bool> result2 = Biz_所有业务.sys_忙状态.Set_票是否被打开(BusyStatePiaoType.销售出库, global_Set.Instance.benJiHao, q.销售票ID);
                                         if (!string.IsNullOrEmpty(result2.ErrorMessage))

@@ -2,23 +2,10 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Business;
-using Business.WarehouseDomain.Tran_T_E_Formal;
-using Business.Repository;
 using Acr.UserDialogs;
 using Frame;
-using Stock.Helper;
-using Stock.C采购入库;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
-using Stock.ViewModel.销售出库;
-using Frame.Widget;
-using Stock.H扫码生产;
-using Stock.H扫码生产.Helper;
-using Business.Models.Enum;
-using Business.WarehouseDomain.Helper_Enum_AutoCode_Code;
-using Business.WarehouseDomain;
-using Business.Enum;
-using Business.Models.Tran_T_E_Formal;
 
 namespace Stock
 {

@@ -37,23 +37,31 @@ namespace Server
             => 值 == null || (Enum.TryParse(名字, out TEnum v) && v.Equals(值.Value));
 
         /// <summary>
-        /// query_PiaoOut_HeJi(startTime,endTime,type,libID,guKeMingCheng,xiaoShouFangShi,piaoOutID,customerID,isQianKuanPiao):
-        /// the sales slips dated in the days given (MinValue = open), of that state, warehouse,
-        /// customer (name holds the text), sale mode, slip and customer (0 = all), owing or not
-        /// (null = all): how many, their sales and profit summed.
+        /// The sales slips a query names (query_PiaoOut, query_PiaoOut_HeJi): dated in the days given
+        /// (MinValue = open), of that state, warehouse, customer (name holds the text), sale mode,
+        /// slip and customer (0 = all), owing or not (null = all).
         /// </summary>
-        public static object QueryPiaoOutHeJi(Store s, Req r)
+        public static IEnumerable<PiaoOut> 销售票筛选(Store s, Req r)
         {
             DateTime 开始 = r.Dt("startTime").Date, 结束 = r.Dt("endTime");
             var 状态 = r.E<PiaoOut_ZhuangTai>("type");
             var 方式 = r.E<PiaoOut_XiaoShouFangShi>("xiaoShouFangShi");
             int 仓库ID = r.I("libID"), 票ID = r.I("piaoOutID"), 顾客ID = r.I("customerID");
             string 顾客名称 = r.S("guKeMingCheng"), 欠款 = r.S("isQianKuanPiao");
-            var rows = s.销售票.Where(p => p.日期 >= 开始 && (结束 == DateTime.MinValue || p.日期.Date <= 结束.Date)
+            return s.销售票.Where(p => p.日期 >= 开始 && (结束 == DateTime.MinValue || p.日期.Date <= 结束.Date)
                 && 同值(p.票状态, 状态) && 同值(p.销售方式, 方式)
                 && (仓库ID == 0 || p.仓库ID == 仓库ID) && (票ID == 0 || p.销售票ID == 票ID) && (顾客ID == 0 || p.顾客ID == 顾客ID)
                 && 查询.含(顾客名称, s.顾客.FirstOrDefault(c => c.顾客ID == p.顾客ID)?.顾客名称)
-                && (欠款 == "" || bool.Parse(欠款) == (p.销售金额 - p.收款额 - p.优惠额 > 0))).ToList();
+                && (欠款 == "" || bool.Parse(欠款) == (p.销售金额 - p.收款额 - p.优惠额 > 0)));
+        }
+
+        /// <summary>
+        /// query_PiaoOut_HeJi(startTime,endTime,type,libID,guKeMingCheng,xiaoShouFangShi,piaoOutID,customerID,isQianKuanPiao):
+        /// the slips 销售票筛选 keeps: how many, their sales and profit summed (a return's are negative).
+        /// </summary>
+        public static object QueryPiaoOutHeJi(Store s, Req r)
+        {
+            var rows = 销售票筛选(s, r).ToList();
             return new PiaoOutQuery_HeJi { 记录数 = rows.Count, 销售金额 = rows.Sum(p => p.销售金额), 利润 = rows.Sum(p => p.利润) };
         }
     }

@@ -115,6 +115,15 @@ namespace Server
             ["shenHe_PiaoIn"] = Purchase.ShenHePiaoIn,
 
             // sales out and returns (the sales part)
+            ["save_PiaoOut"] = Sales.SavePiaoOut,
+            ["delete_PiaoOut"] = Sales.DeletePiaoOut,
+            ["shenHe_PiaoOut"] = Sales.ShenHePiaoOut,
+            ["fanShenHe_PiaoOut"] = Sales.FanShenHePiaoOut,
+            ["copy_PiaoOut"] = Sales.CopyPiaoOut,
+            ["query_PiaoOut"] = Sales.QueryPiaoOut,
+            ["query_PiaoOut_ByID"] = Sales.QueryPiaoOutByID,
+            ["query_ShouJia"] = Sales.QueryShouJia,
+            ["HistoryPrice_Query"] = Sales.QueryHistoryPrice,
 
             // sales orders (the orders part)
             ["save_PiaoOutOrder"] = Orders.Save,

@@ -50,6 +50,9 @@ namespace Server
 
         /// <summary>The stored sales slips (filled by the sales endpoints).</summary>
         public readonly List<PiaoOut> 销售票 = new List<PiaoOut>();
+        // sales out and returns (Sales.cs): the slips' lines; the customers' points
+        public readonly List<销售帐> 销售帐 = new List<销售帐>();
+        public readonly List<积分记录> 积分 = new List<积分记录>();
 
         // the ledger (Ledger.cs): stock records, money flows, what customers and suppliers owe
         public readonly List<库存记录> 库存 = new List<库存记录>();

@@ -8,6 +8,9 @@ namespace Business
     /// </summary>
     public class NowLib_Query : BindableObject
     {
+        private int _商品ID;
+        public int 商品ID { get { return _商品ID; } set { _商品ID = value; OnPropertyChanged(nameof(商品ID)); } }
+
         private int _仓库ID;
         public int 仓库ID { get { return _仓库ID; } set { _仓库ID = value; OnPropertyChanged(nameof(仓库ID)); } }
 

@@ -23,6 +23,12 @@ namespace Business
         public string 收款员 { get; set; }
 
         public string 付款方式 { get; set; }
+
+        public decimal 欠款额 { get; set; }
+
+        public string 收款人 { get; set; }
+
+        public string 付款人 { get; set; }
     }
 
     /// <summary>
