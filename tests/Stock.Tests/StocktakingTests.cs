@@ -152,6 +152,7 @@ namespace Stock.Tests
             app.Screen.Tap(行("[tab] 开单"));
             app.Screen.Tap(行("[tile] " + 单));
             app.Screen.Tap(行("[button] 新增"));
+            app.等到(s => s.Contains("[picker ] 默认仓库")); // the loss slip loads its warehouses in the background
             app.Screen.Tap(行("[button] 添加商品"));
             if (标记 == null)
                 return;
