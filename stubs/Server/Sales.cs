@@ -324,6 +324,22 @@ namespace Server
             return Math.Round(g.零售价 * 折扣 / 100, 2);
         }
 
+        /// <summary>
+        /// ChooseGoods_By_Serial(Serial): the stock records the approved purchases put the goods
+        /// into that came in under the serial number (a line's numbers are parted by ","), with
+        /// their goods.
+        /// </summary>
+        public static object ChooseGoodsBySerial(Store s, Req r)
+        {
+            string 序列号 = r.S("Serial").Trim();
+            if (序列号 == "") throw new Refuse("序列号为空");
+            return s.采购票.Where(p => p.票.票状态 == "已入库")
+                .SelectMany(p => p.帐.Where(z => z.数量 > 0 && (z.序列号 ?? "").Split(',', '，').Any(x => x.Trim() == 序列号))
+                    .Select(z => s.找库存(z.商品ID, p.票.仓库ID, p.供应商ID, z.批号, z.有效期)))
+                .Where(k => k != null).Distinct()
+                .Select(k => { var 行 = s.库存行(k); 行.商品ID = k.商品ID; return 行; }).ToList();
+        }
+
         /// <summary>HistoryPrice_Query(goodsID,customerID): the customer's last price and date for the goods; null when none.</summary>
         public static object QueryHistoryPrice(Store s, Req r)
         {

@@ -124,6 +124,7 @@ namespace Server
             ["query_PiaoOut_ByID"] = Sales.QueryPiaoOutByID,
             ["query_ShouJia"] = Sales.QueryShouJia,
             ["HistoryPrice_Query"] = Sales.QueryHistoryPrice,
+            ["ChooseGoods_By_Serial"] = Sales.ChooseGoodsBySerial,
 
             // sales orders (the orders part)
             ["save_PiaoOutOrder"] = Orders.Save,

@@ -80,11 +80,9 @@ namespace Stock.Tests
         {
             app.Screen.Tap(行("顾客名称"));
             app.Screen.Type(行("[entry 请输入查询的内容]"), 标记);
-            app.Screen.Tap(行("[entry 请输入查询的内容]") + 1);
             app.Screen.Tap(行("[row] 张三" + 标记));
             app.Screen.Tap(行("[button] 添加商品"));
             app.Screen.Type(行("[entry 请输入查询的内容]"), 标记);
-            app.Screen.Tap(行("[entry 请输入查询的内容]") + 1);
             app.等到(s => s.Contains("[row] " + 行们[0].品名));
             foreach (var (品名, 数量, 售价) in 行们)
             {
@@ -235,7 +233,6 @@ namespace Stock.Tests
             新单("销售出库");
             app.Screen.Tap(行("[button] 添加商品"));
             app.Screen.Type(行("[entry 请输入查询的内容]"), 标记);
-            app.Screen.Tap(行("[entry 请输入查询的内容]") + 1);
             app.等到(s => s.Contains("[row] 缺货" + 标记));
 
             app.Screen.Tap(行("[row] 缺货" + 标记));
@@ -387,6 +384,35 @@ namespace Stock.Tests
             {
                 lock (store) { 设置.单品折扣与会员折扣 = "单商品折扣优先"; 设置.售价方案 = "折扣计算"; }
             }
+        }
+    
+        [Fact]
+        public void A_line_added_by_serial_number_is_one_piece_of_the_goods_a_purchase_brought_in_under_it()
+        {
+            string 标记 = AppFixture.新标记();
+            var (苹果, _) = 准备(标记);
+            var 采购 = new SavePiaoIn { 供应商ID = 1, 入库方式 = "采购入库", 仓库ID = 1, 日期 = DateTime.Today, 操作员 = "管理员", 品种数 = 1, 入库金额 = 12 };
+            var 帐 = new[] { new SaveZhangIn { 商品ID = 苹果, 数量 = 2, 进价 = 6, 金额 = 12, 批号 = "B" + 标记, 序列号 = "A" + 标记 + ",S" + 标记 } };
+            int 采购ID = 0;
+            Biz_所有业务.libIn_编辑.Save_票(采购, 帐, Enum_SaveType.退出, true, global_Set.Instance.benJiHao, ref 采购ID);
+            var 付款 = new Buy_ShouFuKuan { 日期 = DateTime.Today };
+            var 全额欠款 = Biz_所有业务.finance_资金管理.Query_付款方式(FuKuanType.支出, 1).Result_Data.Single(z => z.名称 == "全额欠款");
+            付款.Add_收付款明细(new ShouFuKuan_MingXi { 资产分类ID = 全额欠款.资产分类ID, 付款方式 = 全额欠款.名称 });
+            Assert.True(Biz_所有业务.libIn_编辑.ShenHe_票(采购ID, 付款, global_Set.Instance.benJiHao).Result_Data);
+            新单("销售出库");
+            app.Screen.Tap(行("顾客名称"));
+            app.Screen.Type(行("[entry 请输入查询的内容]"), 标记);
+            app.Screen.Tap(行("[row] 张三" + 标记));
+
+            app.Screen.Tap(行("[button] 序列号添加"));
+            app.Screen.Type(行("[entry 输入序列号进行查询]"), "S" + 标记);
+            app.Screen.Tap(行("[row] B" + 标记 + " 默认仓库"));
+            Assert.Contains("[row] 苹果" + 标记 + " () () 售价:10 *1 (个) =10元", app.Screen.Show());
+            关闭();
+
+            var 草稿 = Biz_所有业务.libOut_查询.Query_草稿单(0, PiaoOut_XiaoShouFangShi.全部, 1, 100).Result_Data.Single(p => p.顾客名称 == "张三" + 标记);
+            var 帐行 = Biz_所有业务.libOut_查询.Query_一张销售单(草稿.销售票ID).Result_Data.zhang.Single();
+            Assert.Equal((苹果, 1m, "S" + 标记, "B" + 标记), (帐行.商品ID, 帐行.数量, 帐行.序列号, 帐行.批号));
         }
     }
 }

@@ -37,5 +37,11 @@ namespace Business
     /// <summary>
     /// 保存入库帐（采购的帐和报损报溢的帐一样）
     /// </summary>
-    public class SaveZhangIn : SaveLossOverflowZhang { }
+    public class SaveZhangIn : SaveLossOverflowZhang
+    {
+        /// <summary>
+        /// 序列号，多个用“,”分开
+        /// </summary>
+        public string 序列号 { get; set; }
+    }
 }
