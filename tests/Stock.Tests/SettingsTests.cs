@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Business;
 using Frame;
@@ -9,7 +10,8 @@ using Xunit;
 namespace Stock.Tests
 {
     /// <summary>
-    /// The 设置 tab: operators and their rights, the password, 系统设置, 更多功能 (the home tiles' choice).
+    /// The 设置 tab: operators and their rights, the password, 系统设置 (and its effect on a sale), 打印设置
+    /// (the printer a sales receipt goes to), 更多功能 (the home tiles' choice).
     /// </summary>
     [Collection("app")]
     public class SettingsTests
@@ -256,6 +258,119 @@ namespace Stock.Tests
                 app.Run(() => global_Set.Instance.ChainModeLibID = 0);
                 app.登录();
             }
+        }
+
+        /// <summary>苹果 (5 in stock) and 缺货 (none) for sale, and the customer 张三 (拼音码 the mark).</summary>
+        (int 苹果, int 缺货) 准备销售(string 标记)
+        {
+            var store = app.Server.Store;
+            var 商品 = Biz_所有业务.doc_商品;
+            Assert.True(商品.Save_商品(new Save_Goods { 品名 = "苹果" + 标记, 拼音码 = 标记 + "a", 零售价 = 10, 默认进价 = 6, 单位 = "个" }).Result_Data);
+            Assert.True(商品.Save_商品(new Save_Goods { 品名 = "缺货" + 标记, 拼音码 = 标记 + "b", 零售价 = 8, 默认进价 = 4, 单位 = "个" }).Result_Data);
+            Assert.True(Biz_所有业务.doc_顾客.Save_顾客(new Customer_Save { 顾客名称 = "张三" + 标记, 拼音码 = 标记, 顾客类型ID = 1, 分类编号 = "001" }).Result_Data);
+            int 苹果 = store.商品.Single(g => g.拼音码 == 标记 + "a").商品ID, 缺货 = store.商品.Single(g => g.拼音码 == 标记 + "b").商品ID;
+            lock (store)
+            {
+                global::Server.Ledger.入库(store, 苹果, 1, 0, "", null, 5, 6);
+                if (!store.员工.Any(e => e.销售管理权 == 1))
+                    store.员工.Add(new Employee { 员工ID = global::Server.Store.新ID(store.员工, e => e.员工ID), 姓名 = "业务员", 销售管理权 = 1 });
+            }
+            return (苹果, 缺货);
+        }
+
+        /// <summary>From the 开单 tab a new 销售出库 slip to 张三 with these goods and quantities, approved and collected in full.</summary>
+        void 销售(string 标记, params (string 品名, string 数量)[] 行们)
+        {
+            点("[tab] 开单");
+            点("[tile] 销售出库");
+            点("[button] 新增");
+            点("顾客名称");
+            app.Screen.Type(行("[entry 请输入查询的内容]"), 标记);
+            点("[row] 张三" + 标记);
+            点("[button] 添加商品");
+            app.Screen.Type(行("[entry 请输入查询的内容]"), 标记);
+            等到(s => s.Contains("[row] " + 行们[0].品名));
+            foreach (var (品名, 数量) in 行们)
+            {
+                点("[row] " + 品名);
+                app.Screen.Type(行是("数量:") + 1, 数量);
+                点("[button] 保存");
+            }
+            点("[button] 选好了");
+            点("[button] 审核");
+            等到(s => s.Contains("[button] 收款"));
+            点("[button] 收款");
+            app.Screen.Answer("y");
+            等到(s => s.Contains("(PiaoOut"));
+        }
+
+        static decimal 库存(int 商品ID) => Biz_所有业务.nowLib_查询.Choose_库存_有库存记录(0, 商品ID).Result_Data.Sum(k => k.数量);
+
+        [Fact]
+        public void Negative_stock_turned_on_in_系统设置_lets_a_sale_past_the_stock_through()
+        {
+            var store = app.Server.Store;
+            string 标记 = 新标记();
+            var (苹果, 缺货) = 准备销售(标记);
+            try
+            {
+                打开设置("系统设置");
+                点("[button] 销售设置");
+                app.Screen.Tap(行("允许销售产生负库存") - 1);
+                点("[button] 保存");
+                Assert.Equal("保存成功!", app.Screen.Messages.Last());
+
+                销售(标记, ("苹果" + 标记, "7"), ("缺货" + 标记, "2"));
+                Assert.Equal("审核销售票成功", app.Screen.Messages.Last());
+                Assert.Equal((-2m, -2m), (库存(苹果), 库存(缺货)));
+            }
+            finally
+            {
+                lock (store) store.系统设置.is允许销售产生负库存 = false;
+                app.登录();
+            }
+        }
+
+        [Fact]
+        public void A_printer_chosen_in_打印设置_is_the_one_a_sales_receipt_goes_to()
+        {
+            string 标记 = 新标记();
+            准备销售(标记);
+            app.Run(() => global_Set.Instance.printerConfig = null);
+            string 票 = Path.Combine(PhonePlatform.DataFolder, "printed", "receipt.txt");
+            app.登录();
+            等到(s => s.Contains("[tile]"));
+            销售(标记, ("苹果" + 标记, "1"));
+            点("[button] 审核单");
+            等到(s => s.Contains("[row] 张三" + 标记));
+            点("[row] 张三" + 标记);
+            点("[image liebiao.png]");
+            app.Screen.Answer("打印");
+            Assert.Equal("请先设置打印机", app.Screen.Messages.Last());
+            点("[image fanhui.png]");
+            点("[image fanhui.png]");
+
+            点("[tab] 设置");
+            点("打印设置");
+            Assert.EndsWith("[picker ] receipt", 旁行("打印机"));
+            app.Screen.Type(行("表头") + 1, "小店" + 标记);
+            app.Screen.Tap(行("顾客名称") - 1);
+            点("[button] 保存");
+            Assert.Equal("receipt", global_Set.Instance.printerConfig.打印机.打印机名称);
+
+            点("[tab] 开单");
+            点("[tile] 销售出库");
+            点("[button] 审核单");
+            等到(s => s.Contains("[row] 张三" + 标记));
+            点("[row] 张三" + 标记);
+            点("[image liebiao.png]");
+            app.Screen.Answer("打印");
+            Assert.Equal("正在打印请稍等...", app.Screen.Messages.Last());
+            string 打印 = File.ReadAllText(票);
+            Assert.Contains("小店" + 标记, 打印);
+            Assert.Contains("顾客：张三" + 标记, 打印);
+            Assert.Contains("苹果" + 标记, 打印);
+            点("[image fanhui.png]");
         }
 
         [Fact]
