@@ -95,6 +95,28 @@ namespace Business
             if (费用记录ID == 0) { return new BizResult<bool>("费用记录ID错误"); }
             return myNetwork.request_BizResult<bool>("cancel_ZiJinLiuShui", "feiYongID", new object[] { 费用记录ID });
         }
+        /// <summary>
+        /// 记收入或记支出：经营分类下的一笔收入记入账户，或一笔支出从账户付出（经营分类定收支）。
+        /// </summary>
+        public BizResult<bool> Save_收入支出(int 经营分类ID, int 资产分类ID, decimal 金额, DateTime 日期, string 经办人, string 备注)
+        {
+            if (经营分类ID == 0) { return new BizResult<bool>("经营分类ID错误"); }
+            if (资产分类ID == 0) { return new BizResult<bool>("请选择账户"); }
+            if (金额 == 0) { return new BizResult<bool>("金额不能为零"); }
+            return myNetwork.request_BizResult<bool>("save_ShouRuZhiChu", "jingYingFenLeiID,ziChanID,jinE,date,jingBanRen,beiZhu",
+                new object[] { 经营分类ID, 资产分类ID, 金额, 日期, 经办人, 备注 });
+        }
+        /// <summary>
+        /// 记流转：金额从一个账户转到另一个账户。
+        /// </summary>
+        public BizResult<bool> Save_资金流转(int 转出资产分类ID, int 转入资产分类ID, decimal 金额, DateTime 日期, string 经办人, string 备注)
+        {
+            if (转出资产分类ID == 0 || 转入资产分类ID == 0) { return new BizResult<bool>("请选择账户"); }
+            if (转出资产分类ID == 转入资产分类ID) { return new BizResult<bool>("转出和转入账户不能相同"); }
+            if (金额 <= 0) { return new BizResult<bool>("金额必须大于零"); }
+            return myNetwork.request_BizResult<bool>("save_ZiJinLiuZhuan", "fromZiChanID,toZiChanID,jinE,date,jingBanRen,beiZhu",
+                new object[] { 转出资产分类ID, 转入资产分类ID, 金额, 日期, 经办人, 备注 });
+        }
         #endregion
 
         #region 本地数据处理

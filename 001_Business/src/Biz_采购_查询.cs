@@ -30,6 +30,14 @@ namespace Business
         {
             return Query_采购单(日期, 日期, "已入库", 入库方式, 仓库ID, 页号, 页长);
         }
+        /// <summary>
+        /// The supplier's approved slips still owed, the oldest first.
+        /// </summary>
+        public BizResult<IList<Query_PiaoIn>> Query_欠款单(int 供应商ID)
+        {
+            if (供应商ID == 0) { return new BizResult<IList<Query_PiaoIn>>("供应商ID错误"); }
+            return myNetwork.request_BizResult<IList<Query_PiaoIn>>("query_PiaoIn_QianKuan", "supplierID", new object[] { 供应商ID });
+        }
         private BizResult<IList<Query_PiaoIn>> Query_采购单(DateTime 开始日期, DateTime 结束日期, string 票状态, Enum_PiaoIn入库方式 入库方式, int 仓库ID, int 页号, int 页长)
         {
             return myNetwork.request_BizResult<IList<Query_PiaoIn>>("query_PiaoIn",

@@ -1,5 +1,3 @@
-using Business.Models;
-using Stock.财务;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,30 +1,15 @@
 using Business;
-using Business.Model;
-using Business.API;
 
 using Frame;
-using Frame.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Acr.UserDialogs;
-using Business.SqliteHelp;
-using Business.Print;
 
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ZiJinGuanLiView : BaseContentPage
     {
-
-        public ZiJinGuanLiView()
-        {
-            InitializeComponent();
-            // This must follow InitializeComponent, because the list is created by the XAML. The
-            // factory builds a fresh cell for each row.
-            ListView_资金流水.ItemTemplate = new DataTemplate(CreateFundFlowCell);
-        }
-
         private object CreateFundFlowCell()
         {
             var cell = new ViewCell();

@@ -3,7 +3,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using static Business.JingYingFenLeiType;
-using static Stock.PickerPopupView;
 
 namespace Stock
 {
@@ -19,6 +18,9 @@ namespace Stock
         public ZiJinGuanLiView()
         {
             InitializeComponent();
+            // This must follow InitializeComponent, because the list is created by the XAML. The
+            // factory builds a fresh cell for each row.
+            ListView_资金流水.ItemTemplate = new DataTemplate(CreateFundFlowCell);
             // Leaves 60 units of the screen height outside this layout.
             this.ThisLayout.HeightRequest = App.ScreenHeight - 60;
             // The buttons share one style key, and swapping the resource behind it marks which tab

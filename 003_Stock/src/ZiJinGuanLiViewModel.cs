@@ -1,7 +1,6 @@
 using Acr.UserDialogs;
 using Business;
 using Frame;
-using Frame.Validatioins;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using System;

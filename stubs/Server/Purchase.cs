@@ -26,7 +26,7 @@ namespace Server
         static Enum_PiaoIn入库方式 方式(string 名字) =>
             Enum.TryParse(名字, out Enum_PiaoIn入库方式 v) && v != Enum_PiaoIn入库方式.全部 ? v : throw new Refuse("不认识的入库方式：" + 名字);
 
-        static bool 是退货(采购票 p) => 方式(p.入库方式) == Enum_PiaoIn入库方式.采购进货;
+        internal static bool 是退货(采购票 p) => 方式(p.入库方式) == Enum_PiaoIn入库方式.采购进货;
 
         /// <summary>save_PiaoIn(piao,zhangs,bjh): a new draft (入库票ID 0) or the lines and head of a draft; gives its ID.</summary>
         public static object SavePiaoIn(Store s, Req r)
@@ -65,7 +65,7 @@ namespace Server
             return 票.入库票ID;
         }
 
-        static Query_PiaoIn 行(Store s, 采购票 p)
+        internal static Query_PiaoIn 行(Store s, 采购票 p)
         {
             var sup = s.供应商.FirstOrDefault(x => x.供应商ID == p.供应商ID);
             return new Query_PiaoIn

@@ -151,6 +151,15 @@ namespace Server
             ["delete_LossOverflow"] = LossOverflow.DeleteLossOverflow,
 
             // money: flows, income, expense, transfers, receivables, payables, advances (the money part)
+            ["query_ZiJinGaiShu"] = Money.QueryGaiShu,
+            ["query_ZiJinMingXi"] = Money.QueryMingXi,
+            ["query_ZiJinLiuShui"] = Money.QueryLiuShui,
+            ["cancel_ZiJinLiuShui"] = Money.CancelLiuShui,
+            ["save_ShouRuZhiChu"] = Money.SaveShouRuZhiChu,
+            ["save_ZiJinLiuZhuan"] = Money.SaveLiuZhuan,
+            ["shenHe_YuShouFuKuan"] = Money.ShenHeYuShou,
+            ["query_PiaoIn_QianKuan"] = Money.QueryPiaoInQianKuan,
+            ["shenHe_YingFuKuan"] = Money.ShenHeYingFu,
 
             // loyalty points (the points part)
 
