@@ -7,7 +7,6 @@ using Frame;
 
 namespace Stock
 {
-    [XamlFilePath("F资料\\积分\\SetJiFenDuiXianView.xaml")]
     [global::Xamarin.Forms.Xaml.XamlCompilation(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class SetJiFenDuiXianView : BaseContentPage
     {

@@ -162,6 +162,12 @@ namespace Server
             ["shenHe_YingFuKuan"] = Money.ShenHeYingFu,
 
             // loyalty points (the points part)
+            ["query_SetJiFen"] = Points.QuerySetJiFen,
+            ["save_SetJiFen"] = Points.SaveSetJiFen,
+            ["delete_SetJiFen"] = Points.DeleteSetJiFen,
+            ["setJiFen_ShenHe"] = Points.ShenHeDuiXian,
+            ["setJiFen_TiaoZheng"] = Points.ShenHeTiaoZheng,
+            ["query_JiFenBianHua"] = Points.QueryJiFenBianHua,
 
             // queries and reports (the queries part)
 

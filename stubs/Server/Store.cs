@@ -71,6 +71,9 @@ namespace Server
         // purchase in and returns (Purchase.cs)
         public readonly List<采购票> 采购票 = new List<采购票>();
 
+        // loyalty points (Points.cs): the redemption rules; the points themselves are 积分 (Sales.cs)
+        public readonly List<JiFenDuiXian_Query> 积分兑现设置 = new List<JiFenDuiXian_Query>();
+
         public Store()
         {
             操作员.Add(new Operator { 操作员ID = 1, 姓名 = "管理员", 性别 = "", 备注 = "", 头像图片 = "", 是否停用 = "否" });
