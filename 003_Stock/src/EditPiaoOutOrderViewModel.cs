@@ -817,7 +817,7 @@ namespace Stock
 
         private void SwitchCustomer()
         {
-            if (Customer == null)
+            if (Customer == null || Employes == null || Employes.Count < 1)
                 return;
             Business.Employee employee = Business.Biz_所有业务.doc_员工.get_员工_By_姓名(Employes, Customer.默认业务员);
             // A salesperson is matched by the customer's 默认业务员 name. The customer named "默认顾客", or

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Business;
 using Frame;
 using Xamarin.Forms;
@@ -7,6 +8,16 @@ namespace Stock
     [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class OrderSelectGoodsView : BaseContentPage
     {
+        private OrderSelectGoodsView thislayout;
+        private RelativeLayout backlayout;
+        private SearchView serchView;
+        private ScrollView goodstypeScroll;
+        private StackLayout GoodsTypeLayout, goodslayout, transLayout;
+        private ListView lv_Goods, goodslist;
+        private Label txt_尚无;
+        private BoxView animations;
+        private Button btn_购物车;
+
         /// <summary>
         /// Builds the page in code; title bar overlays the top 40 units of content.
         /// </summary>
@@ -18,7 +29,7 @@ namespace Stock
             var labelStyle = new Style(typeof(Label));
             labelStyle.Setters.Add(new Setter { Property = Label.FontSizeProperty, Value = 14d });
             Resources.Add(labelStyle);
-            Resources.Add("Goods_ListTemplate", new DataTemplate(new GoodsListTemplate { root = this }.LoadDataTemplate));
+            Resources.Add("Goods_ListTemplate", new DataTemplate(LoadGoodsTemplate));
 
             var rootLayout = new RelativeLayout();
 
@@ -162,7 +173,7 @@ namespace Stock
                 RowHeight = 65
             };
             goodslist.SetBinding(ListView.ItemsSourceProperty, "ZhangOutOrders");
-            goodslist.ItemTemplate = new DataTemplate(new OrderListTemplate { root = this }.LoadDataTemplate);
+            goodslist.ItemTemplate = new DataTemplate(创建商品行);
             cartContent.Children.Add(goodslist);
 
             goodslayout.Children.Add(cartContent);
@@ -259,7 +270,7 @@ namespace Stock
             bottomGrid.Children.Add(confirmButton);
 
             mainGrid.Children.Add(bottomGrid);
-            backlayout.Children.Add(mainGrid);
+            ((ICollection<View>)backlayout.Children).Add(mainGrid);
 
             // Add-to-cart animation marker
             animations = new BoxView
@@ -271,9 +282,9 @@ namespace Stock
             RelativeLayout.SetYConstraint(animations, Constraint.RelativeToParent(parent => parent.Height * 0.5 - 20));
             RelativeLayout.SetWidthConstraint(animations, Constraint.RelativeToParent(parent => 40));
             RelativeLayout.SetHeightConstraint(animations, Constraint.RelativeToParent(parent => 40));
-            backlayout.Children.Add(animations);
+            ((ICollection<View>)backlayout.Children).Add(animations);
 
-            rootLayout.Children.Add(backlayout);
+            ((ICollection<View>)rootLayout.Children).Add(backlayout);
 
             // Title bar
             TopTitleBtnView = new TopTitleButtonView();
@@ -309,7 +320,7 @@ namespace Stock
             });
             TopTitleBtnView.Triggers.Add(queryTrigger);
 
-            rootLayout.Children.Add(TopTitleBtnView);
+            ((ICollection<View>)rootLayout.Children).Add(TopTitleBtnView);
 
             Content = rootLayout;
         }

@@ -1,8 +1,4 @@
 using Acr.UserDialogs;
-using Business.CacheModel;
-using Business.CenterModel;
-using Business.DataSerivce;
-using Business.ServiceModel;
 using Frame;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -10,7 +10,6 @@ using Xamarin.Forms;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OrderSelectGoodsView : BaseContentPage
     {
         /// <summary>
