@@ -676,10 +676,10 @@ namespace Stock
             }
             Toast("审核成功");
             // The order becomes read-only only after approval succeeds. Its busy state is then
-            // cleared as a 销售票, whereas Delete_票 clears it as a 销售草稿票.
+            // cleared as the 销售订单 it was set as.
             this.Is草稿票 = false;
 
-            Business.BizResult<bool> clear_result = Business.Biz_所有业务.sys_忙状态.Clear_票(Business.BusyStatePiaoType.销售票, Frame.global_Set.Instance.benJiHao, 票ID);
+            Business.BizResult<bool> clear_result = Business.Biz_所有业务.sys_忙状态.Clear_票(Business.BusyStatePiaoType.销售订单, Frame.global_Set.Instance.benJiHao, 票ID);
             if (!string.IsNullOrEmpty(clear_result.ErrorMessage))
             {
                 Toast(clear_result.ErrorMessage);

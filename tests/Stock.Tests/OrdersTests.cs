@@ -124,6 +124,8 @@ namespace Stock.Tests
             var 帐 = 订单.Query_一张销售订单(订单行.订单票ID).Result_Data.zhangOutOrder;
             Assert.Equal(new[] { (甲, 2m, 4m), (乙, 2m, 9.5m) }, 帐.Select(z => (z.商品ID, z.数量, z.售价)));
             Assert.Equal(库存前, (库存(甲), 库存(乙)));
+            // Approving freed the order's busy mark: another phone opens it.
+            Assert.True(Biz_所有业务.sys_忙状态.Set_票(BusyStatePiaoType.销售订单, global_Set.Instance.benJiHao + 1, 订单行.订单票ID).Result_Data);
         }
 
         /// <summary>An approved order of a new customer, approved as the order page approves it.</summary>
