@@ -6,7 +6,7 @@ using Xamarin.Forms;
 namespace Stock
 {
     /// <summary>
-    /// 销售订单帐的编辑弹窗：数量、售价、备注。从选择商品打开（AddInitParameter，数量 1）时，保存把帐放进购物车
+    /// 销售订单帐的编辑弹窗：数量、售价、备注。从选择商品打开（AddInitParameter：数量 1，按顾客定价）时，保存把帐放进购物车
     /// （SaveZhangOutToChooseGoods）；从订单打开（EditZhangOutOrderParameter）时，保存替换订单里的这一行
     /// （SaveZhangOutOrder），删除把它从订单里删去（DeleteZhangOut）。
     /// </summary>
@@ -69,6 +69,12 @@ namespace Stock
             if (navigationData is AddInitParameter add)
             {
                 add.zhangOutOrder.数量 = 1;
+                // Priced for the customer, as a sales line is.
+                var 售价 = Biz_所有业务.libOut_查询.Query_售价(global_Set.Instance.IsHistoryPrice, add.顾客ID, add.zhangOutOrder.商品ID);
+                if (string.IsNullOrEmpty(售价.ErrorMessage))
+                {
+                    add.zhangOutOrder.售价 = 售价.Result_Data;
+                }
                 zhangOut_ByID = add.zhangOutOrder;
             }
             else if (navigationData is EditZhangOutOrderParameter edit)

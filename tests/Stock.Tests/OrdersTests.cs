@@ -48,9 +48,16 @@ namespace Stock.Tests
 
         decimal 库存(int 商品ID) => Biz_所有业务.doc_商品.Query_开票选择商品("", 0, Choose_GoodsState.上架中321123, 0, "", 1, 0).Result_Data.Single(g => g.商品ID == 商品ID).总数量;
 
-        int 新顾客(string 名称)
+        /// <summary>A new customer, of the default type or of a new type with this discount (percent).</summary>
+        int 新顾客(string 名称, decimal 折扣 = 0)
         {
-            Assert.True(Biz_所有业务.doc_顾客.Save_顾客(new Customer { 顾客名称 = 名称, 拼音码 = 名称, 顾客类型ID = 1, 分类编号 = "001" }).Result_Data);
+            int 类型ID = 1;
+            if (折扣 != 0)
+            {
+                Assert.True(Biz_所有业务.doc_顾客.Save_顾客类型(new CustomerType { 类型名称 = 名称, 折扣 = 折扣 }).Result_Data);
+                类型ID = Biz_所有业务.doc_顾客.Query_CustomerType(名称).Result_Data.Single().顾客类型ID;
+            }
+            Assert.True(Biz_所有业务.doc_顾客.Save_顾客(new Customer { 顾客名称 = 名称, 拼音码 = 名称, 顾客类型ID = 类型ID, 分类编号 = "001" }).Result_Data);
             return app.Server.Store.顾客.Single(c => c.顾客名称 == 名称).顾客ID;
         }
 
@@ -84,7 +91,7 @@ namespace Stock.Tests
         {
             string 标记 = AppFixture.新标记();
             int 甲 = 新商品("甲" + 标记, 4), 乙 = 新商品("乙" + 标记, 10);
-            新顾客("顾客" + 标记);
+            新顾客("顾客" + 标记, 90);
             新业务员("业务员" + 标记);
             var 库存前 = (库存(甲), 库存(乙));
 
@@ -96,20 +103,26 @@ namespace Stock.Tests
             点("[row] 顾客" + 标记);
             点("[button] 添加商品");
             Assert.IsType<OrderSelectGoodsView>(页);
-            加一行("甲" + 标记, "2");
+            // A new line is priced for the customer: 90% of 4.
+            app.Screen.Type(行("[entry 请输入查询的内容]"), "甲" + 标记);
+            点("[row] 甲" + 标记);
+            int 售价行 = 行是("售价:");
+            Assert.EndsWith(". [entry ] 3.6", app.Screen.Lines[售价行]);
+            app.Screen.Type(行是("数量:") + 1, "2");
+            点("[button] 保存");
             加一行("乙" + 标记, "1", "9.5");
             Assert.Contains("[button] 购物车(2)", app.Screen.Show());
             点("[button] 选好了");
 
             var screen = app.等到(s => s.Contains("品种数：2"));
             Assert.Contains("顾客" + 标记, screen);
-            Assert.Contains("金额：17.5", screen);
+            Assert.Contains("金额：16.7", screen);
             // A line on the order is opened again and changed.
             点("[row] 乙" + 标记);
             app.Screen.Type(行是("数量:") + 1, "2");
             点("[button] 保存");
             screen = app.Screen.Show();
-            Assert.Contains("金额：27", screen);
+            Assert.Contains("金额：26.2", screen);
             Assert.Contains("总数量：4", screen);
             点("[button] 审核");
             app.Screen.Answer("y");
@@ -118,11 +131,11 @@ namespace Stock.Tests
 
             点("[button] 审核单");
             screen = app.等到(s => s.Contains("顾客" + 标记));
-            Assert.Contains("订单金额:27", app.Screen.Lines[行("顾客" + 标记) - 1]);
+            Assert.Contains("订单金额:26.2", app.Screen.Lines[行("顾客" + 标记) - 1]);
             var 订单行 = 订单.Query_销售订单_审核(DateTime.Today, 0, 1, 0).Result_Data.Single(o => o.顾客名称 == "顾客" + 标记);
-            Assert.Equal((2, 27m), (订单行.品种数, 订单行.订单金额));
+            Assert.Equal((2, 26.2m), (订单行.品种数, 订单行.订单金额));
             var 帐 = 订单.Query_一张销售订单(订单行.订单票ID).Result_Data.zhangOutOrder;
-            Assert.Equal(new[] { (甲, 2m, 4m), (乙, 2m, 9.5m) }, 帐.Select(z => (z.商品ID, z.数量, z.售价)));
+            Assert.Equal(new[] { (甲, 2m, 3.6m), (乙, 2m, 9.5m) }, 帐.Select(z => (z.商品ID, z.数量, z.售价)));
             Assert.Equal(库存前, (库存(甲), 库存(乙)));
             // Approving freed the order's busy mark: another phone opens it.
             Assert.True(Biz_所有业务.sys_忙状态.Set_票(BusyStatePiaoType.销售订单, global_Set.Instance.benJiHao + 1, 订单行.订单票ID).Result_Data);
