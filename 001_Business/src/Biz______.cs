@@ -124,10 +124,8 @@ namespace Business
         public BizResult<NowLib_Query_HuiZong_HeJi> Query_库存汇总_合计(int 仓库ID, string 搜索关键字
             , string 数量关系, decimal 数量, string 分类编号) 
         {
-            // The name list has seven fields but only five values are sent, so pn and ps do not
-            // line up with the values after them.
             return myNetwork.request_BizResult<NowLib_Query_HuiZong_HeJi>("nowLib_Query_HuiZong_HeJi"
-                , "libID,searchKeywords,shuLiangGuanXi,kuCunShuLiang,pn,ps,classNumber"
+                , "libID,searchKeywords,shuLiangGuanXi,kuCunShuLiang,classNumber"
                 , new object[] { 仓库ID, 搜索关键字, 数量关系, 数量, 分类编号 });                
         }
     }

@@ -6,9 +6,16 @@ namespace Stock;
 /// <summary>
 /// SD报表-库存查询
 /// </summary>
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class QueryNowLibView : BaseContentPage
 {
+    private TapGestureRecognizer btn_搜索;
+    private Entry SearchEntry;
+    private Image btn_dele;
+    private ListView ListView_库存列表;
+    private RelativeLayout SearchLayout;
+    private StackLayout SearchGrid;
+    private Picker Picker_仓库选择, Picker_运算符;
+
     /// <summary>
     /// Builds the page in code; panel row starts at height 0, below a 40-unit title bar.
     /// </summary>
@@ -163,13 +170,7 @@ public partial class QueryNowLibView : BaseContentPage
         footer.Children.Add(loadAllLabel);
         ListView_库存列表.Footer = footer;
 
-        var itemTemplate = new DataTemplate();
-        var itemTemplateLoader = new NowLibItemTemplate
-        {
-            parentValues = new object[] { itemTemplate, ListView_库存列表, listLayout, mainGrid, rootLayout, this },
-            root = this
-        };
-        ((Xamarin.Forms.Internals.IDataTemplate)itemTemplate).LoadTemplate = itemTemplateLoader.LoadDataTemplate;
+        var itemTemplate = new DataTemplate(CreateGoodsCell);
         ListView_库存列表.ItemTemplate = itemTemplate;
 
         listLayout.Children.Add(ListView_库存列表);
@@ -344,9 +345,9 @@ public partial class QueryNowLibView : BaseContentPage
         buttonRow.Children.Add(queryButton);
         SearchGrid.Children.Add(buttonRow);
 
-        SearchLayout.Children.Add(SearchGrid);
+        ((System.Collections.Generic.ICollection<View>)SearchLayout.Children).Add(SearchGrid);
         mainGrid.Children.Add(SearchLayout);
-        rootLayout.Children.Add(mainGrid);
+        ((System.Collections.Generic.ICollection<View>)rootLayout.Children).Add(mainGrid);
 
         // 顶部标题栏
         TopTitleBtnView = new TopTitleButtonView();
@@ -381,7 +382,7 @@ public partial class QueryNowLibView : BaseContentPage
         });
         TopTitleBtnView.Triggers.Add(showQueryTrigger);
 
-        rootLayout.Children.Add(TopTitleBtnView);
+        ((System.Collections.Generic.ICollection<View>)rootLayout.Children).Add(TopTitleBtnView);
 
         Content = rootLayout;
     }

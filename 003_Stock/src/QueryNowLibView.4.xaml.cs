@@ -5,15 +5,8 @@ using Xamarin.Forms.Xaml;
 namespace Stock
 {
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryNowLibView : Frame.BaseContentPage
     {
-        public QueryNowLibView()
-        {
-            InitializeComponent();
-            this.BindingContext = QueryNowLibViewModel.NewWithPageClose(this);
-            QueryNowLibViewModel.QueryPluStockNow(0);
-        }
 
         /// <summary>
         /// Builds one goods row: a title row across both columns, the picture on the left and the

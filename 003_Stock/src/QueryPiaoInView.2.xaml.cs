@@ -3,7 +3,6 @@ using System;
 using Xamarin.Forms;
 using Frame;
 using Business;
-using Business.ENTITY;
 
 namespace Stock
 {
@@ -19,13 +18,6 @@ namespace Stock
         private Picker Picker_仓库;
         private Picker Picker_入库方式;
         private Picker Picker_票状态;
-        private TopTitleButtonView TopTitleBtnView;
-
-        public QueryPiaoInView()
-        {
-            this.InitializeComponent();
-            BindingContext = new DataBindingService.DataBindingContext<QueryPiaoInViewModel>(this);
-        }
 
         private void InitializeComponent()
         {
@@ -123,12 +115,7 @@ namespace Stock
             footerLayout.Children.Add(loadAllLabel);
             myListView.Footer = footerLayout;
 
-            var itemTemplateLoader = new PiaoInItemTemplate
-            {
-                parentValues = new object[] { myListView, mainGrid, rootLayout, this },
-                root = this
-            };
-            myListView.ItemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
+            myListView.ItemTemplate = new DataTemplate(LoadItemTemplate);
             mainGrid.Children.Add(myListView);
             #endregion
 
@@ -312,11 +299,11 @@ namespace Stock
             buttonLayout.Children.Add(searchButton);
             SearchGrid.Children.Add(buttonLayout);
 
-            SearchLayout.Children.Add(SearchGrid);
+            ((System.Collections.Generic.ICollection<View>)SearchLayout.Children).Add(SearchGrid);
             mainGrid.Children.Add(SearchLayout);
             #endregion
 
-            rootLayout.Children.Add(mainGrid);
+            ((System.Collections.Generic.ICollection<View>)rootLayout.Children).Add(mainGrid);
 
             #region 顶部标题栏
             TopTitleBtnView = new TopTitleButtonView();
@@ -351,90 +338,10 @@ namespace Stock
             });
             TopTitleBtnView.Triggers.Add(showQueryTrigger);
 
-            rootLayout.Children.Add(TopTitleBtnView);
+            ((System.Collections.Generic.ICollection<View>)rootLayout.Children).Add(TopTitleBtnView);
             #endregion
 
             Content = rootLayout;
         }
-
-        async void Picker_时间单位选择(object sender, EventArgs e)
-        {
-            Device.BeginInvokeOnMainThread(async () =>
-            {
-                DateUnitEnum dateunit = await Business.Info.ChoiceHelper.StockPanelDateUnitSelector(this);
-                // A null result means no period was chosen, and both dates stay as they were.
-                if (dateunit != null)
-                {
-                    Picker_时间单位.SelectedItem = dateunit;
-                    TimeSpan offset = TimeSpan.FromDays(0);
-                    switch (dateunit.DateUnitTypes)
-                    {
-                        case DateUnitTypes.Day: offset = TimeSpan.FromDays(-1); break;
-                        case DateUnitTypes.Week: offset = TimeSpan.FromDays(-7); break;
-                        case DateUnitTypes.Month: offset = TimeSpan.FromDays(-30); break;
-                        case DateUnitTypes.Year: offset = TimeSpan.FromDays(-365); break;
-                    }
-                    // Start date is end date minus a fixed day count, so Month is always 30 days
-                    // and Year 365; an end on the 31st with Month gives a start on the 1st.
-                    // Unknown units leave the offset at zero, so start equals end.
-                    vm.开始日期 = vm.结束日期 + offset;
-                    dp_开始日期.Date = vm.开始日期;
-                }
-            });
-        }
-
-        private void Picker_仓库Tapped(object sender, EventArgs e)
-        {
-            Picker_仓库.Focus();
-        }
-
-        private void Picker_入库方式Tapped(object sender, EventArgs e)
-        {
-            Picker_入库方式.Focus();
-        }
-
-        private void Picker_票状态Tapped(object sender, EventArgs e)
-        {
-            Picker_票状态.Focus();
-        }
-
-        private async void Button_Clicked(object sender, EventArgs e)
-        {
-            // LibID -1 counts as no warehouse, and the search is never run without one.
-            if (vm.仓库_Now == null || vm.仓库_Now.LibID == -1)
-            {
-                UserDialogService.IUserDialog.ShowToast("请选择指定仓库");
-                return;
-            }
-            if (await vm.Search())
-                listViewTest_ItemSelected(this, null);
-        }
-
-        #region 条形码列表设置
-        private void listViewTest_ItemSelected(object sender, SelectedItemChangedEventArgs e)
-        {
-            var listView = sender as ListView;
-            if (listView == null) return;
-            listView.SelectedItem = null;
-        }
-        #endregion
-
-        #region 选择时关闭选择界面
-        private void CloseSearchLayout(object sender, EventArgs e)
-        {
-            CloseQueryLayout();
-        }
-        private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
-        {
-            CloseQueryLayout();
-        }
-        private void CloseQueryLayout()
-        {
-            // Collapses the panel to zero width but keeps its X, so reopening only needs the width
-            // restored.
-            RelativeLayout.SetXConstraint(SearchGrid, Constraint.RelativeToParent((a) => { return a.Width - 300; }));
-            RelativeLayout.SetWidthConstraint(SearchGrid, Constraint.RelativeToParent((a) => { return 0; }));
-        }
-        #endregion
     }
 }

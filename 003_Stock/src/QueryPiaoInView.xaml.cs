@@ -7,7 +7,6 @@ using Xamarin.Forms;
 
 namespace Stock
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class QueryPiaoInView : BaseContentPage
 	{
 		/// <summary>

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryPiaoOutOrderView : BaseContentPage
     {
         private Grid BackLayout;
@@ -19,12 +18,6 @@ namespace Stock
         private RelativeLayout SearchLayout;
         private Picker Picker_仓库选择;
         private Picker Picker_票状态选择;
-        private TopTitleButtonView TopTitleBtnView;
-
-        public QueryPiaoOutOrderView()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Builds the page in code. The grid starts 40 down, below the 40-high title bar, which is
@@ -123,7 +116,7 @@ namespace Stock
             loadAllLabel.SetBinding(VisualElement.IsVisibleProperty, "IsLoadAll");
             footer.Children.Add(loadAllLabel);
             myListView.Footer = footer;
-            myListView.ItemTemplate = new DataTemplate(LoadItemTemplate);
+            myListView.ItemTemplate = new DataTemplate(CreateOrderCell);
             BackLayout.Children.Add(myListView);
 
             // 查询面板
@@ -276,9 +269,9 @@ namespace Stock
             buttonRow.Children.Add(queryButton);
             searchPanel.Children.Add(buttonRow);
 
-            SearchLayout.Children.Add(searchPanel);
+            ((System.Collections.Generic.ICollection<View>)SearchLayout.Children).Add(searchPanel);
             BackLayout.Children.Add(SearchLayout);
-            root.Children.Add(BackLayout);
+            ((System.Collections.Generic.ICollection<View>)root.Children).Add(BackLayout);
 
             // 顶部标题栏
             TopTitleBtnView = new TopTitleButtonView();
@@ -313,7 +306,7 @@ namespace Stock
             });
             TopTitleBtnView.Triggers.Add(queryTrigger);
 
-            root.Children.Add(TopTitleBtnView);
+            ((System.Collections.Generic.ICollection<View>)root.Children).Add(TopTitleBtnView);
 
             Content = root;
         }

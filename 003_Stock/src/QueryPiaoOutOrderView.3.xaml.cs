@@ -6,57 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class QueryPiaoOutOrderView : BaseContentPage
 	{
-		QueryPiaoOutOrderViewModel viewModel;
-
-		public QueryPiaoOutOrderView()
-		{
-			InitializeComponent ();
-			btnCustSearch.Clicked += async (sender, e) =>
-			{
-				// At least one customer criterion or the VIP switch is required; the date range
-				// alone never triggers a search.
-				if (string.IsNullOrEmpty(txtCustTel.Text) && string.IsNullOrEmpty(txtCustCode.Text)
-				&& string.IsNullOrEmpty(txtCustomId.Text) && txtIsVip.IsToggled == false
-				&& string.IsNullOrEmpty(txtCustOpener.Text))
-				{
-					this.ShowAlert("请输入查询条件!");
-					return;
-				}
-				// Needs BindingContext to already be a QueryPiaoOutOrderViewModel when the button
-				// is pressed.
-				await ViewModel.Search();
-				entryDanjuCust.Focus();
-			};
-			entryDateBegin.DateFormat = "yyyy-MM-dd";
-			entryDateEnd.DateFormat = "yyyy-MM-dd";
-			// Default range is the last 30 days up to now.
-			entryDateBegin.DateValue = DateTime.Now.AddDays(-30);
-			entryDateEnd.DateValue = System.DateTime.Now;
-		}
-
-		void Handle_TextChangedDanju(object sender, Xamarin.Forms.TextChangedEventArgs e)
-		{
-			ViewModel?.PiaoSearch();
-		}
-		void Handle_TextChangedColName(object sender, Xamarin.Forms.TextChangedEventArgs e)
-		{
-			ViewModel?.SearchByCustName();
-		}
-		void Handle_TextChangedCustID(object sender, Xamarin.Forms.TextChangedEventArgs e)
-		{
-			ViewModel?.SearchByCustId();
-		}
-
-		public QueryPiaoOutOrderViewModel ViewModel { 
-			// Caches the first BindingContext that casts to the view model; until one is set this
-			// returns null and retries on the next call, hence the null checks in the text
-			// handlers.
-			get{return viewModel ?? (viewModel=BindingContext as QueryPiaoOutOrderViewModel);}
-		}
-
 		internal static DataTemplate CreateOrderItemTemplate()
 		{
 			return new DataTemplate(CreateOrderCell);

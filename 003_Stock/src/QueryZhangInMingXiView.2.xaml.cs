@@ -1,12 +1,16 @@
-using Frame.ItemSources;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryZhangInMingXiView : Frame.BaseContentPage
     {
+        private Grid BackLayout;
+        private Picker Picker_时间单位;
+        private RelativeLayout SearchLayout;
+        private ListView ZhangInListView;
+        private DatePicker dp_开始日期, dp_结束日期;
+
         /// <summary>
         /// The search row starts at zero height, which hides the search panel.
         /// </summary>
@@ -238,6 +242,71 @@ namespace Stock
             if (Resources != null && Resources.TryGetValue(key, out var value))
                 return value;
             return Application.Current.Resources[key];
+        }
+
+        /// <summary>
+        /// The row of the list, as the page's XAML template lays it out: the goods name and
+        /// specification, then the detail labels shown as SelectedColumnNames says.
+        /// </summary>
+        private sealed class io
+        {
+            internal object[] parentValues;
+            internal QueryZhangInMingXiView root;
+
+            static readonly string[][] 列 =
+            {
+                new[] { "日期", "日期", "日期：{0:yyyy-MM-dd}" }, new[] { "时间", "时间", "时间：{0:yyyy-MM-dd}" }, new[] { "票号", "票号", "票号：{0}" },
+                new[] { "利润", "利润", "利润：{0:0.###}" }, new[] { "商家编码", "商家编码", "商家编码：{0}" }, new[] { "单位", "单位", "单位：{0}" },
+                new[] { "数量", "数量", "数量：{0:0.###}" }, new[] { "卖价", "卖价", "卖价：{0:0.###}" }, new[] { "进价", "进价", "进价：{0:0.###}" },
+                new[] { "成本金额", "成本金额", "成本金额：{0:0.###}" }, new[] { "货位", "货位", "货位：{0}" }, new[] { "折扣", "折扣", "折扣：{0:0.###}" },
+                new[] { "顾客分类", "顾客分类", "顾客分类：{0}" }, new[] { "销售金额", "销售金额", "销售金额：{0:0.###}" }, new[] { "顾客名称", "顾客名称", "顾客名称：{0}" },
+                new[] { "顾客地址", "顾客地址", "顾客地址：{0}" }, new[] { "联系电话", "联系电话", "联系电话：{0}" }, new[] { "品牌", "品牌", "品牌：{0}" },
+                new[] { "批号", "批号", "批号：{0}" }, new[] { "收银", "收银", "收银：{0:0.###}" }, new[] { "业务员", "业务员", "业务员：{0}" },
+                new[] { "收款员", "收款员", "收款员：{0}" }, new[] { "仓库名称", "仓库名称", "仓库名称：{0}" }, new[] { "付款方式", "付款方式", "付款方式：{0}" },
+                new[] { "序列号", "序列号", "序列号：{0}" }, new[] { "销售方式", "销售方式", "销售方式：{0}" }, new[] { "备注", "备注", "备注：{0}" },
+                new[] { "供应商名称", "供应商名称", "供应商名称：{0}" }, new[] { "有效期", "有效期", "有效期：{0}" }, new[] { "帐备注", "帐备注", "帐备注：{0}" },
+                new[] { "顾客分类2", "顾客分类", "顾客分类：{0}" }, new[] { "商品分类名称", "商品分类名称", "商品分类名称：{0}" }, new[] { "单据号", "单据号", "单据号：{0}" },
+                new[] { "售价", "售价", "售价：{0:0.###}" }, new[] { "条码", "条码", "条码：{0}" }, new[] { "销售量", "销售量", "销售量：{0:0.###}" },
+                new[] { "基本单位", "基本单位", "基本单位：{0}" }, new[] { "门店", "门店", "门店：{0}" }, new[] { "含税金额", "含税金额", "含税金额：{0}" },
+            };
+
+            internal object LoadDataTemplate()
+            {
+                var grid = new Grid { Padding = new Thickness(6), RowSpacing = 0 };
+                grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(32) });
+                grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+                var title = new StackLayout { Orientation = StackOrientation.Horizontal, Spacing = 0 };
+                var 品名 = new Label { StyleId = "品名", Style = (Style)root.FindStaticResource("TitleStyle"), Margin = new Thickness(10, 0, 0, 0), VerticalOptions = LayoutOptions.EndAndExpand, LineBreakMode = LineBreakMode.TailTruncation };
+                品名.SetBinding(Label.TextProperty, "品名");
+                var 规格 = new Label { StyleId = "规格", Style = (Style)root.FindStaticResource("TitleStyle"), VerticalOptions = LayoutOptions.EndAndExpand, LineBreakMode = LineBreakMode.TailTruncation };
+                规格.SetBinding(Label.TextProperty, new Binding("规格", converter: (IValueConverter)root.FindStaticResource("converter_规格斜杠"), converterParameter: "规格"));
+                title.Children.Add(品名);
+                title.Children.Add(规格);
+                grid.Children.Add(title);
+
+                var wrapLayout = new Frame.WrapLayout { StyleId = "wrapLayout", VerticalOptions = LayoutOptions.Start };
+                Grid.SetRow(wrapLayout, 1);
+                wrapLayout.Behaviors.Add(new Frame.DgvColumnSetBehavior { SelectedColumnNames = QueryZhangInMingXiViewModel.SelectedColumnNames });
+                foreach (var c in 列)
+                {
+                    var label = new Label { StyleId = c[0], FontSize = 13, Margin = new Thickness(10, 3, 0, 3) };
+                    label.SetBinding(Label.TextProperty, new Binding(c[1], stringFormat: c[2]));
+                    wrapLayout.Children.Add(label);
+                }
+                foreach (var (name, caption) in new[] { ("自定义1", Frame.GoodsCustomFiledsBinding.自定义1), ("自定义2", Frame.GoodsCustomFiledsBinding.自定义2),
+                    ("自定义3", Frame.GoodsCustomFiledsBinding.自定义3), ("自定义4", Frame.GoodsCustomFiledsBinding.自定义4) })
+                {
+                    var value = new Span();
+                    value.SetBinding(Span.TextProperty, name);
+                    var text = new FormattedString();
+                    text.Spans.Add(new Span { Text = caption });
+                    text.Spans.Add(new Span { Text = ":" });
+                    text.Spans.Add(value);
+                    wrapLayout.Children.Add(new Label { StyleId = name, FontSize = 13, Margin = new Thickness(10, 3, 0, 3), IsVisible = false, FormattedText = text });
+                }
+                grid.Children.Add(wrapLayout);
+                return new ViewCell { View = grid };
+            }
         }
     }
 }

@@ -5,6 +5,12 @@ namespace Stock
 {
     public partial class QueryZhangInView : global::Frame.BaseContentPage
     {
+        private Grid BackLayout;
+        private Picker Picker_仓库, Picker_入库方式, Picker_时间单位, Picker_票状态;
+        private RelativeLayout SearchLayout;
+        private ListView ZhangInListView;
+        private DatePicker dp_开始日期, dp_结束日期;
+
         /// <summary>
         /// Search row starts zero-height; title bar fills page during dialog or query.
         /// </summary>
@@ -31,7 +37,7 @@ namespace Stock
                 FontSize = 13,
                 VerticalOptions = LayoutOptions.CenterAndExpand
             };
-            dp_开始日期.SetBinding(DatePicker.DateProperty, new Binding("开始日期", BindingMode.OneWay));
+            dp_开始日期.SetBinding(DatePicker.DateProperty, new Binding("开始日期"));
             dateBar.Children.Add(dp_开始日期);
 
             var toLabel = new Label
@@ -48,7 +54,7 @@ namespace Stock
                 FontSize = 13,
                 VerticalOptions = LayoutOptions.CenterAndExpand
             };
-            dp_结束日期.SetBinding(DatePicker.DateProperty, new Binding("结束日期", BindingMode.OneWay));
+            dp_结束日期.SetBinding(DatePicker.DateProperty, new Binding("结束日期"));
             dateBar.Children.Add(dp_结束日期);
 
             var dateUnitLayout = new StackLayout
@@ -104,13 +110,7 @@ namespace Stock
             footerLayout.Children.Add(loadAllLabel);
             ZhangInListView.Footer = footerLayout;
 
-            var cellTemplate = new DataTemplate();
-            var cellTemplateLoader = new ZhangInItemTemplate
-            {
-                parentValues = new object[] { cellTemplate, ZhangInListView, BackLayout, pageLayout, this },
-                root = this
-            };
-            ((IDataTemplate)cellTemplate).LoadTemplate = cellTemplateLoader.LoadDataTemplate;
+            var cellTemplate = new DataTemplate(CreateItemCell);
             ZhangInListView.ItemTemplate = cellTemplate;
 
             BackLayout.Children.Add(ZhangInListView);
@@ -182,7 +182,7 @@ namespace Stock
                 HorizontalOptions = LayoutOptions.FillAndExpand
             };
             Picker_仓库.SetBinding(Picker.ItemsSourceProperty, new Binding("Libs"));
-            Picker_仓库.SetBinding(Picker.SelectedItemProperty, new Binding("Lib_Now", BindingMode.OneWay));
+            Picker_仓库.SetBinding(Picker.SelectedItemProperty, new Binding("Lib_Now"));
             Picker_仓库.ItemDisplayBinding = new Binding("仓库名称");
             Picker_仓库.SetBinding(VisualElement.IsEnabledProperty, new Binding("IsEnabled仓库"));
             libRow.Children.Add(Picker_仓库);
@@ -225,7 +225,7 @@ namespace Stock
                 HorizontalOptions = LayoutOptions.FillAndExpand
             };
             Picker_票状态.SetBinding(Picker.ItemsSourceProperty, new Binding("票状态s"));
-            Picker_票状态.SetBinding(Picker.SelectedItemProperty, new Binding("票状态_Now", BindingMode.OneWay));
+            Picker_票状态.SetBinding(Picker.SelectedItemProperty, new Binding("票状态_Now"));
             statusRow.Children.Add(Picker_票状态);
             var statusImage = new Image
             {
@@ -265,7 +265,7 @@ namespace Stock
                 HorizontalOptions = LayoutOptions.FillAndExpand
             };
             Picker_入库方式.SetBinding(Picker.ItemsSourceProperty, new Binding("入库方式s"));
-            Picker_入库方式.SetBinding(Picker.SelectedItemProperty, new Binding("入库方式_Now", BindingMode.OneWay));
+            Picker_入库方式.SetBinding(Picker.SelectedItemProperty, new Binding("入库方式_Now"));
             methodRow.Children.Add(Picker_入库方式);
             var methodImage = new Image
             {

@@ -1,4 +1,3 @@
-using Business.UserModel;
 using Xamarin.Forms;
 using Business;
 using Frame;
@@ -7,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryZhangInView : BaseContentPage
     {
         private ViewCell CreateItemCell()

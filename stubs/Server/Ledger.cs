@@ -116,7 +116,7 @@ namespace Server
             批号 = r.批号, 有效期 = r.有效期, 数量 = r.数量, 进价 = r.进价, 金额 = r.数量 * r.进价,
         };
 
-        static bool 合关系(decimal 值, string 关系, decimal 数量)
+        public static bool 合关系(decimal 值, string 关系, decimal 数量)
         {
             switch (关系)
             {

@@ -78,21 +78,24 @@ namespace Server
         }
 
         /// <summary>
-        /// query_PiaoIn(startTime,endTime,type,ruKuFangShi,libID,pn,ps): the slips of that state
-        /// (草稿 / 已入库, "" all) and kind ("" all) in the warehouse (0 all), dated within the days
-        /// (MinValue open); the newest first, paged.
+        /// The slips a query names (query_PiaoIn and the purchase queries): of that state (草稿 /
+        /// 已入库, "" all) and kind ("" all) in the warehouse (0 all), dated within the days (MinValue
+        /// open), whose supplier's name holds gongYingShangMingCheng; the newest first.
         /// </summary>
-        public static object QueryPiaoIn(Store s, Req r)
+        public static IEnumerable<采购票> 采购票筛选(Store s, Req r)
         {
             DateTime 开始 = r.Dt("startTime").Date, 结束 = r.Dt("endTime");
-            string 状态 = r.S("type");
+            string 状态 = r.S("type"), 供应商 = r.S("gongYingShangMingCheng");
             var 入库方式 = r.E<Enum_PiaoIn入库方式>("ruKuFangShi");
             int 仓库ID = r.I("libID");
-            var rows = s.采购票.Where(p => (状态 == "" || p.票.票状态 == 状态) && (入库方式 == null || 方式(p.入库方式) == 入库方式)
-                    && (仓库ID == 0 || p.票.仓库ID == 仓库ID) && p.票.日期 >= 开始 && (结束 == DateTime.MinValue || p.票.日期 <= 结束.Date))
-                .OrderByDescending(p => p.票.日期).ThenByDescending(p => p.票.入库票ID).Select(p => 行(s, p));
-            return 查询.分页(rows, r.I("pn"), r.I("ps"));
+            return s.采购票.Where(p => (状态 == "" || p.票.票状态 == 状态) && (入库方式 == null || 方式(p.入库方式) == 入库方式)
+                    && (仓库ID == 0 || p.票.仓库ID == 仓库ID) && p.票.日期 >= 开始 && (结束 == DateTime.MinValue || p.票.日期 <= 结束.Date)
+                    && 查询.含(供应商, s.供应商.FirstOrDefault(x => x.供应商ID == p.供应商ID)?.名称))
+                .OrderByDescending(p => p.票.日期).ThenByDescending(p => p.票.入库票ID);
         }
+
+        /// <summary>query_PiaoIn(startTime,endTime,type,ruKuFangShi,libID,gongYingShangMingCheng,pn,ps): the slips 采购票筛选 keeps, paged.</summary>
+        public static object QueryPiaoIn(Store s, Req r) => 查询.分页(采购票筛选(s, r).Select(p => 行(s, p)), r.I("pn"), r.I("ps"));
 
         /// <summary>query_PiaoIn_ByID(piaoInID): the slip, its supplier (with the prepayment it holds) and its lines.</summary>
         public static object QueryPiaoInByID(Store s, Req r)

@@ -170,6 +170,14 @@ namespace Server
             ["query_JiFenBianHua"] = Points.QueryJiFenBianHua,
 
             // queries and reports (the queries part)
+            ["nowLib_Query_HuiZong"] = Queries.QueryNowLibHuiZong,
+            ["nowLib_Query_HuiZong_HeJi"] = Queries.QueryNowLibHuiZongHeJi,
+            ["query_PiaoIn_HeJi"] = Queries.QueryPiaoInHeJi,
+            ["query_ZhangIn_HuiZong"] = Queries.QueryZhangInHuiZong,
+            ["query_ZhangIn_HuiZong_HeJi"] = Queries.QueryZhangInHuiZongHeJi,
+            ["query_ZhangIn_HuiZong_MingXi"] = Queries.QueryZhangInHuiZongMingXi,
+            ["query_ZhangIn_MingXi"] = Queries.QueryZhangInMingXi,
+            ["query_PiaoOutOrder_HeJi"] = Queries.QueryPiaoOutOrderHeJi,
 
             // operators, rights, password, settings (the settings part)
             ["save_Operator"] = Operators.SaveOperator,

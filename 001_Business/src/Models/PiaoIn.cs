@@ -127,4 +127,22 @@ namespace Business
     /// 报损报溢单查询列表的行（同入库票的行）
     /// </summary>
     public class Query_LossOverflow_Piao : Query_PiaoIn { }
+
+    /// <summary>
+    /// 采购单查询的合计
+    /// </summary>
+    public class Query_PiaoIn_HeJi : BindableObject
+    {
+        private int _记录数;
+        public int 记录数 { get { return _记录数; } set { _记录数 = value; OnPropertyChanged(nameof(记录数)); } }
+
+        private decimal _入库金额;
+        public decimal 入库金额 { get { return _入库金额; } set { _入库金额 = value; OnPropertyChanged(nameof(入库金额)); } }
+
+        private decimal _付款额;
+        public decimal 付款额 { get { return _付款额; } set { _付款额 = value; OnPropertyChanged(nameof(付款额)); } }
+
+        private decimal _欠款额;
+        public decimal 欠款额 { get { return _欠款额; } set { _欠款额 = value; OnPropertyChanged(nameof(欠款额)); } }
+    }
 }

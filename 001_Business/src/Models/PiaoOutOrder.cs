@@ -80,5 +80,12 @@ namespace Business
     /// <summary>
     /// 销售订单查询的合计
     /// </summary>
-    public class Query_PiaoOutOrder_HeJi : BindableObject { }
+    public class Query_PiaoOutOrder_HeJi : BindableObject
+    {
+        private int _记录数;
+        public int 记录数 { get { return _记录数; } set { _记录数 = value; OnPropertyChanged(nameof(记录数)); } }
+
+        private decimal _订单金额;
+        public decimal 订单金额 { get { return _订单金额; } set { _订单金额 = value; OnPropertyChanged(nameof(订单金额)); } }
+    }
 }
