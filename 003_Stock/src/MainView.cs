@@ -13,6 +13,7 @@ namespace Stock
             Children.Add(new ShouYeView { Title = "首页" });
             Children.Add(new KaiDanView { Title = "开单" });
             Children.Add(new ZiLiaoView { Title = "资料" });
+            Children.Add(new ChaXunView { Title = "查询" });
             Children.Add(new SheZhiView { Title = "设置" });
         }
     }

@@ -9,15 +9,13 @@ using Acr.UserDialogs;
 
 namespace Stock
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class QueryPiaoOutView : BaseContentPage
-	{	
-		public QueryPiaoOutView ()
-		{
-			InitializeComponent ();
-
-           
-        }
+	{
+        private Grid BackLayout;
+        private DatePicker dp_开始日期, dp_结束日期;
+        private Picker Picker_时间单位, Picker_仓库选择, Picker_票状态选择, Picker_销售方式选择;
+        private ListView myListView;
+        private RelativeLayout SearchLayout;
 
         /// <summary>
         /// Builds the page in code; BackLayout sits 40 below the top, under the 40-high title bar.
@@ -118,10 +116,7 @@ namespace Stock
             footerLayout.Children.Add(loadAllLabel);
             myListView.Footer = footerLayout;
 
-            PiaoOutItemTemplate itemTemplateLoader = new PiaoOutItemTemplate();
-            DataTemplate itemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
-            itemTemplateLoader.parentValues = new object[] { itemTemplate, myListView, BackLayout, rootLayout, this };
-            itemTemplateLoader.root = this;
+            DataTemplate itemTemplate = new DataTemplate(CreateItemCell);
             myListView.ItemTemplate = itemTemplate;
 
             BackLayout.Children.Add(myListView);
@@ -353,39 +348,6 @@ namespace Stock
                 heightConstraint: Constraint.RelativeToParent(parent => 40));
 
             Content = rootLayout;
-        }
-
-        /// <summary>
-        /// Tapping the arrow image focuses the picker to open it.
-        /// </summary>
-        private void Picker_时间单位选择(object sender, EventArgs e)
-        {
-            Picker_时间单位.Focus();
-        }
-
-        private void Picker_销售方式选择Tapped(object sender, EventArgs e)
-        {
-            Picker_销售方式选择.Focus();
-        }
-
-        private void Picker_票状态选择Tapped(object sender, EventArgs e)
-        {
-            Picker_票状态选择.Focus();
-        }
-
-        private void Picker_仓库选择Tapped(object sender, EventArgs e)
-        {
-            Picker_仓库选择.Focus();
-        }
-
-        private void CloseSearchLayout(object sender, EventArgs e)
-        {
-
-            // Acts only when the panel's X is negative; otherwise the tap does nothing.
-            if (SearchLayout.X < 0)
-            {
-                SearchLayout.LayCenterLoosedown();
-            }
         }
     }
 }

@@ -7,17 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class QueryPiaoOutView : BaseContentPage
 	{
-        public QueryPiaoOutView()
-        {
-            this.InitializeComponent(); 
-            //添加绑定 Items
-            this.bodyListView.ItemTemplate = new DataTemplate(this.CreateItemCell);
-            BindingContext = this.ViewModel;
-        }
-
         private object CreateItemCell()
         {
             // Each cell gets its own name scope, so every row can register the same names without

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 using System.Threading.Tasks;
 using Frame;
 using System.Linq;
-using Frame.Excel;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Business;

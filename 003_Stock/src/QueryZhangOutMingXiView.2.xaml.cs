@@ -4,9 +4,14 @@ using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryZhangOutMingXiView : BaseContentPage
     {
+        private Grid BackLayout;
+        private Picker Picker_时间单位;
+        private RelativeLayout SearchLayout;
+        private ListView ZhangOutListView;
+        private DatePicker dp_开始日期, dp_结束日期;
+
         /// <summary>
         /// Title bar is added last to overlay the list; triggers stretch it to full height.
         /// </summary>
@@ -109,7 +114,7 @@ namespace Stock
             ZhangOutListView.Footer = footerLayout;
 
             var itemTemplate = new DataTemplate();
-            var itemTemplateLoader = new ZhangOutItemTemplateLoader
+            var itemTemplateLoader = new qw
             {
                 parentValues = new object[] { itemTemplate, ZhangOutListView, BackLayout, rootLayout, this },
                 root = this
@@ -232,10 +237,10 @@ namespace Stock
             buttonRow.Children.Add(queryButton);
             searchPanel.Children.Add(buttonRow);
 
-            SearchLayout.Children.Add(searchPanel);
+            ((System.Collections.Generic.ICollection<View>)SearchLayout.Children).Add(searchPanel);
             BackLayout.Children.Add(SearchLayout);
 
-            rootLayout.Children.Add(BackLayout);
+            ((System.Collections.Generic.ICollection<View>)rootLayout.Children).Add(BackLayout);
 
             // Title bar
             TopTitleBtnView = new TopTitleButtonView();
@@ -270,7 +275,7 @@ namespace Stock
             });
             TopTitleBtnView.Triggers.Add(showQueryTrigger);
 
-            rootLayout.Children.Add(TopTitleBtnView);
+            ((System.Collections.Generic.ICollection<View>)rootLayout.Children).Add(TopTitleBtnView);
 
             Content = rootLayout;
         }

@@ -4,6 +4,9 @@ using Xamarin.Forms.Internals;
 namespace Stock {
     public partial class QueryZhangOutMingXiView : global::Frame.BaseContentPage {
         private sealed partial class qw {
+            internal object[] parentValues;
+            internal QueryZhangOutMingXiView root;
+
             /// <summary>
             /// Builds one row. Each call makes a fresh cell with its own name scope, so every row
             /// can reuse the same names.

@@ -1,4 +1,3 @@
-using DataBase;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Frame;
@@ -13,9 +12,14 @@ namespace Stock
     /// <summary>
     /// 销售面板点击后的查询界面
     /// </summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryZhangOutView : BaseContentPage
     {
+        private Grid BackLayout;
+        private Xamarin.Forms.Picker Picker_仓库选择, Picker_时间单位, Picker_票状态选择, Picker_销售方式选择;
+        private RelativeLayout SearchLayout;
+        private Xamarin.Forms.ListView ZhangOutListView;
+        private Xamarin.Forms.DatePicker dp_开始日期, dp_结束日期;
+
         /// <summary>
         /// Replaces the Content and TopTitleBtnView set by the base constructor. Content1 keeps the
         /// earlier title view's.
@@ -125,9 +129,7 @@ namespace Stock
             ZhangOutListView.ItemAppearing += ListView_ItemAppearing;
             ZhangOutListView.SetBinding(Xamarin.Forms.ListView.ItemsSourceProperty, "zhangOutQueries");
 
-            var itemLoader = new rc { root = this };
-            var itemTemplate = new DataTemplate(itemLoader.LoadDataTemplate);
-            itemLoader.parentValues = new object[] { itemTemplate, ZhangOutListView, BackLayout, pageLayout, this };
+            var itemTemplate = new DataTemplate(CreateItemCell);
             ZhangOutListView.ItemTemplate = itemTemplate;
             BackLayout.Children.Add(ZhangOutListView);
 
@@ -318,9 +320,9 @@ namespace Stock
             buttonRow.Children.Add(queryButton);
             searchPanel.Children.Add(buttonRow);
 
-            SearchLayout.Children.Add(searchPanel);
+            ((System.Collections.Generic.ICollection<View>)SearchLayout.Children).Add(searchPanel);
             BackLayout.Children.Add(SearchLayout);
-            pageLayout.Children.Add(BackLayout);
+            ((System.Collections.Generic.ICollection<View>)pageLayout.Children).Add(BackLayout);
 
             // 顶部标题
             TopTitleBtnView = new TopTitleButtonView();
@@ -356,7 +358,7 @@ namespace Stock
                     },
                 },
             });
-            pageLayout.Children.Add(TopTitleBtnView);
+            ((System.Collections.Generic.ICollection<View>)pageLayout.Children).Add(TopTitleBtnView);
 
             Content = pageLayout;
         }

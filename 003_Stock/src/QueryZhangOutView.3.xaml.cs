@@ -1,6 +1,4 @@
 using Business;
-using Business.normal;
-using Business.normal.BasicData;
 using Frame;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -8,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryZhangOutView : BaseContentPage
     {
         private ViewCell CreateItemCell()

@@ -178,6 +178,13 @@ namespace Server
             ["query_ZhangIn_HuiZong_MingXi"] = Queries.QueryZhangInHuiZongMingXi,
             ["query_ZhangIn_MingXi"] = Queries.QueryZhangInMingXi,
             ["query_PiaoOutOrder_HeJi"] = Queries.QueryPiaoOutOrderHeJi,
+            ["query_Zhang_HuiZong"] = Queries.QueryZhangHuiZong,
+            ["query_Zhang_HuiZong_HeJi"] = Queries.QueryZhangHuiZongHeJi,
+            ["query_Zhang_HuiZong_MingXi"] = Queries.QueryZhangHuiZongMingXi,
+            ["ZhangOut_mingxi_query"] = Queries.QueryZhangOutMingXi,
+            ["Serial_LiuTong"] = Queries.SerialLiuTong,
+            ["query_JinXiaoCunTongJi"] = Queries.QueryJinXiaoCunTongJi,
+            ["query_XiaoShouTongJi"] = Queries.QueryXiaoShouTongJi,
 
             // operators, rights, password, settings (the settings part)
             ["save_Operator"] = Operators.SaveOperator,

@@ -31,4 +31,22 @@ namespace Business
         private decimal _利润;
         public decimal 利润 { get { return _利润; } set { _利润 = value; OnPropertyChanged(nameof(利润)); } }
     }
+
+    /// <summary>
+    /// 销售统计：一天或一个月（时间是其第一天）的销售额、利润和来客量（销售单数）
+    /// </summary>
+    public class XiaoShouTongJi_Query : BindableObject
+    {
+        private System.DateTime _时间;
+        public System.DateTime 时间 { get { return _时间; } set { _时间 = value; OnPropertyChanged(nameof(时间)); } }
+
+        private decimal _销售金额;
+        public decimal 销售金额 { get { return _销售金额; } set { _销售金额 = value; OnPropertyChanged(nameof(销售金额)); } }
+
+        private decimal _利润;
+        public decimal 利润 { get { return _利润; } set { _利润 = value; OnPropertyChanged(nameof(利润)); } }
+
+        private int _来客量;
+        public int 来客量 { get { return _来客量; } set { _来客量 = value; OnPropertyChanged(nameof(来客量)); } }
+    }
 }
