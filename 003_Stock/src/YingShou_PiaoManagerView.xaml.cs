@@ -1,4 +1,3 @@
-using Business.基础数据表格;
 using Frame;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

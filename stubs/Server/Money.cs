@@ -145,15 +145,23 @@ namespace Server
         /// <summary>An approved slip: its 票类型 in the ledger, its customer or supplier, date, number and what it owes.</summary>
         static (string 票类型, int 单位ID, DateTime 日期, string 票号, decimal 欠款额) 票(Store s, bool 收, int 票ID)
         {
+            if (收)
+            {
+                var o = s.销售票.FirstOrDefault(x => x.销售票ID == 票ID && x.票状态 == "已收款") ?? throw new Refuse("销售票不存在或未审核");
+                return (o.销售方式, o.顾客ID, o.日期, o.票号, o.欠款额);
+            }
             var p = s.采购票.FirstOrDefault(x => x.票.入库票ID == 票ID && x.票.票状态 == "已入库") ?? throw new Refuse("采购票不存在或未审核");
             return (Purchase.是退货(p) ? "采购退货" : "采购入库", p.供应商ID, p.票.日期, p.票.入库票ID.ToString(), p.票.欠款额);
         }
 
         /// <summary>
-        /// shenHe_YingFuKuan(operatorID,shouFuKuanCanShu): pays a supplier against its slips, the
-        /// oldest first: each slip's 付款额 flows out of the account and, with its 优惠额, lowers what
-        /// the slip and the supplier owe. All or nothing.
+        /// shenHe_YingShouKuan(operatorID,shouFuKuanCanShu): collects from a customer against its
+        /// sales slips, the oldest first: each slip's 付款额 (what is collected) flows into the account
+        /// and, with its 优惠额, lowers what the slip and the customer owe. All or nothing.
         /// </summary>
+        public static object ShenHeYingShou(Store s, Req r) => 收付(s, r, true);
+
+        /// <summary>shenHe_YingFuKuan(operatorID,shouFuKuanCanShu): the same for a supplier's purchase slips, paid out of the account.</summary>
         public static object ShenHeYingFu(Store s, Req r) => 收付(s, r, false);
 
         static object 收付(Store s, Req r, bool 收)
@@ -191,6 +199,13 @@ namespace Server
         {
             decimal 流入 = s.资金流水.Where(f => !f.作废 && f.票类型 == 票类型 && f.票ID == 票ID).Sum(f => f.金额);
             decimal 变动(往来科目 科目) => s.往来.Where(w => !w.作废 && w.科目 == 科目 && w.票类型 == 票类型 && w.票ID == 票ID).Sum(w => w.金额);
+            var o = 票类型 == "销售出库" || 票类型 == "销售退货" ? s.销售票.FirstOrDefault(x => x.销售票ID == 票ID) : null;
+            if (o != null && o.票状态 == "已收款")
+            {
+                o.收款额 = 流入 - 变动(往来科目.预收);
+                o.欠款额 = 变动(往来科目.应收);
+                o.优惠额 = o.销售金额 - o.收款额 - o.欠款额;
+            }
             var q = 票类型 == "采购入库" || 票类型 == "采购退货" ? s.采购票.FirstOrDefault(x => x.票.入库票ID == 票ID)?.票 : null;
             if (q != null && q.票状态 == "已入库")
             {

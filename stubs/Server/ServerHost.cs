@@ -159,6 +159,7 @@ namespace Server
             ["save_ZiJinLiuZhuan"] = Money.SaveLiuZhuan,
             ["shenHe_YuShouFuKuan"] = Money.ShenHeYuShou,
             ["query_PiaoIn_QianKuan"] = Money.QueryPiaoInQianKuan,
+            ["shenHe_YingShouKuan"] = Money.ShenHeYingShou,
             ["shenHe_YingFuKuan"] = Money.ShenHeYingFu,
 
             // loyalty points (the points part)

@@ -106,6 +106,25 @@ namespace Stock.Tests
             return 供应商;
         }
 
+        /// <summary>A customer of its own owing an approved sale of 金额 (one goods item at 1, from stock put in for it), nothing collected.</summary>
+        CustomerQuery 欠款的顾客(decimal 金额)
+        {
+            string 标记 = AppFixture.新标记();
+            Assert.True(Biz_所有业务.doc_顾客.Save_顾客(new Customer { 顾客名称 = "顾客" + 标记, 联系人 = "张" + 标记, 顾客类型ID = 1, 分类编号 = "001" }).Result_Data);
+            Assert.True(Biz_所有业务.doc_商品.Save_商品(new Save_Goods { 品名 = "货" + 标记, 拼音码 = 标记, 默认进价 = 1, 零售价 = 1, 分类编号 = "001" }).Result_Data);
+            int 商品ID = store.商品.Single(g => g.拼音码 == 标记).商品ID, id = 0;
+            lock (store) global::Server.Ledger.入库(store, 商品ID, 1, 0, "", null, 金额, 1);
+            var 顾客 = Biz_所有业务.doc_顾客.Query_顾客查询("顾客" + 标记, 1, 20, false, "", false, 0, "", 0, 0).Result_Data.Single();
+            var 票 = new SavePiaoOut { 销售方式 = "销售出库", 顾客ID = 顾客.顾客ID, 日期 = DateTime.Today, 操作员 = "管理员", 仓库ID = 1 };
+            var 帐 = new List<SaveZhangOut> { new SaveZhangOut { 商品ID = 商品ID, 仓库ID = 1, 数量 = 金额, 卖价 = 1, 进价 = 1, 销售金额 = 金额 } };
+            Assert.Equal("", Biz_所有业务.libOut_编辑.Save_票(票, 帐, Enum_SaveType.退出保存, true, global_Set.Instance.benJiHao, ref id).ErrorMessage);
+            var 收款 = new Sale_ShouKuan { 应收金额 = 金额, 欠款额 = 金额, 日期 = DateTime.Today };
+            Assert.Equal("", Biz_所有业务.libOut_编辑.ShenHe_票(id, 收款, global_Set.Instance.benJiHao).ErrorMessage);
+            return 顾客;
+        }
+
+        static decimal 应收额(CustomerQuery 顾客) => Biz_所有业务.doc_顾客.Query_顾客查询(顾客.顾客名称, 1, 20, false, "", false, 0, "", 0, 0).Result_Data.Single().应收额;
+
         static decimal 应付额(SupplierChoose 供应商) => Biz_所有业务.doc_供应商.Query_开单选择供应商(供应商.名称).Result_Data.Single().应付额;
 
         /// <summary>应付管理 › the supplier › its slips (应付票管理).</summary>
@@ -228,6 +247,37 @@ namespace Stock.Tests
         }
 
         [Fact]
+        public void 应收管理_collects_a_customers_open_sale_with_a_discount_and_clears_its_debt()
+        {
+            var 顾客 = 欠款的顾客(35);
+            decimal 现金 = 余额("现金");
+            打开("应收管理");
+            搜索("顾客", 顾客.顾客名称);
+            点("[row] " + 顾客.顾客名称);
+            app.等到(s => s.Contains("(YingShou_PiaoManagerView)"));
+            Assert.Contains("联系人：" + 顾客.联系人, app.Screen.Show());
+            Assert.Contains("销售金额:35 收款额:0 欠款额:35 优惠额:0", app.Screen.Show());
+            var vm = (YingShou_PiaoManagerViewModel)app.Run(() => app.Screen.TopPage.BindingContext);
+            app.Run(() => vm.piaoOuts.Single().is选中 = true);
+            点("[button] 收款");
+            app.等到(s => s.Contains("(YingShou_ShouKuanView)"));
+            Assert.Equal("35", 值("应收金额"));
+            var 收款 = (YingShou_ShouKuanViewModel)app.Run(() => app.Screen.TopPage.BindingContext);
+            app.Run(() => { 收款.piaoOuts.Single().收款额 = 30; 收款.piaoOuts.Single().优惠额 = 5; 收款.refreshHeJi(); });
+            Assert.Equal(("30", "5", "0"), (值("收款金额"), 值("优惠金额"), 值("剩余应收")));
+            点("[button] 收款");
+            app.Screen.Answer("y");
+
+            Assert.StartsWith("==== 应收票管理 (YingShou_PiaoManagerView)", app.Screen.Show());
+            Assert.DoesNotContain("[row]", app.Screen.Show());
+            Assert.Equal(0m, 应收额(顾客));
+            Assert.Equal(现金 + 30, 余额("现金"));
+            app.Screen.Tap(行("[image fanhui.png]"));
+            Assert.DoesNotContain(顾客.顾客名称, app.Screen.Show());
+            lock (store) Assert.DoesNotContain(store.忙状态.Keys, k => k.组 == "顾客供应商" && k.ID == 顾客.顾客ID);
+        }
+
+        [Fact]
         public void 预收管理_records_an_advance_that_raises_the_customers_预收款_and_the_account()
         {
             string 顾客 = "顾客" + AppFixture.新标记();
@@ -246,7 +296,7 @@ namespace Stock.Tests
             Assert.Equal(100m, 余额(银行));
             int 顾客ID = store.顾客.Single(c => c.顾客名称 == 顾客).顾客ID;
             Assert.Equal(100m, Biz_所有业务.doc_顾客.Query_顾客(顾客ID).Result_Data.customer.预收款);
-            lock (store) Assert.DoesNotContain(store.忙状态.Keys, k => k.ID == 顾客ID);
+            lock (store) Assert.DoesNotContain(store.忙状态.Keys, k => k.组 == "顾客供应商" && k.ID == 顾客ID);
         }
 
         [Fact]
@@ -276,7 +326,7 @@ namespace Stock.Tests
         }
 
         [Fact]
-        public void Voiding_a_payments_flow_puts_the_slips_debt_back_and_voiding_one_side_of_a_transfer_voids_both()
+        public void Voiding_a_payments_or_a_collections_flow_puts_the_slips_debt_back_and_voiding_one_side_of_a_transfer_voids_both()
         {
             var 供应商 = 欠款的供应商(40);
             var 票 = Biz_所有业务.libIn_查询.Query_欠款单(供应商.供应商ID).Result_Data.Single();
@@ -295,6 +345,18 @@ namespace Stock.Tests
             var 复原 = Biz_所有业务.libIn_查询.Query_欠款单(供应商.供应商ID).Result_Data.Single();
             Assert.Equal((0m, 0m, 40m), (复原.付款额, 复原.优惠额, 复原.欠款额));
             Assert.Equal(40m, 应付额(供应商));
+
+            var 顾客 = 欠款的顾客(35);
+            var 销售 = Biz_所有业务.libOut_查询.Query_欠款单(顾客.顾客ID).Result_Data.Single();
+            Assert.True(Biz_所有业务.finance_应收应付.顾客应收_审核(1, new 审核收付款
+            {
+                顾客或供应商ID = 顾客.顾客ID, 资产分类ID = 1, 金额 = 35, 日期 = DateTime.Today, 备注 = 备注 + "收",
+                票付款明细 = new[] { new 单票付款信息 { 票ID = 销售.销售票ID, 付款额 = 35 } },
+            }).Result_Data);
+            Assert.Empty(Biz_所有业务.libOut_查询.Query_欠款单(顾客.顾客ID).Result_Data);
+            Assert.True(Biz_所有业务.finance_资金管理.Cancel_流水作废(流水().Single(f => f.备注 == 备注 + "收").费用记录ID).Result_Data);
+            销售 = Biz_所有业务.libOut_查询.Query_欠款单(顾客.顾客ID).Result_Data.Single();
+            Assert.Equal((0m, 35m, 35m), (销售.收款额, 销售.欠款额, 应收额(顾客)));
 
             string 银行 = 新账户();
             decimal 现金 = 余额("现金");
