@@ -65,6 +65,8 @@ namespace Stock.Tests
             点("[button] 保存");
 
             Assert.IsType<CustomerView>(app.Run(() => app.Screen.TopPage));
+            // The list's first page holds the first 20 customers; other parts' tests add theirs.
+            app.Screen.Type(行("[entry 拼音码/条码/名称/电话]"), 名称);
             Assert.Contains("[row] " + 名称, app.Screen.Show());
             var 顾客 = 查顾客(标记);
             Assert.Equal((类型.类型名称, "默认分类", 区域, 业务员, "13900000001", 120m),
