@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+
 namespace Business
 {
     /// <summary>
@@ -26,6 +29,15 @@ namespace Business
             if (付款.顾客或供应商ID == 0) { return new BizResult<bool>("供应商ID错误"); }
             if (付款.票付款明细 == null || 付款.票付款明细.Length == 0) { return new BizResult<bool>("请选择要付款的票"); }
             return myNetwork.request_BizResult<bool>("shenHe_YingFuKuan", "operatorID,shouFuKuanCanShu", new object[] { 操作员ID, 付款 });
+        }
+
+        /// <summary>
+        /// 收款记录：顾客（0 为全部顾客）在开始、结束两天之间收付的款，最新的在前。
+        /// </summary>
+        public BizResult<IList<CustomerYingShou>> Query_收款记录(int 顾客ID, DateTime 开始时间, DateTime 结束时间)
+        {
+            if (开始时间.Date > 结束时间.Date) { return new BizResult<IList<CustomerYingShou>>("开始时间不能晚于结束时间"); }
+            return myNetwork.request_BizResult<IList<CustomerYingShou>>("query_ShouKuanJiLu", "customerID,startTime,endTime", new object[] { 顾客ID, 开始时间, 结束时间 });
         }
     }
 }

@@ -193,6 +193,9 @@ namespace Server
             ["query_OperatorRight"] = Operators.QueryOperatorRight,
             ["save_OperatorPassWord"] = Operators.SaveOperatorPassWord,
 
+            // collection records, a page no menu opens (the close-out)
+            ["query_ShouKuanJiLu"] = ShouKuanJiLu.Query,
+
             // (end of the table)
         };
 
