@@ -91,7 +91,7 @@ namespace Stock.Tests
         {
             string 标记 = AppFixture.新标记();
             int 甲 = 新商品("甲" + 标记, 4), 乙 = 新商品("乙" + 标记, 10);
-            新顾客("顾客" + 标记, 90);
+            int 顾客ID = 新顾客("顾客" + 标记, 90);
             新业务员("业务员" + 标记);
             var 库存前 = (库存(甲), 库存(乙));
 
@@ -139,33 +139,33 @@ namespace Stock.Tests
             Assert.Equal(库存前, (库存(甲), 库存(乙)));
             // Approving freed the order's busy mark: another phone opens it.
             Assert.True(Biz_所有业务.sys_忙状态.Set_票(BusyStatePiaoType.销售订单, global_Set.Instance.benJiHao + 1, 订单行.订单票ID).Result_Data);
+            // The customer leaves the shared store again: the customers' page test looks for its new one on the list's first page.
+            Assert.True(Biz_所有业务.doc_顾客.Delete_顾客(顾客ID).Result_Data);
         }
 
-        /// <summary>An approved order of a new customer, approved as the order page approves it.</summary>
-        (int id, string 顾客) 审核的订单()
+        /// <summary>An approved order of the default customer, approved as the order page approves it; its 票号 as listed.</summary>
+        (int id, string 票号) 审核的订单()
         {
-            string 标记 = AppFixture.新标记();
-            int 顾客ID = 新顾客("顾客" + 标记);
-            int id = 新草稿(顾客ID, (新商品("丙" + 标记, 6), 3, 6));
+            int id = 新草稿(1, (新商品("丙" + AppFixture.新标记(), 6), 3, 6));
             Assert.True(订单.ShenHe_票(id, global_Set.Instance.benJiHao).Result_Data);
-            return (id, "顾客" + 标记);
+            return (id, 订单.Query_销售订单_审核(DateTime.Today, 0, 1, 0).Result_Data.Single(o => o.订单票ID == id).票号);
         }
 
         /// <summary>On the orders page: the tab, then the order's row opens it.</summary>
-        void 打开订单(string 标签, string 顾客)
+        void 打开订单(string 标签, string 票号)
         {
             点("[button] " + 标签);
-            app.等到(s => s.Contains("[row] " + 顾客));
-            点("[row] " + 顾客);
+            app.等到(s => s.Contains("票号:" + 票号));
+            点("票号:" + 票号);
             Assert.IsType<EditPiaoOutOrderView>(页);
         }
 
         [Fact]
         public void An_approved_order_is_reversed_to_a_draft_and_the_draft_is_deleted()
         {
-            var (id, 顾客) = 审核的订单();
+            var (id, 票号) = 审核的订单();
             打开销售订单();
-            打开订单("审核单", 顾客);
+            打开订单("审核单", 票号);
             var screen = app.Screen.Show();
             Assert.DoesNotContain("[button] 审核", screen);
             Assert.DoesNotContain("[button] 添加商品", screen);
@@ -175,14 +175,14 @@ namespace Stock.Tests
             Assert.IsType<PiaoOutOrderView>(页);
             Assert.Equal("草稿", 订单.Query_一张销售订单(id).Result_Data.piaoOutOrder.状态);
 
-            打开订单("草稿单", 顾客);
+            打开订单("草稿单", 票号);
             Assert.Contains("[button] 审核", app.Screen.Show());
             点("[image liebiao.png]");
             app.Screen.Answer("删除");
             app.Screen.Answer("y");
             Assert.IsType<PiaoOutOrderView>(页);
             Assert.False(string.IsNullOrEmpty(订单.Query_一张销售订单(id).ErrorMessage));
-            Assert.DoesNotContain(顾客, app.等到(s => !s.Contains(顾客)));
+            Assert.DoesNotContain(票号, app.等到(s => !s.Contains(票号)));
         }
 
         [Fact]
@@ -199,7 +199,7 @@ namespace Stock.Tests
             }
             新商品("丁" + 标记, 2);
             新业务员("业务员" + 标记);
-            var (id, 顾客) = 审核的订单();
+            var (id, 票号) = 审核的订单();
 
             打开销售订单(店员.姓名, "123");
             点("[button] 新增");
@@ -212,7 +212,7 @@ namespace Stock.Tests
             Assert.IsType<EditPiaoOutOrderView>(页);
             app.Screen.Back();
 
-            打开订单("审核单", 顾客);
+            打开订单("审核单", 票号);
             点("[image liebiao.png]");
             app.Screen.Answer("反审核");
             Assert.Equal("没有单据反审核权,不能反审核", app.Screen.Messages.Last());
