@@ -4,7 +4,7 @@ namespace Stock
 {
     /// <summary>
     /// 登录后的主界面（MainViewModel 的页面，Service_界面跳转.ShowWindows(typeof(MainViewModel), null, true) 设为主页面）：
-    /// 首页与开单两个标签页，首页继承 MainViewModel。资料、查询、设置随其页面加入。
+    /// 首页、开单、资料、查询、设置五个标签页，首页继承 MainViewModel。
     /// </summary>
     public class MainView : XamTabbedPage
     {

@@ -195,8 +195,6 @@ namespace Server
 
             // collection records, a page no menu opens (the close-out)
             ["query_ShouKuanJiLu"] = ShouKuanJiLu.Query,
-
-            // (end of the table)
         };
 
         readonly HttpListener listener = new HttpListener();
