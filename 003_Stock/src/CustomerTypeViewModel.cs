@@ -32,6 +32,7 @@ namespace Stock
                 return;
             }
             CustomersTypes = new ObservableCollection<CustomerType>(result.Result_Data);
+            Biz_缓存资料.customerTypeList = result.Result_Data;
         });
 
         public ICommand CreateCustomerType_Command => new Command(() =>

@@ -143,6 +143,27 @@ namespace Stock.Tests
         }
 
         [Fact]
+        public void A_customer_type_added_from_the_资料_tab_is_offered_on_a_new_customers_page()
+        {
+            string 标记 = AppFixture.新标记(), 类型 = "零售" + 标记;
+            app.登录();
+            app.等到(s => s.Contains("[tile]"));
+            点("[tab] 资料");
+            点("顾客类型");
+            点("[button] 新增顾客类型");
+            填("类型名称", 类型);
+            点("[button] 保存");
+            Assert.Contains("[row] " + 类型, app.Screen.Show());
+            app.Screen.Back();
+
+            点("[tab] 首页");
+            点("[tile] 顾客资料");
+            点("[image jiahao.png]");
+            app.Screen.Pick(行("[picker 请选择顾客类型]"), 类型);
+            Assert.Contains("[picker 请选择顾客类型] " + 类型, app.Screen.Show());
+        }
+
+        [Fact]
         public void A_supplier_is_added_found_edited_and_deleted_on_its_page()
         {
             string 标记 = AppFixture.新标记(), 名称 = "华丰" + 标记;
