@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -15,12 +16,14 @@ namespace Phone
         readonly ConcurrentQueue<Exception> errors = new ConcurrentQueue<Exception>();
         readonly Thread thread;
         int busy;
+        int requests;
         long lastDone;
 
         public UiThread()
         {
             thread = new Thread(Loop) { IsBackground = true, Name = "phone-ui" };
             thread.Start();
+            DiagnosticListener.AllListeners.Subscribe(new Network(this));
         }
 
         public bool IsCurrent => Thread.CurrentThread == thread;
@@ -53,7 +56,7 @@ namespace Phone
 
         /// <summary>
         /// Waits until the main thread has had nothing to do for a short while (an animation's
-        /// frames keep it busy until the animation ends); then throws what the main thread threw
+        /// frames keep it busy until the animation ends) and no call to the server is under way; then throws what the main thread threw
         /// meanwhile, as a phone's app would crash on it.
         /// </summary>
         public void WaitIdle(int quietMillis = 150, int timeoutMillis = 20000)
@@ -65,7 +68,7 @@ namespace Phone
                 var done = new DateTime(Volatile.Read(ref lastDone), DateTimeKind.Utc);
                 if (done > quietSince)
                     quietSince = done;
-                if (Volatile.Read(ref busy) > 0)
+                if (Volatile.Read(ref busy) > 0 || Volatile.Read(ref requests) > 0)
                     quietSince = DateTime.UtcNow;
                 else if ((DateTime.UtcNow - quietSince).TotalMilliseconds >= quietMillis)
                     break;
@@ -95,6 +98,35 @@ namespace Phone
                     Interlocked.Decrement(ref busy);
                 }
             }
+        }
+
+        /// <summary>The phone's network: counts the HTTP calls under way, as HttpClient reports them.</summary>
+        sealed class Network : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+        {
+            readonly UiThread ui;
+
+            public Network(UiThread ui) { this.ui = ui; }
+
+            public void OnNext(DiagnosticListener listener)
+            {
+                if (listener.Name == "HttpHandlerDiagnosticListener")
+                    listener.Subscribe(this, name => name.StartsWith("System.Net.Http.HttpRequestOut"));
+            }
+
+            public void OnNext(KeyValuePair<string, object> e)
+            {
+                if (e.Key.EndsWith(".Start"))
+                    Interlocked.Increment(ref ui.requests);
+                else if (e.Key.EndsWith(".Stop"))
+                {
+                    Volatile.Write(ref ui.lastDone, DateTime.UtcNow.Ticks);
+                    Interlocked.Decrement(ref ui.requests);
+                }
+            }
+
+            public void OnCompleted() { }
+
+            public void OnError(Exception error) { }
         }
     }
 }
