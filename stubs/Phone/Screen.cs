@@ -364,7 +364,12 @@ namespace Phone
                     return;
                 case ListView list:
                     foreach (var cell in list.TemplatedItems)
+                    {
                         Add("[row] " + string.Join(" ", CellText(cell)), cell);
+                        if (cell is ViewCell row)
+                            foreach (var box in Walk(row.View).Where(e => e is Frame.CheckBox || e is Xamarin.Forms.CheckBox))
+                                Collect(box);
+                    }
                     return;
             }
             foreach (var child in ((IElementController)element).LogicalChildren)

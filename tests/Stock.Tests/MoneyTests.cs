@@ -257,8 +257,8 @@ namespace Stock.Tests
             app.等到(s => s.Contains("(YingShou_PiaoManagerView)"));
             Assert.Contains("联系人：" + 顾客.联系人, app.Screen.Show());
             Assert.Contains("销售金额:35 收款额:0 欠款额:35 优惠额:0", app.Screen.Show());
-            var vm = (YingShou_PiaoManagerViewModel)app.Run(() => app.Screen.TopPage.BindingContext);
-            app.Run(() => vm.piaoOuts.Single().is选中 = true);
+            点("[check  ]");
+            Assert.Contains("[row] ☑", app.Screen.Show());
             点("[button] 收款");
             app.等到(s => s.Contains("(YingShou_ShouKuanView)"));
             Assert.Equal("35", 值("应收金额"));
