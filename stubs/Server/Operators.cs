@@ -13,11 +13,13 @@ namespace Server
 
         /// <summary>
         /// save_Operator(operatorInfo,password,rights): 操作员ID 0 adds one; an empty password leaves
-        /// an existing operator's password as it was. Answers the operator's ID.
+        /// an existing operator's password as it was; the sign-in picks operators by name, so names are
+        /// unique. Answers the operator's ID.
         /// </summary>
         public static object SaveOperator(Store s, Req r)
         {
             var op = r.O<Operator>("operatorInfo") ?? throw new Refuse("操作员为空");
+            if (s.操作员.Any(x => x.姓名 == op.姓名 && x.操作员ID != op.操作员ID)) throw new Refuse("姓名已存在");
             if (op.操作员ID == 0)
             {
                 op.操作员ID = Store.新ID(s.操作员, o => o.操作员ID);

@@ -129,13 +129,17 @@ namespace Stock.Tests
         }
 
         [Fact]
-        public void An_operator_stopped_in_its_page_moves_to_已停用_and_cannot_sign_in_and_a_deleted_one_is_gone()
+        public void An_operator_stopped_in_its_page_moves_to_已停用_and_cannot_sign_in_a_taken_name_is_refused_and_a_deleted_one_is_gone()
         {
             var op = 新操作员("1", 242);
             打开设置("操作员管理");
             等到(s => s.Contains("[tile] " + op.姓名));
             Assert.True(行("[tile] " + op.姓名) < 行("已停用"));
             点("[tile] " + op.姓名);
+            app.Screen.Type(行("[entry 操作员姓名]"), "管理员");
+            点("[button] 保存");
+            Assert.Equal("姓名已存在", app.Screen.Messages.Last());
+            app.Screen.Type(行("[entry 操作员姓名]"), op.姓名);
             点("[check  ]");
             点("[button] 保存");
             等到(s => s.IndexOf("[tile] " + op.姓名) > s.IndexOf("已停用"));
