@@ -116,10 +116,11 @@ namespace Phone
                 case "type": Type(n, parts.Length > 2 ? parts[2] : ""); break;
                 case "pick": Pick(n, parts.Length > 2 ? parts[2] : ""); break;
                 case "swipe": Swipe(n, parts.Length > 2 ? parts[2] : "down"); break;
+                case "hold": Hold(n, parts.Length > 2 ? parts[2] : ""); break;
                 case "back": Back(); break;
                 case "scan": Scan(line.Substring(4).Trim()); break;
                 case "show": break;
-                default: output.WriteLine("? tap N | type N TEXT | pick N ITEM | swipe N up|down|left|right | back | show | scan FILE | quit"); return;
+                default: output.WriteLine("? tap N | type N TEXT | pick N ITEM | swipe N up|down|left|right | hold N ITEM | back | show | scan FILE | quit"); return;
             }
             Show();
         }
@@ -204,6 +205,15 @@ namespace Phone
                         swipe.SendSwiped(v, dir);
                         return;
                     }
+        });
+
+        /// <summary>A long press on list row N: runs its context menu's item of that text.</summary>
+        public void Hold(int n, string text) => Touch(() =>
+        {
+            var actions = (Item(n) as Cell)?.ContextActions ?? throw new ArgumentException($"line {n} is not a list row");
+            var item = actions.FirstOrDefault(a => a.Text == text)
+                ?? throw new ArgumentException($"'{text}' is not in the row's menu: {string.Join(", ", actions.Select(a => a.Text))}");
+            ((IMenuItemController)item).Activate();
         });
 
         /// <summary>The phone's back key: the page may take it; otherwise the top modal page closes.</summary>
