@@ -56,7 +56,8 @@ namespace Phone
 
         /// <summary>
         /// Waits until the main thread has had nothing to do for a short while (an animation's
-        /// frames keep it busy until the animation ends) and no call to the server is under way; then throws what the main thread threw
+        /// frames keep it busy until the animation ends), no call to the server is under way and no
+        /// background work waits for a thread; then throws what the main thread threw
         /// meanwhile, as a phone's app would crash on it.
         /// </summary>
         public void WaitIdle(int quietMillis = 150, int timeoutMillis = 20000)
@@ -68,7 +69,7 @@ namespace Phone
                 var done = new DateTime(Volatile.Read(ref lastDone), DateTimeKind.Utc);
                 if (done > quietSince)
                     quietSince = done;
-                if (Volatile.Read(ref busy) > 0 || Volatile.Read(ref requests) > 0)
+                if (Volatile.Read(ref busy) > 0 || Volatile.Read(ref requests) > 0 || ThreadPool.PendingWorkItemCount > 0)
                     quietSince = DateTime.UtcNow;
                 else if ((DateTime.UtcNow - quietSince).TotalMilliseconds >= quietMillis)
                     break;
