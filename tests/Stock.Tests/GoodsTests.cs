@@ -297,6 +297,24 @@ namespace Stock.Tests
         }
 
         [Fact]
+        public void A_class_menu_closed_by_tapping_the_dimmed_backdrop_leaves_no_class_picker_after_the_next_pick()
+        {
+            商品管理();
+            点("[image shaixuan.png]");
+            点("商品分类");
+            点("[row] 默认分类");
+            点末("[image pencil.png]");
+            app.Screen.Tap(行("编辑分类") - 1); // the dimmed backdrop around the class's menu
+            Assert.DoesNotContain("编辑分类", app.Screen.Show());
+
+            点("商品分类");
+            选分类("默认分类");
+            var screen = app.Screen.Show();
+            Assert.Contains("默认分类", screen);
+            Assert.DoesNotContain("[row] 默认分类", screen);
+        }
+
+        [Fact]
         public void A_brand_added_renamed_and_deleted_on_the_small_items_page_is_offered_on_the_goods_page_accordingly()
         {
             string 标记 = 新标记();
