@@ -9,7 +9,7 @@ namespace Stock
 {
     /// <summary>
     /// 有差异的商品（PanDianShenHeView）：一个仓库盘点后数量不同的商品，修正库存（审核盘点单）。
-    /// 不修正就返回时发 "CancelDianDetailEditor"，盘点页可以接着盘。
+    /// 不修正就返回时发 "CancelDianDetailEditor"，盘点页可以接着盘；修正后盘点页也关上。
     /// </summary>
     public class PanDianShenHeViewModel : ViewModelBase
     {
@@ -84,6 +84,8 @@ namespace Stock
             }
             Toast("修正库存成功");
             await Service_界面跳转.CloseWindows();
+            //盘点页也经它自己的关闭（不再保存，刷新盘点单列表）关上，回到库存盘点
+            ((ViewModelBase)Application.Current.MainPage.Navigation.ModalStack.Last().BindingContext).ClosingWindows_Command.Execute(null);
         });
 
         public override void InitializeAsync(object navigationData)

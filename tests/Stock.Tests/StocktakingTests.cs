@@ -97,6 +97,9 @@ namespace Stock.Tests
 
             Assert.Equal("修正库存成功", app.Screen.Messages.Last());
             Assert.Equal(8, 库存(商品ID, 仓库));
+            Assert.IsType<PanDianMangerView>(app.Run(() => app.Screen.TopPage));
+            Assert.DoesNotContain("盘点单号:" + store.盘点单.Single(p => p.盘点数量.ContainsKey(仓库.仓库ID)).盘点ID + " ", app.Screen.Show());
+            app.Screen.Tap(行("[image fanhui.png]")); // the list leaves as a user leaves it, so it does not open a later test's editor too
         }
 
         [Fact]
@@ -118,6 +121,7 @@ namespace Stock.Tests
             var 明细 = Biz_所有业务.nowLib_盘点.Query_盘点明细(盘点单ID, 仓库.仓库ID).Result_Data.Single(d => d.商品ID == 商品ID);
             Assert.Equal(11, 明细.盘点数量);
             Assert.Equal(10, 库存(商品ID, 仓库));
+            app.Screen.Tap(行("[image fanhui.png]")); // as above
         }
 
         [Fact]
