@@ -377,7 +377,7 @@ namespace Phone
                     {
                         Add("[row] " + string.Join(" ", CellText(cell)), cell);
                         if (cell is ViewCell row)
-                            foreach (var box in Walk(row.View).Where(e => e is Frame.CheckBox || e is Xamarin.Forms.CheckBox))
+                            foreach (var box in Walk(row.View).Where(e => e is Frame.CheckBox || e is Xamarin.Forms.CheckBox || e is Entry))
                                 Collect(box);
                     }
                     return;

@@ -224,30 +224,33 @@ namespace Stock.Tests
         }
 
         [Fact]
-        public void 应付管理_pays_a_purchase_slip_in_full_and_the_supplier_owes_nothing()
+        public void 应付管理_pays_part_of_a_purchase_slip_with_a_discount_and_the_rest_stays_owed()
         {
             var 供应商 = 欠款的供应商(40);
             decimal 现金 = 余额("现金");
-            var vm = 应付票(供应商);
+            应付票(供应商);
             Assert.Contains("[row] ☐ 日期:" + DateTime.Today.ToString("yyyy-MM-dd"), app.Screen.Show());
             Assert.Contains("付款额:0 欠款额:40 优惠额:0 入库金额:40", app.Screen.Show());
-            app.Run(() => vm.piaoOuts.Single().is选中 = true);
+            点("[check  ]");
             点("[button] 付款");
             app.等到(s => s.Contains("(YingFu_ShouKuanView)"));
             Assert.Equal("40", app.Screen.Lines[行("应付金额")].Split(". ")[1]);
+            app.Screen.Type(行("付款额： 优惠额：") + 1, "25");
+            app.Screen.Type(行("付款额： 优惠额：") + 2, "5");
+            Assert.Equal(("25", "5", "10"), (值("付款金额"), 值("优惠金额"), 值("剩余应付")));
             点("[button] 付款");
             app.Screen.Answer("y");
 
             Assert.StartsWith("==== 应付票管理 (YingFu_PiaoManagerView)", app.Screen.Show());
-            Assert.DoesNotContain("[row]", app.Screen.Show());
-            Assert.Equal(0m, 应付额(供应商));
-            Assert.Equal(现金 - 40, 余额("现金"));
+            Assert.Contains("付款额:25 欠款额:10 优惠额:5 入库金额:40", app.Screen.Show());
+            Assert.Equal(10m, 应付额(供应商));
+            Assert.Equal(现金 - 25, 余额("现金"));
             app.Screen.Tap(行("[image fanhui.png]"));
-            Assert.DoesNotContain(供应商.名称, app.Screen.Show());
+            Assert.Contains(供应商.名称 + " 供应商分类： 联系电话： 应付额：10", app.Screen.Show());
         }
 
         [Fact]
-        public void 应收管理_collects_a_customers_open_sale_with_a_discount_and_clears_its_debt()
+        public void 应收管理_collects_part_of_a_customers_open_sale_with_a_discount_and_the_rest_stays_owed()
         {
             var 顾客 = 欠款的顾客(35);
             decimal 现金 = 余额("现金");
@@ -262,18 +265,18 @@ namespace Stock.Tests
             点("[button] 收款");
             app.等到(s => s.Contains("(YingShou_ShouKuanView)"));
             Assert.Equal("35", 值("应收金额"));
-            var 收款 = (YingShou_ShouKuanViewModel)app.Run(() => app.Screen.TopPage.BindingContext);
-            app.Run(() => { 收款.piaoOuts.Single().收款额 = 30; 收款.piaoOuts.Single().优惠额 = 5; 收款.refreshHeJi(); });
-            Assert.Equal(("30", "5", "0"), (值("收款金额"), 值("优惠金额"), 值("剩余应收")));
+            app.Screen.Type(行("收款额： 优惠额：") + 1, "20");
+            app.Screen.Type(行("收款额： 优惠额：") + 2, "5");
+            Assert.Equal(("20", "5", "10"), (值("收款金额"), 值("优惠金额"), 值("剩余应收")));
             点("[button] 收款");
             app.Screen.Answer("y");
 
             Assert.StartsWith("==== 应收票管理 (YingShou_PiaoManagerView)", app.Screen.Show());
-            Assert.DoesNotContain("[row]", app.Screen.Show());
-            Assert.Equal(0m, 应收额(顾客));
-            Assert.Equal(现金 + 30, 余额("现金"));
+            Assert.Contains("销售金额:35 收款额:20 欠款额:10 优惠额:5", app.Screen.Show());
+            Assert.Equal(10m, 应收额(顾客));
+            Assert.Equal(现金 + 20, 余额("现金"));
             app.Screen.Tap(行("[image fanhui.png]"));
-            Assert.DoesNotContain(顾客.顾客名称, app.Screen.Show());
+            Assert.Contains(顾客.顾客名称 + " 条码： 联系电话： 应收额：10", app.Screen.Show());
             lock (store) Assert.DoesNotContain(store.忙状态.Keys, k => k.组 == "顾客供应商" && k.ID == 顾客.顾客ID);
         }
 
