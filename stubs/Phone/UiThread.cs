@@ -15,6 +15,7 @@ namespace Phone
         readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
         readonly ConcurrentQueue<Exception> errors = new ConcurrentQueue<Exception>();
         readonly Thread thread;
+        readonly Background background = new Background();
         int busy;
         int requests;
         long lastDone;
@@ -56,9 +57,9 @@ namespace Phone
 
         /// <summary>
         /// Waits until the main thread has had nothing to do for a short while (an animation's
-        /// frames keep it busy until the animation ends), no call to the server is under way and no
-        /// background work waits for a thread; then throws what the main thread threw
-        /// meanwhile, as a phone's app would crash on it.
+        /// frames keep it busy until the animation ends), no call to the server is under way, no task
+        /// the main thread started is running and no background work waits for a thread; then
+        /// throws what the main thread threw meanwhile, as a phone's app would crash on it.
         /// </summary>
         public void WaitIdle(int quietMillis = 150, int timeoutMillis = 20000)
         {
@@ -69,7 +70,7 @@ namespace Phone
                 var done = new DateTime(Volatile.Read(ref lastDone), DateTimeKind.Utc);
                 if (done > quietSince)
                     quietSince = done;
-                if (Volatile.Read(ref busy) > 0 || Volatile.Read(ref requests) > 0 || ThreadPool.PendingWorkItemCount > 0)
+                if (Volatile.Read(ref busy) > 0 || Volatile.Read(ref requests) > 0 || Volatile.Read(ref background.running) > 0 || ThreadPool.PendingWorkItemCount > 0)
                     quietSince = DateTime.UtcNow;
                 else if ((DateTime.UtcNow - quietSince).TotalMilliseconds >= quietMillis)
                     break;
@@ -87,18 +88,40 @@ namespace Phone
             SetSynchronizationContext(this);
             foreach (var action in queue.GetConsumingEnumerable())
             {
-                try { action(); }
-                catch (Exception ex)
+                var run = new Task(action);
+                run.RunSynchronously(background);
+                if (run.IsFaulted)
                 {
-                    Console.WriteLine("[phone] " + ex);
-                    errors.Enqueue(ex);
+                    Console.WriteLine("[phone] " + run.Exception.InnerException);
+                    errors.Enqueue(run.Exception.InnerException);
                 }
-                finally
-                {
-                    Volatile.Write(ref lastDone, DateTime.UtcNow.Ticks);
-                    Interlocked.Decrement(ref busy);
-                }
+                Volatile.Write(ref lastDone, DateTime.UtcNow.Ticks);
+                Interlocked.Decrement(ref busy);
             }
+        }
+
+        /// <summary>
+        /// The main thread's work runs under this scheduler, so a task the app starts from it
+        /// (new Task(...).Start(), as KaiDanView builds its tiles) runs on the thread pool and is
+        /// counted until it is done.
+        /// </summary>
+        sealed class Background : TaskScheduler
+        {
+            public int running;
+
+            protected override void QueueTask(Task task)
+            {
+                Interlocked.Increment(ref running);
+                ThreadPool.UnsafeQueueUserWorkItem(_ =>
+                {
+                    try { TryExecuteTask(task); }
+                    finally { Interlocked.Decrement(ref running); }
+                }, null);
+            }
+
+            protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued) => TryExecuteTask(task);
+
+            protected override IEnumerable<Task> GetScheduledTasks() => null;
         }
 
         /// <summary>The phone's network: counts the HTTP calls under way, as HttpClient reports them.</summary>
