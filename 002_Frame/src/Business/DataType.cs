@@ -15,7 +15,7 @@ namespace Business
             Regex twoDot = new Regex(@"[0-9]*[.][0-9]*[.][0-9]*");    //验证两个小数点    
             Regex twoMinus = new Regex(@"[0-9]*[-][0-9]*[-][0-9]*");//验证两个减号      
             string faultDecimal = @"^([-]|[.]|[-.]|[0-9])[0-9]*[.]*[0-9]+$";  //小数    
-            string faultInt = @"^([-]|[0-9])[0-9]*$";  //整数    
+            string faultInt = @"^[-]?[0-9]+$";  //整数    
             // The value must also match the decimal or the integer pattern. An empty string fails,
             // because both patterns need at least one character.
             Regex rightRegex = new Regex("(" + faultDecimal + ")|(" + faultInt + ")");
