@@ -32,7 +32,14 @@ namespace Frame
                 returnType: typeof(DateTime),
                 declaringType: typeof(CheckDatePicker),
                 defaultValue: DateTime.MinValue,
-                defaultBindingMode: BindingMode.TwoWay);
+                defaultBindingMode: BindingMode.TwoWay,
+                propertyChanged: OnBindingDateTimeChanged);
+
+        private static void OnBindingDateTimeChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            var picker = (CheckDatePicker)bindable;
+            picker.MyCheck.Checked = (DateTime)newValue != DateTime.MinValue;
+        }
         /// <summary>
         /// 当前绑定值
         /// </summary>
