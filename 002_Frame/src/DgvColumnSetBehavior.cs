@@ -60,7 +60,7 @@ namespace Frame
 
                     // Substring match on the whole list string: a StyleId of "Name" is also shown
                     // when the list holds only "GoodsName".
-                    if (SelectedColumnNames.Contains(lb.StyleId.ToString()))
+                    if (lb.StyleId != null && SelectedColumnNames.Contains(lb.StyleId.ToString()))
                     {
                         lb.IsVisible = true;
                         listWid.Add(o);
