@@ -277,6 +277,7 @@ namespace Stock
                         string back = do_删除票帐();
                         // Returning false keeps the page open when deleting the draft fails.
                         if (!string.IsNullOrEmpty(back)) { Toast(back); return false; }
+                        do_注销消息_选中供应商_删除帐_更新帐_审核收款();
                         return true;
                     }
                     BizResult<int> hasQuery = do_检查票帐_保存票帐_更新绑定属性(Enum_SaveType.SaveOnly, this.Is_新增票);
@@ -517,6 +518,7 @@ namespace Stock
             // After the first save, the new ID is kept so later saves and deletes on this screen
             // refer to the same stored ticket.
             if (inPiaoInfo == null) { inPiaoInfo = new PiaoIn(); inPiaoInfo.入库票ID = hasQuery.Result_Data; }
+            Is_新增票 = false;
             return new BizResult<int>(hasQuery.Result_Data);
         }
     }
