@@ -1181,12 +1181,13 @@ namespace Stock
         /// <returns></returns>
         private bool show_票帐(PiaoOutZhangOutCustomerQuery piaoOutZhangOut)
         {
-            // Only 顾客ID and 顾客名称 are copied into a new CustomerQuery, so other customer fields
-            // keep their defaults for an opened ticket. This includes 预收款, which printing reads.
+            // Only 顾客ID, 顾客名称 and 预收款 are copied into a new CustomerQuery, so other customer
+            // fields keep their defaults for an opened ticket. Printing reads 预收款.
             var 票 = piaoOutZhangOut.piao;
             Customer = new CustomerQuery();
             Customer.顾客ID = piaoOutZhangOut.customer.顾客ID;
             Customer.顾客名称 = piaoOutZhangOut.customer.顾客名称;
+            Customer.预收款 = piaoOutZhangOut.customer.预收款;
             if(Employes!=null&&Employes.Count>0)
             EmployeNow = Biz_所有业务.doc_员工.Query_员工(new List<Employee>(Employes), 票.业务员);
             // If the ticket's store is not in Libs, LibNow keeps its current value.
@@ -1271,7 +1272,7 @@ namespace Stock
             // Precondition for the fallback: Employes must hold at least one entry. The first
             // salesperson is used when the customer's default salesperson is not found, or when
             // the customer is "默认顾客".
-            if (Customer == null)
+            if (Customer == null || Employes == null || Employes.Count == 0)
             {
                 return;
             }
