@@ -61,9 +61,9 @@ namespace Stock
                 FavourableRate_TextBox.Text = "0";
             }
 
-            // Values of 10 or more are capped at "10"; a non-numeric entry other than "-" makes
-            // Convert.ToDecimal throw here.
-            if (Convert.ToDecimal(FavourableRate_TextBox.Text) >= 10)
+            // Values of 10 or more are capped at "10"; a non-numeric entry other than "-" is
+            // left as typed.
+            if (decimal.TryParse(FavourableRate_TextBox.Text, out decimal rate) && rate >= 10)
             {
                 FavourableRate_TextBox.Text = "10";
             }
