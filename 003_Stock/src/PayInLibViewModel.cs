@@ -220,9 +220,13 @@ namespace Stock
                 }
             }
             
-            // Defaults to paying the full amount, so the remainder starts at zero.
-            付款金额 = 收付款窗口传参.总应收付金额;
-            欠款或优惠金额 = 0;
+            // Defaults to paying the full amount, so the remainder starts at zero, unless the
+            // chosen method is full debt.
+            if (Now付款方式 == null || !Biz_所有业务.finance_资金管理.is全额欠款(Now付款方式))
+            {
+                付款金额 = 收付款窗口传参.总应收付金额;
+                欠款或优惠金额 = 0;
+            }
         }
 
         /// <summary>
