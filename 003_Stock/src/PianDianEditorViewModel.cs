@@ -506,12 +506,12 @@ namespace Stock
                     return;
                 Business.QueryPanDianDetail saveitem = arg;
 
-                // Editing replaces the count of the first row with the same 商品ID. A product not
-                // yet in PandianList is ignored here.
+                // Editing replaces the count of the row with the same 商品ID, 批号 and 供应商ID. A
+                // product not yet in PandianList is ignored here.
                 for (int i = 0; i < PandianList.Count; i++)
                 {
                     //先查询有没有存在的盘点单
-                    if (saveitem.商品ID == PandianList[i].商品ID)
+                    if (saveitem.商品ID == PandianList[i].商品ID && saveitem.批号 == PandianList[i].批号 && saveitem.供应商ID == PandianList[i].供应商ID)
                     {
                         //跟新商品
                         PandianList[i].盘点数量 = saveitem.盘点数量;
@@ -536,13 +536,13 @@ namespace Stock
                 Business.QueryPanDianDetail saveitem = arg;
                 if (saveitem == null)
                     return;
-                // Picking a product adds its amount to the counted row with the same 商品ID, so
-                // scanning one product twice accumulates. If either amount is null the sum is
-                // null. A product with no counted row becomes a new row.
+                // Picking a product adds its amount to the counted row with the same 商品ID, 批号
+                // and 供应商ID, so scanning one product twice accumulates. If either amount is null
+                // the sum is null. A product with no counted row becomes a new row.
                 for (int i = 0; i < PandianList.Count; i++)
                 {
                     //先查询有没有存在的盘点单
-                    if (saveitem.商品ID == PandianList[i].商品ID)
+                    if (saveitem.商品ID == PandianList[i].商品ID && saveitem.批号 == PandianList[i].批号 && saveitem.供应商ID == PandianList[i].供应商ID)
                     {
                         //跟新商品
                         PandianList[i].盘点数量 = PandianList[i].盘点数量 + saveitem.盘点数量;
