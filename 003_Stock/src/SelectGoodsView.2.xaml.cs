@@ -133,6 +133,7 @@ namespace Stock
             };
             deleteBtn.click += ListViewDeleteBtn_click;
             deleteBtn.SetBinding(ListViewDeleteBtn.GuidProperty, new Binding("Guid"));
+            ((INameScope)nameScope).RegisterName(ListViewDeleteBtn.UINames.DeleteBtn, deleteBtn);
             deleteStack.Children.Add(deleteBtn);
 
             grid.Children.Add(deleteStack);
