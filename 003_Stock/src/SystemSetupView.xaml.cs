@@ -111,13 +111,13 @@ namespace Stock
         private void 消费金额减_Clicked(object sender, EventArgs e)
         {
             // Null and empty text both become "0" before parsing, so an empty field steps as if it
-            // held zero. Any other text that decimal.Parse cannot read, such as letters or a stray
-            // sign, throws here and is not caught.
+            // held zero. Any other text that cannot be read as a number, such as letters or a stray
+            // sign, also steps as if it held zero.
             if (entry_消费金额.Text == null || entry_消费金额.Text.Equals(""))
             {
                 entry_消费金额.Text = "0";
             }
-            decimal currentValue = decimal.Parse(entry_消费金额.Text);
+            decimal.TryParse(entry_消费金额.Text, out decimal currentValue);
             // Values below 10, including fractions and negatives typed by hand, snap to 0 instead
             // of going negative. For example, 7 becomes 0 while 25 becomes 15.
             if (currentValue < 10)
@@ -138,7 +138,7 @@ namespace Stock
             {
                 entry_消费金额.Text = "0";
             }
-            decimal currentValue = decimal.Parse(entry_消费金额.Text);
+            decimal.TryParse(entry_消费金额.Text, out decimal currentValue);
             entry_消费金额.Text = (currentValue + 10).ToString();
         }
 
@@ -151,7 +151,7 @@ namespace Stock
             {
                 entry_删除库存天数.Text = "0";
             }
-            decimal currentValue = decimal.Parse(entry_删除库存天数.Text);
+            decimal.TryParse(entry_删除库存天数.Text, out decimal currentValue);
             if (currentValue < 10)
             {
                 entry_删除库存天数.Text = "0";
@@ -167,7 +167,7 @@ namespace Stock
             {
                 entry_删除库存天数.Text = "0";
             }
-            decimal currentValue = decimal.Parse(entry_删除库存天数.Text);
+            decimal.TryParse(entry_删除库存天数.Text, out decimal currentValue);
             entry_删除库存天数.Text = (currentValue + 10).ToString();
         }
 
@@ -179,7 +179,7 @@ namespace Stock
             {
                 entry_不能退货天数.Text = "0";
             }
-            decimal currentValue = decimal.Parse(entry_不能退货天数.Text);
+            decimal.TryParse(entry_不能退货天数.Text, out decimal currentValue);
             if (currentValue < 10)
             {
                 entry_不能退货天数.Text = "0";
@@ -196,7 +196,7 @@ namespace Stock
                 entry_不能退货天数.Text = "0";
             }
 
-            decimal currentValue = decimal.Parse(entry_不能退货天数.Text);
+            decimal.TryParse(entry_不能退货天数.Text, out decimal currentValue);
             entry_不能退货天数.Text = (currentValue + 10).ToString();
         }
 
@@ -208,7 +208,7 @@ namespace Stock
             {
                 entry_积分折现金.Text = "0";
             }
-            decimal currentValue = decimal.Parse(entry_积分折现金.Text);
+            decimal.TryParse(entry_积分折现金.Text, out decimal currentValue);
             if (currentValue < 10)
             {
                 entry_积分折现金.Text = "0";
@@ -224,7 +224,7 @@ namespace Stock
             {
                 entry_积分折现金.Text = "0";
             }
-            decimal currentValue = decimal.Parse(entry_积分折现金.Text);
+            decimal.TryParse(entry_积分折现金.Text, out decimal currentValue);
             entry_积分折现金.Text = (currentValue + 10).ToString();
         }
 
