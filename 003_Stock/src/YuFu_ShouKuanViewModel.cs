@@ -166,7 +166,7 @@ namespace Stock
             // Defaults to today with the time part cut off.
             日期 = DateTime.Now.Date;
 
-            if (navigationData != null && navigationData.GetType() == typeof(CustomerQuery))
+            if (navigationData != null && navigationData.GetType() == typeof(SupplierChoose))
             {
                 //设置参数
                 supplier = (SupplierChoose)navigationData;
