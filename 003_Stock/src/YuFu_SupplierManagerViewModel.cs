@@ -101,7 +101,7 @@ namespace Stock
 
                     // The entry window opens only after the busy state was set. Any failure toasts
                     // and leaves the list in place.
-                    await Frame.Service_界面跳转.ShowWindows(typeof(YuShou_ShouKuanViewModel), supplierChoose, false, "供应商预收收款");
+                    await Frame.Service_界面跳转.ShowWindows(typeof(YuFu_ShouKuanViewModel), supplierChoose, false, "供应商预收收款");
                 });
             }
         }
