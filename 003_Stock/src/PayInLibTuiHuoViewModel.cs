@@ -268,10 +268,13 @@ namespace Stock
         }
       }
 
-      // Runs after the method is chosen, because a full-debt default would otherwise leave a zero
-      // payment; the difference starts at zero.
-      付款金额 = 收付款窗口传参.总应收付金额;
-      欠款或优惠金额 = 0;
+      // Runs after the method is chosen, so the full amount is paid and the difference starts at
+      // zero, unless the chosen method is full debt.
+      if (Now付款方式 == null || !Biz_所有业务.finance_资金管理.is全额欠款(Now付款方式))
+      {
+        付款金额 = 收付款窗口传参.总应收付金额;
+        欠款或优惠金额 = 0;
+      }
     }
     /// <summary>
     /// Toggles whether the difference is recorded as discount or as debt, and updates both texts to
