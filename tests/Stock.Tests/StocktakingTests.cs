@@ -55,13 +55,15 @@ namespace Stock.Tests
         decimal 库存(int 商品ID, Lib 仓库) => Biz_所有业务.nowLib_查询.Choose_库存_有库存记录(仓库.仓库ID, 商品ID).Result_Data.Sum(k => k.数量);
 
         /// <summary>Signed in, 开单 › 库存盘点 › 新增盘点单 › 确定 › the warehouse: the stocktake editor.</summary>
-        void 新盘点(Lib 仓库)
+        void 新盘点(Lib 仓库, bool 区分批号 = false)
         {
             app.登录();
             app.等到(s => s.Contains("[tile]"));
             app.Screen.Tap(行("[tab] 开单"));
             app.Screen.Tap(行("[tile] 库存盘点"));
             app.Screen.Tap(行("[button] 新增盘点单"));
+            if (区分批号)
+                app.Screen.Tap(行("是否区分批号") - 1);
             app.Screen.Tap(行("[button] 确定"));
             app.Screen.Tap(行("仓库名称:" + 仓库.仓库名称));
             Assert.IsType<PianDianEditorView>(app.Run(() => app.Screen.TopPage));
@@ -121,6 +123,33 @@ namespace Stock.Tests
             var 明细 = Biz_所有业务.nowLib_盘点.Query_盘点明细(盘点单ID, 仓库.仓库ID).Result_Data.Single(d => d.商品ID == 商品ID);
             Assert.Equal(11, 明细.盘点数量);
             Assert.Equal(10, 库存(商品ID, 仓库));
+            app.Screen.Tap(行("[image fanhui.png]")); // as above
+        }
+
+        [Fact]
+        public void A_stocktake_by_batch_corrects_each_counted_batch_on_its_own()
+        {
+            string 标记 = AppFixture.新标记();
+            var (商品ID, 仓库) = 商品和仓库(标记, 0);
+            lock (store)
+                foreach (var 批号 in new[] { "A", "B" })
+                    global::Server.Ledger.入库(store, 商品ID, 仓库.仓库ID, 0, 批号, null, 5, 3);
+            新盘点(仓库, true);
+            foreach (var (批号, 数量) in new[] { ("A", "4"), ("B", "7") })
+            {
+                app.Screen.Type(行("[entry 品名/拼音码/条码]"), 标记);
+                app.Screen.Tap(行("[button] 搜索商品"));
+                app.Screen.Tap(行("供应商: 批号:" + 批号)); // the chooser's row
+                app.Screen.Type(行("[entry ] 1"), 数量);
+                app.Screen.Tap(行("[button] 新增"));
+            }
+            app.Screen.Tap(行("[button] 下一步"));
+            app.Screen.Tap(行("[button] 修正库存(" + 仓库.仓库名称 + ")"));
+            app.Screen.Answer("y");
+
+            var 批 = Biz_所有业务.nowLib_查询.Choose_库存_有库存记录(仓库.仓库ID, 商品ID).Result_Data;
+            Assert.Equal(4, 批.Single(k => k.批号 == "A").数量);
+            Assert.Equal(7, 批.Single(k => k.批号 == "B").数量);
             app.Screen.Tap(行("[image fanhui.png]")); // as above
         }
 
