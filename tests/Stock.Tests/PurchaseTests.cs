@@ -258,6 +258,25 @@ namespace Stock.Tests
         }
 
         [Fact]
+        public void A_supplier_paid_by_full_debt_by_default_is_owed_the_whole_slip_as_the_payment_page_opens()
+        {
+            var (供应商, 甲, _, _) = 准备();
+            供应商.默认资产分类ID = 全额欠款().收款明细[0].资产分类ID;
+            Assert.True(Biz_所有业务.doc_供应商.Save_供应商(供应商).Result_Data);
+            存票(供应商, Enum_PiaoIn入库方式.采购入库, null, 帐(甲, 4, 2));
+            decimal 现金前 = 现金();
+            app.登录();
+            等到(s => s.Contains("[tile] 采购入库"));
+            点("[tile] 采购入库");
+            点("[row] " + 供应商.名称);
+            等到(s => s.Contains("(EditPiaoView)"));
+            审核到付款页();
+            付款("InLibView");
+            Assert.Equal(8m, 应付额(供应商));
+            Assert.Equal(现金前, 现金());
+        }
+
+        [Fact]
         public void A_slip_open_on_another_terminal_is_refused_here_until_that_terminal_lets_it_go()
         {
             var (供应商, 甲, 乙, _) = 准备();
