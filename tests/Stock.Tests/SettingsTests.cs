@@ -208,6 +208,9 @@ namespace Stock.Tests
                 点("历史价优先");
                 app.Screen.Tap(行("允许销售产生负库存") - 1);
                 点("[button] 积分设置");
+                app.Screen.Type(行("消费多少元得1积分") + 2, "-");
+                app.Screen.Tap(行("消费多少元得1积分") + 3); // ＋ on a lone sign steps from zero
+                Assert.EndsWith("] 10", 旁行("消费多少元得1积分", 2));
                 app.Screen.Type(行("消费多少元得1积分") + 2, "20");
                 app.Screen.Pick(行("积分小数位数") + 1, "保留一位小数");
                 点("[button] 保存");
