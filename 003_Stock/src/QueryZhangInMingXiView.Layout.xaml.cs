@@ -110,7 +110,7 @@ namespace Stock
             footerLayout.Children.Add(loadAllLabel);
             ZhangInListView.Footer = footerLayout;
 
-            var templateLoader = new io
+            var templateLoader = new ZhangInMingXiItemTemplate
             {
                 root = this
             };
@@ -248,7 +248,7 @@ namespace Stock
         /// The row of the list, as the page's XAML template lays it out: the goods name and
         /// specification, then the detail labels shown as SelectedColumnNames says.
         /// </summary>
-        private sealed class io
+        private sealed class ZhangInMingXiItemTemplate
         {
             internal object[] parentValues;
             internal QueryZhangInMingXiView root;
