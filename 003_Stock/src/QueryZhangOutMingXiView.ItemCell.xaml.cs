@@ -3,7 +3,7 @@ using Xamarin.Forms.Internals;
 
 namespace Stock {
     public partial class QueryZhangOutMingXiView : global::Frame.BaseContentPage {
-        private sealed partial class qw {
+        private sealed partial class ZhangOutMingXiItemTemplate {
             internal object[] parentValues;
             internal QueryZhangOutMingXiView root;
 

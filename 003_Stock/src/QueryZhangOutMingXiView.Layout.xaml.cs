@@ -114,7 +114,7 @@ namespace Stock
             ZhangOutListView.Footer = footerLayout;
 
             var itemTemplate = new DataTemplate();
-            var itemTemplateLoader = new qw
+            var itemTemplateLoader = new ZhangOutMingXiItemTemplate
             {
                 parentValues = new object[] { itemTemplate, ZhangOutListView, BackLayout, rootLayout, this },
                 root = this
