@@ -10,7 +10,7 @@ using System.Windows.Input;
 using Acr.UserDialogs;
 using Xamarin.Essentials;
 using Plugin.Media;
-namespace Stock//MyNameSpace_EditCustomerView
+namespace Stock
 {
 
 
