@@ -113,7 +113,7 @@ namespace Frame
         }
         public async Task PushModalAsync(ContentPage page, bool is_执行页面动画 = true)
         {
-            await Navigation.PushModalAsync((Page)page, is_执行页面动画);
+            await Navigation.PushModalAsync(page, is_执行页面动画);
         }
 
         public async Task PushAsync(ContentPage page, bool is_执行页面动画 = true)
