@@ -86,14 +86,14 @@ namespace Frame
             MyWindowsContainer_sub.Children.Add(contentView);
 
             //3、填满容器
-            if (((View)contentView).HeightRequest > 0)
+            if (contentView.HeightRequest > 0)
             {
                 // A positive HeightRequest fixes the middle row to that height and splits the rest
                 // equally above and below, e.g. 300 on a 700-high page leaves 200 above and 200
                 // below.
                 grid_Dialog.RowDefinitions.Clear();
                 grid_Dialog.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
-                grid_Dialog.RowDefinitions.Add(new RowDefinition { Height = new GridLength(((View)contentView).HeightRequest) });
+                grid_Dialog.RowDefinitions.Add(new RowDefinition { Height = new GridLength(contentView.HeightRequest) });
                 grid_Dialog.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
             }
             else
@@ -107,11 +107,11 @@ namespace Frame
             }
 
 
-            if (((View)contentView).WidthRequest > 0)
+            if (contentView.WidthRequest > 0)
             {
                 grid_Dialog.ColumnDefinitions.Clear();
                 grid_Dialog.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-                grid_Dialog.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(((View)contentView).WidthRequest) });
+                grid_Dialog.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(contentView.WidthRequest) });
                 grid_Dialog.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
             }
             else
