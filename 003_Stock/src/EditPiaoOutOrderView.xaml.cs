@@ -40,7 +40,7 @@ namespace Stock
             // An unknown guid yields null, and nothing is deleted.
             if (zhang != null)
             {
-                ((EditPiaoOutOrderViewModel)this.BindingContext).DeleteGoods_Command.Execute((QueryZhangOutOrder)zhang);
+                ((EditPiaoOutOrderViewModel)this.BindingContext).DeleteGoods_Command.Execute(zhang);
 
             }
         }
