@@ -621,7 +621,7 @@ namespace Stock
             }
             foreach (ZhangOutQuery item in OutZhangInfos)
             {
-                ZhangOutQuery zhang = (ZhangOutQuery)item;
+                ZhangOutQuery zhang = item;
                 if (zhang.条码==null)
                 {
                     // zhang is the same object as the list entry, so "无" stays on the line after
@@ -1078,7 +1078,7 @@ namespace Stock
                         Toast("传入参数失败");
                         return;
                     }
-                    ZhangOutQuery outZhang = (ZhangOutQuery)arg;
+                    ZhangOutQuery outZhang = arg;
                     if (OutZhangInfos == null)
                     {
                         OutZhangInfos = new ObservableCollection<ZhangOutQuery>();
@@ -1095,7 +1095,7 @@ namespace Stock
                         Toast("传入参数失败");
                         return;
                     }
-                    ZhangOutQuery outZhang = (ZhangOutQuery)arg;
+                    ZhangOutQuery outZhang = arg;
                     if (OutZhangInfos == null)
                     {
                         OutZhangInfos = new ObservableCollection<ZhangOutQuery>();
@@ -1134,7 +1134,7 @@ namespace Stock
                         Toast("传入明细错误");
                         return;
                     }
-                    ObservableCollection<ZhangOutQuery> outZhangInfos = arg as ObservableCollection<ZhangOutQuery>;
+                    ObservableCollection<ZhangOutQuery> outZhangInfos = arg;
                     if (outZhangInfos.Count < 1)
                     {
                         return;
@@ -1179,7 +1179,7 @@ namespace Stock
                     Sale_ShouKuan 审核收付款 = arg;
 
                     
-                    ((ShouFuKuan)审核收付款).日期 = PiaoDate;
+                    审核收付款.日期 = PiaoDate;
 
                     var progress = UserDialogs.Instance.Loading("加载中···", null, null, true, null);
 
