@@ -142,7 +142,7 @@ namespace Stock
                 // Comparing by reference: reaching the last loaded item asks the view model to
                 // fetch the next page (argument true). An empty list makes Last() throw, so this
                 // relies on ItemAppearing never firing for an empty source.
-                if ((object)ViewModel.Piaoinfo_News.Last() == e.Item)
+                if (ViewModel.Piaoinfo_News.Last() == e.Item)
                 {
                     ViewModel.RefreshPiaoNew_Command.Execute(true);
                 }
@@ -156,7 +156,7 @@ namespace Stock
             {
                 // Same paging rule as the draft list: only the current last approved slip triggers
                 // a load-more request.
-                if ((object)ViewModel.Piaoinfo_Olds.Last() == e.Item)
+                if (ViewModel.Piaoinfo_Olds.Last() == e.Item)
                 {
                     ViewModel.RefreshPiaoOld_Command.Execute(true);
                 }
