@@ -37,7 +37,7 @@ namespace Stock
             var viewModel = (QueryPiaoOutOrderDetailViewModel)BindingContext;
             // Reference comparison, so the refresh runs only when the cell for the final item in
             // the bound list appears on screen.
-            if (viewModel.zhangInQueryByPiaoIDs != null && (object)viewModel.zhangInQueryByPiaoIDs.Last() == e.Item)
+            if (viewModel.zhangInQueryByPiaoIDs != null && viewModel.zhangInQueryByPiaoIDs.Last() == e.Item)
             {
                 viewModel.RefreshPiao_Command.Execute(true);
             }
