@@ -72,7 +72,7 @@ namespace Stock
             var viewModel = (QueryPiaoOutOrderViewModel)BindingContext;
             // Reaching the last loaded ticket asks for more with true. The date picker and the
             // button pass false instead.
-            if (viewModel.PiaoOutQueries != null && (object)((IEnumerable<Query_PiaoOutOrder>)viewModel.PiaoOutQueries).Last() == e.Item)
+            if (viewModel.PiaoOutQueries != null && viewModel.PiaoOutQueries.Last() == e.Item)
             {
                 ((QueryPiaoOutOrderViewModel)BindingContext).RefreshPiao_Command.Execute(true);
             }
