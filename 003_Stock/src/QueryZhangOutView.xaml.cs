@@ -25,12 +25,12 @@ namespace Stock
 			{
 				return;
 			}
-			((ViewModelBase)(QueryZhangOutViewModel)BindingContext).TitleView = TopTitleBtnView;
+			((QueryZhangOutViewModel)BindingContext).TitleView = TopTitleBtnView;
 			((QueryZhangOutViewModel)BindingContext).开始日期 = System.DateTime.Now.Date.AddDays(-1);
 			((QueryZhangOutViewModel)BindingContext).结束日期 = System.DateTime.Now.Date;
 
 
-			((ViewModelBase)(QueryZhangOutViewModel)BindingContext).TitleView = TopTitleBtnView;
+			((QueryZhangOutViewModel)BindingContext).TitleView = TopTitleBtnView;
 
 			this.ZhangOutListView.ItemAppearing += ListView_ItemAppearing;
 			this.dp_开始日期.DateSelected += DatePicker_DateSelected;
