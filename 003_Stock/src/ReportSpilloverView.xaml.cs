@@ -146,7 +146,7 @@ namespace Stock
             // Last() is compared by reference with the appearing item; when the final row scrolls
             // into view, true asks the view model to append the next page. An empty collection
             // makes Last() throw.
-            if (viewModel.Piaoinfo_News != null && (object)viewModel.Piaoinfo_News.Last() == e.Item)
+            if (viewModel.Piaoinfo_News != null && viewModel.Piaoinfo_News.Last() == e.Item)
             {
                 viewModel.RefreshPiaoNew_Command.Execute(true);
             }
@@ -156,7 +156,7 @@ namespace Stock
         {
             var viewModel = (ReportSpilloverViewModel)BindingContext;
 
-            if (viewModel.Piaoinfo_Olds != null && (object)viewModel.Piaoinfo_Olds.Last() == e.Item)
+            if (viewModel.Piaoinfo_Olds != null && viewModel.Piaoinfo_Olds.Last() == e.Item)
             {
                 viewModel.RefreshPiaoOld_Command.Execute(true);
             }
