@@ -42,7 +42,7 @@ namespace Stock
             }
             var result = doc_仓库.Query_仓库(Lib_State.Valid, pinYiMa);
             if (!string.IsNullOrEmpty(result.ErrorMessage)) { Toast(result.ErrorMessage); return; }
-            var dataList = result.Result_Data as IList<Lib>;
+            var dataList = result.Result_Data;
             if (dataList != null)
             {
                 Libs.AddRange(dataList);
