@@ -65,7 +65,7 @@ namespace Stock
             {
                 // Passing true asks the view model to append the next batch rather than restart
                 // the search.
-                Data.RefreshSupplier_Command.Execute((object)true);
+                Data.RefreshSupplier_Command.Execute(true);
             }
         }
 
