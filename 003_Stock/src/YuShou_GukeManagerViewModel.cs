@@ -266,7 +266,7 @@ namespace Stock
             {
                 if (arg != null && arg.GetType()== typeof(审核收付款))
                 {
-                    审核收付款 s = (审核收付款)arg;
+                    审核收付款 s = arg;
 
                     YuShouFuKuan yushou = new YuShouFuKuan();
                     yushou.总金额 = s.金额;
