@@ -745,13 +745,11 @@ namespace Stock
                     this.是否允许欠款 = customer.是否允许欠款 == 1 ? true : false;
                     this.是否正式会员 = customer.是否正式会员 == 1 ? true : false;
 
-                    CustomerType n = Biz_所有业务.doc_顾客.Query_顾客分类(CustomerTypes, customer.顾客类型ID);
-                    CustomerType_Now = n;
+                    CustomerType_Now = Biz_所有业务.doc_顾客.Query_顾客分类(CustomerTypes, customer.顾客类型ID);
                     // The class comes from the query result, not from a lookup in a list, so it is
                     // null if the record has none.
                     this.customerTree = cc.Result_Data.CustomerTree;
-                    SmallItems mm = Biz_所有业务.doc_小资料.Query_小资料(SuoShuQuYus, customer.所属区域);
-                    this.SuoShuQuYus_Now = mm;
+                    this.SuoShuQuYus_Now = Biz_所有业务.doc_小资料.Query_小资料(SuoShuQuYus, customer.所属区域);
                 }
             }
         }
