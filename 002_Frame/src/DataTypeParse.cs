@@ -37,9 +37,7 @@ namespace Frame
         {
             // The stream wraps the given array without copying it, so writes through the stream
             // change the caller's bytes.
-            Stream stream = new MemoryStream(bytes);
-          
-            return stream;
+            return new MemoryStream(bytes);
         }
         public static byte[] StreamToBytes(Stream stream)
         {
