@@ -170,8 +170,7 @@ public partial class QueryNowLibView : BaseContentPage
         footer.Children.Add(loadAllLabel);
         ListView_库存列表.Footer = footer;
 
-        var itemTemplate = new DataTemplate(CreateGoodsCell);
-        ListView_库存列表.ItemTemplate = itemTemplate;
+        ListView_库存列表.ItemTemplate = new DataTemplate(CreateGoodsCell);
 
         listLayout.Children.Add(ListView_库存列表);
         mainGrid.Children.Add(listLayout);

@@ -116,8 +116,7 @@ namespace Stock
             footerLayout.Children.Add(loadAllLabel);
             myListView.Footer = footerLayout;
 
-            DataTemplate itemTemplate = new DataTemplate(CreateItemCell);
-            myListView.ItemTemplate = itemTemplate;
+            myListView.ItemTemplate = new DataTemplate(CreateItemCell);
 
             BackLayout.Children.Add(myListView);
 

@@ -110,8 +110,7 @@ namespace Stock
             footerLayout.Children.Add(loadAllLabel);
             ZhangInListView.Footer = footerLayout;
 
-            var cellTemplate = new DataTemplate(CreateItemCell);
-            ZhangInListView.ItemTemplate = cellTemplate;
+            ZhangInListView.ItemTemplate = new DataTemplate(CreateItemCell);
 
             BackLayout.Children.Add(ZhangInListView);
 

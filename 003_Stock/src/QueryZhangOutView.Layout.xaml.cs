@@ -129,8 +129,7 @@ namespace Stock
             ZhangOutListView.ItemAppearing += ListView_ItemAppearing;
             ZhangOutListView.SetBinding(Xamarin.Forms.ListView.ItemsSourceProperty, "zhangOutQueries");
 
-            var itemTemplate = new DataTemplate(CreateItemCell);
-            ZhangOutListView.ItemTemplate = itemTemplate;
+            ZhangOutListView.ItemTemplate = new DataTemplate(CreateItemCell);
             BackLayout.Children.Add(ZhangOutListView);
 
             // 查询侧栏
