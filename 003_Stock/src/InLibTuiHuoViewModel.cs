@@ -133,7 +133,7 @@ namespace Stock
 
 
                         //读数据
-                        BizResult<IList<Query_PiaoIn>> biz_票据 = Biz_所有业务.libIn_查询.Query_审核单(libID, PageNumber_old, 20, Enum_PiaoIn入库方式.Stock_客户送货, QueryDateTime_old);
+                        BizResult<IList<Query_PiaoIn>> biz_票据 = Biz_所有业务.libIn_查询.Query_审核单(libID, PageNumber_old, global_Set.Instance.页长, Enum_PiaoIn入库方式.Stock_客户送货, QueryDateTime_old);
                         if (false == string.IsNullOrEmpty(biz_票据.ErrorMessage))
                         {
                             Toast(biz_票据.ErrorMessage);
