@@ -256,7 +256,7 @@ namespace Stock
                         , 0
                         , PiaoOut_XiaoShouFangShi.全部
                         , PageNumber_Olds
-                        , 20);
+                        , global_Set.Instance.页长);
 
                     if (res.ErrorMessage != "")
                     {
@@ -321,7 +321,7 @@ namespace Stock
 
 
 
-                    BizResult<IList<PiaoOutQuery>> res = Biz_所有业务.libOut_查询.Query_草稿单(0, PiaoOut_XiaoShouFangShi.全部, PageNumber_News, 20);
+                    BizResult<IList<PiaoOutQuery>> res = Biz_所有业务.libOut_查询.Query_草稿单(0, PiaoOut_XiaoShouFangShi.全部, PageNumber_News, global_Set.Instance.页长);
 
 
                     if (!string.IsNullOrEmpty(res.ErrorMessage))
