@@ -323,7 +323,7 @@ namespace Stock
 
                     // Passing 日期 as both start and end limits the query to one day. Pages hold 20
                     // entries, and 是否作废 chooses which entries are returned.
-                    var r = Biz_所有业务.finance_资金管理.Query_资金流水(this.日期, this.日期, 0, index, 20, this.是否作废);
+                    var r = Biz_所有业务.finance_资金管理.Query_资金流水(this.日期, this.日期, 0, index, global_Set.Instance.页长, this.是否作废);
                     if (!string.IsNullOrEmpty(r.ErrorMessage))
                     {
                         Toast(r.ErrorMessage);
