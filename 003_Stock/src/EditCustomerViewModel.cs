@@ -370,7 +370,7 @@ namespace Stock
                         // Keep the selected region before Clear, then restore it by 名称, since the
                         // reloaded items are new objects. If the query fails, the list stays empty
                         // and nothing is selected.
-                        var sss = this.SuoShuQuYus_Now;
+                        var previousArea = this.SuoShuQuYus_Now;
                         SuoShuQuYus.Clear();
                         BizResult<IList<SmallItems>> result = Biz_所有业务.doc_小资料.Query_小资料(SmallItemsType.所属区域, "");
                         if (!String.IsNullOrEmpty(result.ErrorMessage))
@@ -379,11 +379,11 @@ namespace Stock
                             return;
                         }
                         SuoShuQuYus.AddRange(result.Result_Data);
-                        if (sss != null)
+                        if (previousArea != null)
                         {
                             for (int i = 0; i < this.SuoShuQuYus.Count; i++)
                             {
-                                if (this.SuoShuQuYus[i].名称.Equals(sss.名称))
+                                if (this.SuoShuQuYus[i].名称.Equals(previousArea.名称))
                                 {
                                     this.SuoShuQuYus_Now = this.SuoShuQuYus[i];
                                 }
@@ -409,7 +409,7 @@ namespace Stock
                         // selection. After reloading, the first type becomes the default, then the
                         // previous type is restored by 顾客类型ID. If several items match, the last
                         // match wins.
-                        var sss = this.CustomerType_Now;
+                        var previousType = this.CustomerType_Now;
                         CustomerTypes.Clear();
                         BizResult<IList<CustomerType>> result = Biz_所有业务.doc_顾客.Query_CustomerType("");
                         if (!String.IsNullOrEmpty(result.ErrorMessage))
@@ -428,11 +428,11 @@ namespace Stock
                             Biz_缓存资料.customerTypeList = CustomerTypes;
                             this.CustomerType_Now = CustomerTypes[0];
                         }
-                        if (sss != null)
+                        if (previousType != null)
                         {
                             for (int i = 0; i < this.CustomerTypes.Count; i++)
                             {
-                                if (this.CustomerTypes[i].顾客类型ID.Equals(sss.顾客类型ID))
+                                if (this.CustomerTypes[i].顾客类型ID.Equals(previousType.顾客类型ID))
                                 {
                                     this.CustomerType_Now = this.CustomerTypes[i];
                                 }
@@ -689,48 +689,48 @@ namespace Stock
                 //用顾客ID来查询
                 if (navigationData.GetType() == typeof(CustomerQuery))
                 {
-                    CustomerQuery yy = (CustomerQuery)navigationData;
-                    BizResult<CustomerAndCustomerType> cc = Biz_所有业务.doc_顾客.Query_顾客(yy.顾客ID);
-                    if (!String.IsNullOrEmpty(cc.ErrorMessage))
+                    CustomerQuery customerRow = (CustomerQuery)navigationData;
+                    BizResult<CustomerAndCustomerType> customerResult = Biz_所有业务.doc_顾客.Query_顾客(customerRow.顾客ID);
+                    if (!String.IsNullOrEmpty(customerResult.ErrorMessage))
                     {
-                        Toast(cc.ErrorMessage);
+                        Toast(customerResult.ErrorMessage);
                         return;
                     }
-                    if (cc.Result_Data == null)
+                    if (customerResult.Result_Data == null)
                     {
                         Toast("没有查询到顾客信息");
                         return;
                     }
                     // Fields are copied onto the existing customer instance instead of replacing
                     // it. This keeps the object that bindings and the save command already use.
-                    var sss = cc.Result_Data.customer;
-                    customer.顾客ID = sss.顾客ID;
-                    customer.顾客名称 = sss.顾客名称;
-                    customer.条码 = sss.条码;
-                    customer.证件号码 = sss.证件号码;
-                    customer.顾客类型ID = sss.顾客类型ID;
-                    customer.所属区域 = sss.所属区域;
-                    customer.开户日期 = sss.开户日期;
-                    customer.拼音码 = sss.拼音码;
-                    customer.联系电话 = sss.联系电话;
-                    customer.顾客地址 = sss.顾客地址;
-                    customer.期初应收额 = sss.期初应收额;
-                    customer.顾客备注 = sss.顾客备注;
-                    customer.期初预收额 = sss.期初预收额;
-                    customer.是否正式会员 = sss.是否正式会员;
-                    customer.是否允许欠款 = sss.是否允许欠款;
-                    customer.已停用 = sss.已停用;
-                    customer.顾客备注 = sss.顾客备注;
-                    customer.生日 = sss.生日;
-                    customer.选定价格 = sss.选定价格;
-                    customer.默认资产分类ID = sss.默认资产分类ID;
-                    customer.默认业务员ID = sss.默认业务员ID;
-                    customer.传真号 = sss.传真号;
-                    customer.Email = sss.Email;
-                    customer.QQ = sss.QQ;
-                    customer.联系人 = sss.联系人;
-                    customer.联系方式2 = sss.联系方式2;
-                    customer.欠款限额 = sss.欠款限额;
+                    var storedCustomer = customerResult.Result_Data.customer;
+                    customer.顾客ID = storedCustomer.顾客ID;
+                    customer.顾客名称 = storedCustomer.顾客名称;
+                    customer.条码 = storedCustomer.条码;
+                    customer.证件号码 = storedCustomer.证件号码;
+                    customer.顾客类型ID = storedCustomer.顾客类型ID;
+                    customer.所属区域 = storedCustomer.所属区域;
+                    customer.开户日期 = storedCustomer.开户日期;
+                    customer.拼音码 = storedCustomer.拼音码;
+                    customer.联系电话 = storedCustomer.联系电话;
+                    customer.顾客地址 = storedCustomer.顾客地址;
+                    customer.期初应收额 = storedCustomer.期初应收额;
+                    customer.顾客备注 = storedCustomer.顾客备注;
+                    customer.期初预收额 = storedCustomer.期初预收额;
+                    customer.是否正式会员 = storedCustomer.是否正式会员;
+                    customer.是否允许欠款 = storedCustomer.是否允许欠款;
+                    customer.已停用 = storedCustomer.已停用;
+                    customer.顾客备注 = storedCustomer.顾客备注;
+                    customer.生日 = storedCustomer.生日;
+                    customer.选定价格 = storedCustomer.选定价格;
+                    customer.默认资产分类ID = storedCustomer.默认资产分类ID;
+                    customer.默认业务员ID = storedCustomer.默认业务员ID;
+                    customer.传真号 = storedCustomer.传真号;
+                    customer.Email = storedCustomer.Email;
+                    customer.QQ = storedCustomer.QQ;
+                    customer.联系人 = storedCustomer.联系人;
+                    customer.联系方式2 = storedCustomer.联系方式2;
+                    customer.欠款限额 = storedCustomer.欠款限额;
 
                     // These lookups map stored IDs back to list items. They need Finances,
                     // Employees, CustomerTypes and SuoShuQuYus loaded first, which is why loading
@@ -738,7 +738,7 @@ namespace Stock
                     this.Finance_Now = Biz_所有业务.finance_资金管理.GetFinanceZiChan(Finances, customer.默认资产分类ID);
                     this.Employee_Now = Biz_所有业务.doc_员工.Query_员工(Employees, customer.默认业务员ID);
                     // The stored price choice is used as it stands, even if it is not one of 价格选项.
-                    this.选中价格 = sss.选定价格;
+                    this.选中价格 = storedCustomer.选定价格;
                     // Only the stored value 1 counts as true. Any other number, such as 2, shows
                     // as false and is saved back as 0.
                     this.已停用 = customer.已停用 == 1 ? true : false;
@@ -748,7 +748,7 @@ namespace Stock
                     CustomerType_Now = Biz_所有业务.doc_顾客.Query_顾客分类(CustomerTypes, customer.顾客类型ID);
                     // The class comes from the query result, not from a lookup in a list, so it is
                     // null if the record has none.
-                    this.customerTree = cc.Result_Data.CustomerTree;
+                    this.customerTree = customerResult.Result_Data.CustomerTree;
                     this.SuoShuQuYus_Now = Biz_所有业务.doc_小资料.Query_小资料(SuoShuQuYus, customer.所属区域);
                 }
             }
