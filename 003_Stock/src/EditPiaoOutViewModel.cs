@@ -1100,8 +1100,6 @@ namespace Stock
                     {
                         OutZhangInfos = new ObservableCollection<ZhangOutQuery>();
                     }
-                    List<ZhangOutQuery> ccc = new List<ZhangOutQuery>();
-                    ccc.AddRange(OutZhangInfos);
                     // The edited line is matched by Guid and replaces the entry at its index. A
                     // Guid not in the list is appended.
                     if (Biz_所有业务.libOut_查询.Is包含(new List<ZhangOutQuery>(OutZhangInfos), outZhang.Guid))
