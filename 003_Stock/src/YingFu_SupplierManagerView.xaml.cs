@@ -82,7 +82,7 @@ namespace Stock
 
         private void Image_运算符_Tapped(object sender, EventArgs e)
         {
-            var ddd = Picker_运算符.Focus();
+            Picker_运算符.Focus();
            
         }
 
