@@ -77,10 +77,6 @@ namespace Stock
         private void Button_Clicked(object sender, EventArgs e)
         {
             CustomerViewModel tmodel = (CustomerViewModel)BindingContext;
-            if (tmodel.CustomersQueries != null)
-            {
-                var count = tmodel.CustomersQueries.Count;
-            }
             // Passing false asks for a fresh load rather than an append.
             tmodel.RefreshCustomers_Command.Execute(false);
         }
