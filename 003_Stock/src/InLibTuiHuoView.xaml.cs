@@ -83,10 +83,6 @@ namespace Stock
             var bindingcontext = (InLibTuiHuoViewModel)this.BindingContext;
 
             bindingcontext.RefreshPiaoOld_Command.Execute(false);
-            if (bindingcontext.PiaoInfos_old != null)
-            {
-                var cnt = bindingcontext.PiaoInfos_old.Count;
-            }
         }
 
         /// <summary>
@@ -104,10 +100,6 @@ namespace Stock
                 isCaogao = true;
 
                 var bindingcontext = (InLibTuiHuoViewModel)this.BindingContext;
-                if (bindingcontext.PiaoInfos_new != null)
-                {
-                    var cnt = bindingcontext.PiaoInfos_new.Count;
-                }
                 bindingcontext.RefreshPiaoNew_Command.Execute(false);
             }
         }
@@ -127,10 +119,6 @@ namespace Stock
                 isCaogao = false;
 
                 var bindingcontext = (InLibTuiHuoViewModel)this.BindingContext;
-                if (bindingcontext.PiaoInfos_old != null)
-                {
-                    var cnt = bindingcontext.PiaoInfos_old.Count;
-                }
                 ((InLibTuiHuoViewModel)this.BindingContext).RefreshPiaoOld_Command.Execute(false);
             }
         }
