@@ -77,10 +77,6 @@ namespace Stock
             // Passing false reloads the approved list for the picked date. Passing true is
             // reserved for appending the next page on scroll.
             mm.RefreshPiaoOld_Command.Execute(false);
-            if (mm.PiaoInfos_old != null)
-            {
-                var t = mm.PiaoInfos_old.Count;
-            }
         }
         public void OnClick_草稿单(object sender, EventArgs args)
         {
@@ -92,10 +88,6 @@ namespace Stock
                 layout_审核单.IsVisible = false;
                 isCaogao = true;
                 var vm = BindingContext as InLibViewModel;
-                if (vm.PiaoInfos_new != null)
-                {
-                    var t = vm.PiaoInfos_new.Count;
-                }
                 // Switching tabs always reloads that tab's list from the start.
                 vm.RefreshPiaoNew_Command.Execute(false);
             }
@@ -110,10 +102,6 @@ namespace Stock
                 layout_审核单.IsVisible = true;
                 isCaogao = false;
                 var vm = BindingContext as InLibViewModel;
-                if (vm.PiaoInfos_old != null)
-                {
-                    var t = vm.PiaoInfos_old.Count;
-                }
                 vm.RefreshPiaoOld_Command.Execute(false);
             }
         }
