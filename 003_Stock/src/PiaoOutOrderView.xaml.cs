@@ -120,11 +120,6 @@ namespace Stock
             // false means reload from the start for the newly picked date, while true in the
             // ItemAppearing handlers means append the next page.
             vm.RefreshPiaoOld_Command.Execute(false);
-
-            if (vm.Piaoinfo_Olds != null)
-            {
-                var count = vm.Piaoinfo_Olds.Count;
-            }
         }
 
 
@@ -143,11 +138,6 @@ namespace Stock
                 isCaogao = true;
 
                 var vm = base.BindingContext as PiaoOutOrderViewModel;
-
-                if (vm.Piaoinfo_News != null)
-                {
-                    var count = vm.Piaoinfo_News.Count;
-                }
 
                 // The draft list is reloaded every time the user switches to this tab, so edits
                 // made on the other tab show up.
@@ -173,11 +163,6 @@ namespace Stock
                 isCaogao = false;
 
                 var vm = base.BindingContext as PiaoOutOrderViewModel;
-
-                if (vm.Piaoinfo_Olds != null)
-                {
-                    var count = vm.Piaoinfo_Olds.Count;
-                }
 
                 vm.RefreshPiaoOld_Command.Execute(false);
           
