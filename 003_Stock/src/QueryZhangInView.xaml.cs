@@ -117,10 +117,6 @@ namespace Stock
         private void Button_Clicked(object sender, EventArgs e)
         {
             var viewmodel = this.BindingContext as QueryZhangInViewModel;
-            if (viewmodel.zhangInQueries != null)
-            {
-                var count = viewmodel.zhangInQueries.Count;
-            }
             viewmodel.RefreshPiao_Command.Execute(false);
             // The panel closes after the search so the refreshed list is visible.
             CloseSearchLayout(null, null);
@@ -146,10 +142,6 @@ namespace Stock
         private void DatePicker_DateSelected(object sender, DateChangedEventArgs e)
         {
             var viewmodel = this.BindingContext as QueryZhangInViewModel;
-            if (viewmodel.zhangInQueries != null)
-            {
-                var count = viewmodel.zhangInQueries.Count;
-            }
             viewmodel.RefreshPiao_Command.Execute(false);
         }
 
