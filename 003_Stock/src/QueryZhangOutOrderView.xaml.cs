@@ -108,7 +108,6 @@ namespace Stock
         void Button_Clicked(System.Object sender, EventArgs e)
         {
             var page = (QueryZhangOutOrderViewModel)BindingContext;
-            var count = page.zhangOutQueries == null ? 0 : page.zhangOutQueries.Count;
             page.RefreshPiao_Command.Execute(false);
             CloseSearchLayout(null, null);
         }
@@ -131,7 +130,6 @@ namespace Stock
         void DatePicker_DateSelected(object sender, DateChangedEventArgs e)
         {
             var page = (QueryZhangOutOrderViewModel)BindingContext;
-            var count = page.zhangOutQueries == null ? 0 : page.zhangOutQueries.Count;
             page.RefreshPiao_Command.Execute(false);
         }
     }
