@@ -102,7 +102,6 @@ namespace Stock
         private void btn_查询_Clicked(object sender, EventArgs e)
         {
             YingFu_SupplierManagerViewModel model = (YingFu_SupplierManagerViewModel)this.BindingContext;
-            int index = (model.suppliers == null) ? 0 : model.suppliers.Count;
             model.RefreshSupplier_Command.Execute(false);
             CloseSearchLayout(null, null);
         }
