@@ -41,10 +41,6 @@ namespace Stock
 		private void btn_查询_Clicked(object sender, EventArgs e)
 		{
 			var vm = (YuShou_GukeManagerViewModel)this.BindingContext;
-			if (vm.customers != null)
-			{
-				var numberss = vm.customers.Count;
-			}
 			vm.RefreshCustomer_Command.Execute(false);
 			CloseSearchLayout(null, null);
 		}
