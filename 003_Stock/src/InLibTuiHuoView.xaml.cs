@@ -119,7 +119,7 @@ namespace Stock
                 isCaogao = false;
 
                 var bindingcontext = (InLibTuiHuoViewModel)this.BindingContext;
-                ((InLibTuiHuoViewModel)this.BindingContext).RefreshPiaoOld_Command.Execute(false);
+                bindingcontext.RefreshPiaoOld_Command.Execute(false);
             }
         }
 
