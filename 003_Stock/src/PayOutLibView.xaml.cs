@@ -26,7 +26,6 @@ namespace Stock
         {
             if (Entry_收款金额.IsFocused)
             {
-                var vm = (PayOutLibViewModel)BindingContext;
                 ((PayOutLibViewModel)this.BindingContext).收款金额_TextChanged_Command.Execute(null);
             }
         }
