@@ -83,11 +83,6 @@ namespace Stock
         private void SearCh_Completed(object sender, EventArgs e)
         {
             SupplierViewModel Data = (SupplierViewModel)this.BindingContext;
-            int numb = 0;
-            if (Data.Suppliers != null)
-            {
-                numb = Data.Suppliers.Count;
-            }
             // Passing false restarts the query using the keyword bound through 关键字. The search
             // icon sends the same value from XAML.
             Data.RefreshSupplier_Command.Execute(false);
