@@ -28,7 +28,6 @@ namespace Stock
 
         private void ListView_ItemAppearing(object sender, ItemVisibilityEventArgs e)
         {
-            var mo = (QueryPiaoInDetialViewModel)BindingContext;
         }
     }
 }
