@@ -45,9 +45,8 @@ namespace Frame
                 }
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string sError = ex.Message;
             }
         }
 
