@@ -372,7 +372,7 @@ namespace Stock
             MessagingCenter.Subscribe<EditZhangInTuiHuoViewModel, Query_ZhangIn>(this, "SaveZhangIn", async (sender, arg) =>
             {
                 if (arg == null || (arg.GetType() != typeof(Query_ZhangIn))) { Toast("传入参数失败"); return; }
-                Query_ZhangIn zhang = (Query_ZhangIn)arg;
+                Query_ZhangIn zhang = arg;
                 if (InZhangInfos == null) { InZhangInfos = new ObservableCollection<Query_ZhangIn>(); }
 
                 if (Biz_所有业务.libIn_查询.is帐存在列表中(new List<Query_ZhangIn>(InZhangInfos), zhang))
@@ -386,7 +386,7 @@ namespace Stock
             });
             MessagingCenter.Subscribe<SelectGoodsViewModel, ObservableCollection<Query_ZhangIn>>(this, "SaveZhangIn", async (sender, arg) => {
                 if (arg == null) { Toast("传入采购明细错误"); return; }
-                ObservableCollection<Query_ZhangIn> list = (ObservableCollection<Query_ZhangIn>)arg;
+                ObservableCollection<Query_ZhangIn> list = arg;
                 if (list.Count < 1) { return; }
                 foreach (Query_ZhangIn zhng in list)
                 {
@@ -418,7 +418,7 @@ namespace Stock
                 Task task = new Task(async () => {
                     using (progress)
                     {
-                        审核收付款 审核 = (审核收付款)arg;
+                        审核收付款 审核 = arg;
                         // This screen settles one ticket, so anything other than exactly one
                         // payment detail is refused before anything is written.
                         if (审核.票付款明细 == null || 审核.票付款明细.Length != 1) { Toast("审核参数错误"); return; }

@@ -774,7 +774,7 @@ namespace Stock
                     foreach (var item in OutZhangInfos)
                     {
 
-                        var temp = (ZhangOutQuery)item;
+                        var temp = item;
                         // The placeholder is written into the listed line itself, not a copy.
                         if (temp.条码 == null)
                         {
@@ -1082,7 +1082,7 @@ namespace Stock
                     Toast("传入参数失败");
                     return;
                 }
-                ZhangOutQuery 帐 = (ZhangOutQuery)arg;
+                ZhangOutQuery 帐 = arg;
                 if (OutZhangInfos == null)
                 {
                     OutZhangInfos = new ObservableCollection<ZhangOutQuery>();
@@ -1117,7 +1117,7 @@ namespace Stock
                     return;
                 }
 
-                Sale_ShouKuan 审核收付款 = (Sale_ShouKuan)arg;
+                Sale_ShouKuan 审核收付款 = arg;
                 审核收付款.日期 = PiaoDate;
 
                 IProgressDialog progress = UserDialogs.Instance.Loading("加载中···");

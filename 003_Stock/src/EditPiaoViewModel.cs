@@ -714,7 +714,7 @@ namespace Stock
                     return;
                 }
 
-                Query_ZhangIn zhangGoods = (Query_ZhangIn)arg;
+                Query_ZhangIn zhangGoods = arg;
 
                 if (this.InZhangInfos == null)
                 {

@@ -61,7 +61,7 @@ namespace Stock
                         Toast("该商品暂时没有图片!");
                         return;
                     }
-                    Frame.Service_界面跳转.ShowDialog(TitleView, typeof(PictureViewModel), obj as object, "");
+                    Frame.Service_界面跳转.ShowDialog(TitleView, typeof(PictureViewModel), obj, "");
                 });
             }
         }

@@ -210,7 +210,7 @@ namespace Stock
                 if (arg != null && arg.GetType() == typeof(Business.审核收付款))
                 {
                     //组合预收对象
-                    Business.审核收付款 审核对象 = (Business.审核收付款)arg;
+                    Business.审核收付款 审核对象 = arg;
                     Business.YuShouFuKuan 预收付 = new YuShouFuKuan();
                     预收付.总金额 = 审核对象.金额;
                     预收付.优惠额 = 审核对象.优惠额;
