@@ -144,11 +144,6 @@ namespace Stock
         private void Button_Clicked(object sender, EventArgs e)
         {
             GoodsManagerViewModel goodsManagerViewModel = (GoodsManagerViewModel)this.BindingContext;
-            int m;
-            if (goodsManagerViewModel.GoodsQueries is not null)
-            {
-                m = goodsManagerViewModel.GoodsQueries.Count;
-            }
             goodsManagerViewModel.RefreshGoods_Command.Execute(false);
             // After applying the filters the search panel is closed the same way its close button
             // does.
@@ -168,11 +163,6 @@ namespace Stock
         private void Search_Completed(object sender, EventArgs e)
         {
             GoodsManagerViewModel goodsManagerViewModel = (GoodsManagerViewModel)this.BindingContext;
-            int m;
-            if (goodsManagerViewModel.GoodsQueries is not null)
-            {
-                m = goodsManagerViewModel.GoodsQueries.Count;
-            }
             goodsManagerViewModel.RefreshGoods_Command.Execute(false);
         }
 
