@@ -107,7 +107,7 @@ namespace Stock
                         this.商品分类_Now = new GoodsType();
                     }
 
-                    var result =  Biz_所有业务.nowLib_查询.Query_库存汇总(this.Lib_Now.仓库ID, this.查询条件, this.运算符_Now, this.库存数量, this.页号, 20, this.商品分类_Now.分类编号);
+                    var result =  Biz_所有业务.nowLib_查询.Query_库存汇总(this.Lib_Now.仓库ID, this.查询条件, this.运算符_Now, this.库存数量, this.页号, global_Set.Instance.页长, this.商品分类_Now.分类编号);
                     if (!string.IsNullOrEmpty(result.ErrorMessage))
                     {
                         Toast(result.ErrorMessage);
