@@ -84,8 +84,7 @@ namespace Business
             if (string.IsNullOrEmpty(value)||!value.Contains(","))
             {
                 // The defaults are picked by Title and come back in AllMenuButtonRight order, not
-                // in the order of this array. That gives 1, 2, 3, 4, 6, 9, 17… wait, no 17 here;
-                // the result is IDs 1, 2, 3, 4, 6, 9, 40.
+                // in the order of this array: IDs 1, 2, 3, 4, 6, 9, 40.
                 list = AllMenuButtonRight.Where(p => new string[] {"商品管理", "顾客资料", "供应商资料", "仓库资料",
                         "采购入库", "资金账户", "销售出库", "更多功能" }.Contains(p.Title)).ToList();
             }
