@@ -253,6 +253,10 @@ namespace Stock
         Toast(供应商.ErrorMessage);
         return;
       }
+      // The full amount is paid and the difference starts at zero; a full-debt method chosen below
+      // turns it all into debt.
+      付款金额 = 收付款窗口传参.总应收付金额;
+      欠款或优惠金额 = 0;
       // Falls back to the first listed method when the supplier's default is not in the list; with
       // an empty list no method is chosen.
       FinanceZiChan 默认付款方式 = Biz_所有业务.finance_资金管理.get_资产分类_By_资产分类ID(this.付款方式, 供应商.Result_Data.supplier.默认资产分类ID);
@@ -266,14 +270,6 @@ namespace Stock
         {
           Now付款方式 = this.付款方式[0];
         }
-      }
-
-      // Runs after the method is chosen, so the full amount is paid and the difference starts at
-      // zero, unless the chosen method is full debt.
-      if (Now付款方式 == null || !Biz_所有业务.finance_资金管理.is全额欠款(Now付款方式))
-      {
-        付款金额 = 收付款窗口传参.总应收付金额;
-        欠款或优惠金额 = 0;
       }
     }
     /// <summary>

@@ -204,6 +204,10 @@ namespace Stock
                 this.Toast(query.ErrorMessage);
                 return;
             }
+            // Defaults to paying the full amount, so the remainder starts at zero; a full-debt
+            // method chosen below turns it all into debt.
+            付款金额 = 收付款窗口传参.总应收付金额;
+            欠款或优惠金额 = 0;
             // Preselects the supplier's default method from the loaded list. If it isn't found,
             // the first entry is used instead.
             var result = Biz_所有业务.finance_资金管理.get_资产分类_By_资产分类ID(付款方式, query.Result_Data.supplier.默认资产分类ID);
@@ -218,14 +222,6 @@ namespace Stock
                 {
                     Now付款方式 = 付款方式[0];
                 }
-            }
-            
-            // Defaults to paying the full amount, so the remainder starts at zero, unless the
-            // chosen method is full debt.
-            if (Now付款方式 == null || !Biz_所有业务.finance_资金管理.is全额欠款(Now付款方式))
-            {
-                付款金额 = 收付款窗口传参.总应收付金额;
-                欠款或优惠金额 = 0;
             }
         }
 
