@@ -35,6 +35,11 @@ namespace Frame
                 defaultBindingMode: BindingMode.TwoWay,
                 propertyChanged: OnBindingDateTimeChanged);
 
+        /// <summary>
+        /// Runs for a binding's value as for the setter's. Setting Checked raises CheckedChanged,
+        /// which may write this property again; MinValue maps to unchecked, any other date to
+        /// checked, so the two stay in step.
+        /// </summary>
         private static void OnBindingDateTimeChanged(BindableObject bindable, object oldValue, object newValue)
         {
             var picker = (CheckDatePicker)bindable;
@@ -46,21 +51,7 @@ namespace Frame
 		public DateTime BindingDateTime
         {
             get { return (DateTime)GetValue(CheckDatePicker.BindingDateTimeProperty); }
-            set
-            {
-                // Setting Checked below raises CheckedChanged, which may write this property
-                // again; MinValue maps to unchecked, any other date to checked, so the two stay in
-                // step.
-                SetValue(BindingDateTimeProperty, value);
-                if (BindingDateTime == DateTime.MinValue)
-                {
-                    MyCheck.Checked = false;
-                }
-                else
-                {
-                    MyCheck.Checked = true;
-                }
-            }
+            set { SetValue(BindingDateTimeProperty, value); }
         }
         /// <summary>
         /// 观察到数值变化
