@@ -173,7 +173,7 @@ namespace Business
                                                                                 int 页长, PiaoOutOrderState 票状态, int 商品ID)
         {
             return myNetwork.request_BizResult<IList<Query_ZhangOutOrder_HuiZong_MingXi>>(
-                "query_ZhangOutOrder_HuiZon_MingXig",
+                "query_ZhangOutOrder_HuiZong_MingXi",
                 "startTime,endTime,libID,pn,ps,type,goodsID",
                 new object[] { 开始日期, 结束日期, 仓库ID, 页号, 页长, 票状态 == PiaoOutOrderState.全部 ? "" : 票状态.ToString(), 商品ID });
         }

@@ -156,7 +156,7 @@ namespace Server
             => 帐(s, 筛选(s, r).OrderByDescending(o => o.订单票ID)).Where(x => x.帐.商品ID == r.I("goodsID"));
 
         /// <summary>
-        /// query_ZhangOutOrder_HuiZon_MingXig(startTime,endTime,libID,pn,ps,type,goodsID): that goods'
+        /// query_ZhangOutOrder_HuiZong_MingXi(startTime,endTime,libID,pn,ps,type,goodsID): that goods'
         /// lines in the orders chosen, with their order and customer; nothing of an order is sold
         /// yet, so all of it is still to go out (未出库).
         /// </summary>

@@ -134,7 +134,7 @@ namespace Server
             ["query_PiaoOutOrder_ByID"] = Orders.QueryByID,
             ["query_PiaoOutOrder"] = Orders.Query,
             ["query_ZhangOutOrder_HuiZong"] = Orders.QueryHuiZong,
-            ["query_ZhangOutOrder_HuiZon_MingXig"] = Orders.QueryHuiZongMingXi,
+            ["query_ZhangOutOrder_HuiZong_MingXi"] = Orders.QueryHuiZongMingXi,
             ["query_ZhangOutOrder_HuiZong_HeJi"] = Orders.QueryHuiZongHeJi,
 
             // stocktaking, loss and overflow slips (the stocktaking part)
