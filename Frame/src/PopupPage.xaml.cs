@@ -13,6 +13,7 @@ namespace Frame
         public PopupPage(ContentView contentView)
         {
             InitializeComponent();
+            MyWindowsContainer.Children.Add(contentView);
         }
     }
 }
