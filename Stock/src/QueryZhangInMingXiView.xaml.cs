@@ -27,8 +27,11 @@ namespace Stock
         }
         protected override void OnAppearing()
         {
-            // Setup runs only while 开始日期 still holds 1900-01-01, and the dates assigned below
-            // replace it, so later appearances skip all of it.
+            // The view model sends this message to toggle the search panel; it is unsubscribed in
+            // OnDisappearing, so each appearance subscribes again.
+            MessagingCenter.Subscribe<QueryZhangInMingXiViewModel>(this, "OpenOrCloseLayoutZhangIn", sender => { OpenOrCloseSearch_Click(null,null); });
+            // The rest runs only while 开始日期 still holds 1900-01-01, and the dates assigned below
+            // replace it, so later appearances skip it.
             if (((QueryZhangInMingXiViewModel)this.BindingContext).开始日期 != new DateTime(1900, 1, 1)) return;            
             var model = (QueryZhangInMingXiViewModel)this.BindingContext;
             model.TitleView = this.TopTitleBtnView;
@@ -44,9 +47,6 @@ namespace Stock
                 System.Threading.Thread.Sleep(500);
                 Picker_时间单位.SelectedIndexChanged += Picker_时间单位_SelectedIndexChanged;
             }).Start();
-            // The view model sends this message to toggle the search panel; it is unsubscribed in
-            // OnDisappearing.
-            MessagingCenter.Subscribe<QueryZhangInMingXiViewModel>(this, "OpenOrCloseLayoutZhangIn", sender => { OpenOrCloseSearch_Click(null,null); });
 
         }
 
