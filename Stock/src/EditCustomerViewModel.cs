@@ -531,15 +531,21 @@ namespace Stock
                               {
                                   return;
                               }
-                              // A new record has ID 0 and is not in storage. Deleting it only
-                              // closes the window, with no query and no refresh message.
-                              if (customer.顾客ID != 0)
+                              // A new record has ID 0 and is not in storage, nor is one that never
+                              // loaded. Deleting it only closes the window, with no query and no
+                              // refresh message.
+                              if (customer != null && customer.顾客ID != 0)
                               {
 
                                   BizResult<bool> result = Biz_所有业务.doc_顾客.Delete_顾客(customer.顾客ID);
                                   if (!String.IsNullOrEmpty(result.ErrorMessage))
                                   {
                                       Toast(result.ErrorMessage);
+                                      return;
+                                  }
+                                  if (!result.Result_Data)
+                                  {
+                                      Toast("删除顾客失败");
                                       return;
                                   }
                                   Toast("删除成功!");
