@@ -817,8 +817,10 @@ namespace Stock
                 zhangList.Add(save_zhang);
             }
             Business.BizResult<int> save_result = Biz_所有业务.nowLib_报损报溢.Save_票(save_piao, zhangList, savetype, is是否新增, Frame.global_Set.Instance.benJiHao);
-            // After the first save the ticket counts as existing, so later saves update it and the
-            // delete menu becomes visible.
+            // After the first successful save the ticket counts as existing, so later saves update
+            // it and the delete menu becomes visible.
+            if (!string.IsNullOrEmpty(save_result.ErrorMessage) || save_result.Result_Data == 0)
+                return save_result;
             this.Is_新增票 = false;
             foreach (var item in this.MenubtnLists)
             {

@@ -35,7 +35,7 @@ namespace Stock
 
         /// <summary>
         /// Passed to Save_票 as is是否新增. It is true only for a page opened with no navigation data,
-        /// and Save clears it after the first attempt, so later saves go through as updates.
+        /// and Save clears it after the first successful save, so later saves go through as updates.
         /// </summary>
         public bool Is_新增票
         {
@@ -752,8 +752,9 @@ namespace Stock
                 models.Add(save);
             }
             Business.BizResult<int> save_result = Business.Biz_所有业务.libOut_订单.Save_票(savePiao, models, savetype, is是否新增, Frame.global_Set.Instance.benJiHao);
-            // These are set even if Save_票 reported an error, so the next attempt is sent as an
-            // update.
+            // A failed save leaves the order new, so the next attempt is sent as an insert again.
+            if (!string.IsNullOrEmpty(save_result.ErrorMessage) || save_result.Result_Data == 0)
+                return save_result;
             Is_新增票 = false;
             foreach (var mb in MenubtnLists)
                 mb.Is_是否显示 = true;

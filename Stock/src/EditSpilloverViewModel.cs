@@ -751,16 +751,17 @@ namespace Stock
 
             BizResult<int> save_result = Biz_所有业务.nowLib_报损报溢.Save_票(inPiao, inZhangs, savetype, is是否新增, global_Set.Instance.benJiHao);
 
-            // Runs whatever Save_票 returned, so after any save attempt the ticket is treated as
-            // existing and the menu buttons are shown.
+            // After a successful save the ticket is treated as existing and the menu buttons are
+            // shown.
+            if (!string.IsNullOrEmpty(save_result.ErrorMessage) || save_result.Result_Data == 0)
+                return save_result;
             Is_新增票 = false;
             foreach (Frame.Menubtn item in this.MenubtnLists)
             {
                 item.Is_是否显示 = true;
             }
             // Only a ticket that had no piao object takes the returned ID. A later Save or
-            // Delete_票 then targets that ID instead of inserting again. If the save returned 0,
-            // the ID stays 0 and Delete_票 skips the server call.
+            // Delete_票 then targets that ID instead of inserting again.
             if (inPiaoInfo == null)
             {
                 inPiaoInfo = new PiaoIn();
