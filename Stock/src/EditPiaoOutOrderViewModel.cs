@@ -378,8 +378,9 @@ namespace Stock
                     if (Is草稿票)
                         return;
 
-                    // An ID of 0 means the order was never stored, so there is nothing to revert.
-                    if (piaoOutOrder.订单票ID == 0)
+                    // No order, or an ID of 0, means the order was never stored (or the page did not
+                    // finish opening), so there is nothing to revert.
+                    if (piaoOutOrder == null || piaoOutOrder.订单票ID == 0)
                     {
                         return;
                     }
