@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 using Frame;
 
 namespace Stock {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     [XamlFilePath("C采购面板_查询\\QueryZhangInMingXiView.xaml")]
     public partial class QueryZhangInMingXiView : BaseContentPage {
     }

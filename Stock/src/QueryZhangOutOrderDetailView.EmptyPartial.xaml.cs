@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryZhangOutOrderDetailView : Frame.BaseContentPage
     {
     }

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Stock
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SystemSetupView : BaseContentPage
     {
 
