@@ -220,6 +220,43 @@ namespace Stock.Tests
         }
 
         [Fact]
+        public void An_order_whose_first_save_is_refused_is_stored_after_its_line_is_replaced_and_then_deleted()
+        {
+            string 标记 = AppFixture.新标记();
+            int 甲 = 新商品("甲" + 标记, 4), 乙 = 新商品("乙" + 标记, 10);
+            新业务员("业务员" + 标记);
+            var store = app.Server.Store;
+            打开销售订单();
+            点("[button] 新增");
+            点("[button] 添加商品");
+            加一行("甲" + 标记, "1");
+            点("[button] 选好了");
+            app.等到(s => s.Contains("品种数：1"));
+            // Another phone deletes the goods: leaving saves the order, which the server refuses.
+            Assert.True(Biz_所有业务.doc_商品.Delete_商品资料(甲).Result_Data);
+            点("[image fanhui.png]");
+            Assert.Equal("保存订单失败!商品不存在", app.Screen.Messages.Last());
+            Assert.IsType<EditPiaoOutOrderView>(页);
+
+            点("[row] 甲" + 标记);
+            点("[image dele1.png]");
+            点("[button] 添加商品");
+            加一行("乙" + 标记, "1");
+            点("[button] 选好了");
+            app.等到(s => s.Contains("品种数：1"));
+            点("[button] 审核");
+            app.Screen.Answer("n");
+            int[] 草稿() { lock (store) return store.销售订单帐.Where(o => o.Value.Any(z => z.商品ID == 乙)).Select(o => o.Key).ToArray(); }
+            Assert.Single(草稿());
+            // The saved order is the page's own: 删除 deletes it.
+            点("[image liebiao.png]");
+            app.Screen.Answer("删除");
+            app.Screen.Answer("y");
+            Assert.IsType<PiaoOutOrderView>(页);
+            Assert.Empty(草稿());
+        }
+
+        [Fact]
         public void Only_a_draft_is_changed_approved_or_deleted_and_the_summary_sums_the_goods_lines()
         {
             string 标记 = AppFixture.新标记();

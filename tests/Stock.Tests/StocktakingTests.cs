@@ -248,6 +248,34 @@ namespace Stock.Tests
         }
 
         [Fact]
+        public void An_overflow_slip_whose_first_save_is_refused_is_stored_once_after_its_line_is_replaced()
+        {
+            string 标记 = AppFixture.新标记();
+            var (甲, _) = 商品和仓库(标记 + "a", 0);
+            var (乙, _) = 商品和仓库(标记 + "b", 0);
+            新单选商品("报溢单", 标记 + "a");
+            数量选好("5");
+            // Another phone deletes the goods: leaving saves the slip, which the server refuses.
+            Assert.True(Biz_所有业务.doc_商品.Delete_商品资料(甲).Result_Data);
+            app.Screen.Tap(行("[image fanhui.png]"));
+            Assert.EndsWith("商品不存在", app.Screen.Messages.Last());
+
+            app.Screen.Tap(行("商品" + 标记 + "a"));
+            app.Screen.Tap(行("[image dele1.png]"));
+            app.Screen.Tap(行("[button] 添加商品"));
+            app.Screen.Type(行("[entry 请输入查询的内容]"), 标记 + "b");
+            app.等到(s => s.Contains("[row] 商品" + 标记 + "b"));
+            app.Screen.Tap(行("[row] 商品" + 标记 + "b"));
+            数量选好("5");
+            app.Screen.Tap(行("[button] 审核"));
+            app.Screen.Answer("n");
+            app.Screen.Tap(行("[image fanhui.png]"));
+
+            Assert.IsType<ReportSpilloverView>(app.Run(() => app.Screen.TopPage));
+            Assert.Single(store.报损报溢单, p => p.帐.Any(z => z.商品ID == 乙));
+        }
+
+        [Fact]
         public void A_draft_loss_slip_is_kept_on_leaving_and_deleted_from_the_list()
         {
             string 标记 = AppFixture.新标记();
